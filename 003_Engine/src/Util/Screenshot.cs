@@ -1,0 +1,62 @@
+using Microsoft.Xna.Framework.Graphics;
+using System.Threading;
+using System;
+using System.IO;
+ 
+namespace Engine.Util
+{
+    public class Screenshot
+    {
+        private ResolveTexture2D screenshotRT;
+        private string _screenshotPath;
+
+        /// <summary>
+        /// Screenshots go to a "screenshots" folder beside the engine assembly, created if absent.
+        /// </summary>
+        public Screenshot()
+        {
+            _screenshotPath = typeof(Screenshot).Assembly.Location;
+
+            _screenshotPath = _screenshotPath.Substring(0, _screenshotPath.LastIndexOf("\\")) + "\\screenshots";
+
+            if(!Directory.Exists(_screenshotPath))
+                Directory.CreateDirectory(_screenshotPath);
+        }
+
+        public void TakeScreenshot(GraphicsDevice device)
+        {
+            Int32 w = device.PresentationParameters.BackBufferWidth;
+            Int32 h = device.PresentationParameters.BackBufferHeight;
+            // A new resolve texture is made per shot, since the save thread disposes the previous
+            // one.
+            screenshotRT = new ResolveTexture2D(device, w, h, 1, SurfaceFormat.Bgr32);
+
+            device.ResolveBackBuffer(screenshotRT);
+
+            // Encoding and writing the PNG run on a background thread to keep the frame loop
+            // going.
+            Thread thread = new Thread(ScreenshotThread);
+            thread.Start();
+        }
+
+        void ScreenshotThread()
+        {
+            if (!screenshotRT.IsDisposed)
+            {
+                String name = DateTime.Now.ToString("yyyyMMdd_HHmmss");
+                String baseName = name;
+
+                Int32 i = 1;
+                // A clash within the same second adds " (1)", " (2)" and so on.
+                while (File.Exists(String.Format("{0}\\{1}.png", _screenshotPath, name)))
+                {
+                    name = baseName + " (" + i + ")";
+                    i++;
+                }
+                string fileName = String.Format("{0}\\{1}.png", _screenshotPath, name);
+                screenshotRT.Save(fileName, ImageFileFormat.Png);
+                screenshotRT.Dispose();
+            }
+        }
+    }
+}

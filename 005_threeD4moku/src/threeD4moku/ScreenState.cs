@@ -1,0 +1,13 @@
+namespace threeD4moku
+{
+    /// <summary>
+    /// Visibility state of a screen.
+    /// </summary>
+    public enum ScreenState
+    {
+        Active,
+        Hidden
+    }
+
+
+}

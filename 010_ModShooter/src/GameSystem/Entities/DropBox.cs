@@ -1,0 +1,105 @@
+using ModShooter.GameSystem.SceneNodes;
+using System.Xml;
+using JigLibX.Collision;
+using System.IO;
+using Microsoft.Xna.Framework.Audio;
+using System.Collections.Generic;
+
+namespace ModShooter.GameSystem.Entities
+{
+    class DropBox : Item
+    {
+        private enum DropType { ACTION, BARREL };
+        private SoundEffect itemSoundEffect;
+        /// <summary>
+        /// Added to the player's inventory when the box is picked up.
+        /// </summary>
+        private Item _actionOrBarrel;
+
+        public Item actionOrBarrel
+        {
+            get
+            {
+                return _actionOrBarrel;
+            }
+
+            set
+            {
+                _actionOrBarrel = value;
+            }
+        }
+
+        public DropBox(GameManager gameManager) : base(gameManager) 
+        {
+            Name = "DropBox";
+        }
+
+        public override string ToString()
+        {
+            return GetType().ToString() + ": " + base.ToString();
+        }
+
+        protected override void LoadContent()
+        {
+            itemSoundEffect = GameManager.Content.Load<SoundEffect>(@"content\audio\itempickup");
+            base.LoadContent();
+        }
+
+        public override void LoadFromXml(XmlNode node)
+        {
+            // Must run before SceneNode is cast to PhysicalNode below.
+            base.LoadFromXml(node);
+
+            // Read drop type
+            XmlNode child = node.SelectSingleNode("drop");
+
+            // Must give the bodies owner external data...
+            ((PhysicalNode)SceneNode).Body.CollisionSkin.Owner.ExternalData = this;
+
+            // Add this entity's collisionCallbackFn as a callback event
+            ((PhysicalNode)SceneNode).Body.CollisionSkin.callbackFn += new CollisionCallbackFn(CollisionSkin_callbackFn);
+        }
+
+        /// <summary>
+        /// Writes no drop element; adding this to writtenEntities records it as saved.
+        /// </summary>
+        public override void WriteXml(TextWriter tw, IList<Entity> writtenEntities)
+        {
+            tw.WriteLine("<dropBox>");
+            tw.WriteLine("<name>" + Name + "</name>");
+            tw.WriteLine("<model>" + this.SceneNode.ModelPath + "</model>");
+            tw.WriteLine("<position>" + this.SceneNode.Position.X + "," + this.SceneNode.Position.Y + "," + this.SceneNode.Position.Z + "</position>");
+            tw.WriteLine("<scale>" + this.SceneNode.Scale + "</scale>");
+            tw.WriteLine("</dropBox>");
+            writtenEntities.Add(this);
+        }
+
+        /// <summary>
+        /// Either skin order can arrive, so both are checked; the ExternalData they test is set by
+        /// the LoadFromXml methods, which must run first.
+        /// </summary>
+        private bool CollisionSkin_callbackFn(CollisionSkin skin0, CollisionSkin skin1)
+        {
+            if (skin0.Owner.ExternalData is DropBox && skin1.Owner.ExternalData is FPSCamera)
+            {
+                itemSoundEffect.Play();
+
+                // The box is only marked for deletion, so removal happens later, outside the
+                // callback.
+                GameManager.SceneManager.Player.Inventory.Add(_actionOrBarrel);
+                ((DropBox)skin0.Owner.ExternalData).SceneNode.ToBeDeleted = true;
+            }
+            if (skin1.Owner.ExternalData is DropBox && skin0.Owner.ExternalData is FPSCamera)
+            {
+                itemSoundEffect.Play();
+
+                GameManager.SceneManager.Player.Inventory.Add(_actionOrBarrel);
+                ((DropBox)skin1.Owner.ExternalData).SceneNode.ToBeDeleted = true;
+                
+            }
+
+            return true;
+        }
+
+    }
+}
