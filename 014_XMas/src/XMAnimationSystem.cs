@@ -73,7 +73,7 @@ namespace XMas
 
         /// <summary>
         /// Assigning this passes the skeleton data to every clip node. It also sizes the three
-        /// matrix arrays from the first animation only.
+        /// matrix arrays from the bind pose, then from the first animation only.
         /// </summary>
         public CSkeletonData SkiningData
         {
@@ -92,6 +92,12 @@ namespace XMas
                     return;
 
                 _skinningDataValue = value;
+
+                // Sized from the bind pose first, so skeleton data without clips still updates.
+                int iBindBones = _skinningDataValue.bind_skeleton.Count;
+                _boneTransforms = new Matrix[iBindBones];
+                _worldTransforms = new Matrix[iBindBones];
+                _skinTransforms = new Matrix[iBindBones];
 
                 foreach (CSkeletonData.CAnimationData thisAnimation in _skinningDataValue.list_animations.Values)
                 {

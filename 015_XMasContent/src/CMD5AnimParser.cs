@@ -236,7 +236,8 @@ namespace XMasContent
                 CSkeletonData.CFramesData frame = createSkeletonByFrame(i);
                 current_animation.list_frames.Add(frame);
             }
-            current_animation.frame_rate = frame_rate;
+            // The file gives frames per second; the skeleton data keeps seconds per frame.
+            current_animation.frame_rate = 1.0f / frame_rate;
             skeleton_data.addAnimation(name, current_animation);
         }
     }

@@ -276,9 +276,9 @@ namespace XMasContent
                 SJointInfo joint_info = joints[index_joint];
 
                 if (index_joint < 9)
-                    bone.Name = "Bone0" + index_joint + 1;
+                    bone.Name = "Bone0" + (index_joint + 1);
                 else
-                    bone.Name = "Bone" + index_joint + 1;
+                    bone.Name = "Bone" + (index_joint + 1);
 
                 bone.Transform =
                     Matrix.CreateFromQuaternion(joint_info.orientation)

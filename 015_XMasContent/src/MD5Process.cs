@@ -108,7 +108,11 @@ namespace XMasContent
             IList<BoneContent> flatten_skeleton = MeshHelper.FlattenSkeleton(bind_pose);
             // Bind transforms are stored in flattened order, so position i corresponds to bone
             // index i.
-            foreach (BoneContent bone in flatten_skeleton) skeleton_data.bind_skeleton.Add(bone.Transform);
+            foreach (BoneContent bone in flatten_skeleton)
+            {
+                skeleton_data.bind_skeleton.Add(bone.Transform);
+                skeleton_data.inverse_bind_skeleton.Add(Microsoft.Xna.Framework.Matrix.Invert(bone.AbsoluteTransform));
+            }
 
             // Every .md5anim file in the model's folder is loaded, whatever its name. None are
             // searched in subfolders.

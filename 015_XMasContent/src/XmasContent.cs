@@ -117,16 +117,17 @@ namespace XMasContent
         #region Skinning Material
         public MaterialContent GetSkinningMaterial(string directory, MaterialContent material, ContentProcessorContext context)
         {
-            string new_dir = directory.ToLower();
+            string new_dir = directory;
             // A match at index 0 fails the > 0 test, so a path starting with "content" is not
-            // trimmed. The path is lowercased first, so "Content" also matches.
-            if (new_dir.IndexOf("content") > 0)
+            // trimmed. The search is on the lowercased path, so "Content" also matches; the path
+            // itself keeps its case, as file names are case-sensitive on Linux.
+            if (new_dir.ToLower().IndexOf("content") > 0)
             {
-                int parent_index = new_dir.IndexOf("content");
+                int parent_index = new_dir.ToLower().IndexOf("content");
                 // Cuts the path back to the first "content" folder, e.g.
                 // "c:\game\content\models\tree" becomes "c:\game\content", where SkinnedModel.fx
                 // is expected.
-                new_dir = new_dir.Substring(0, parent_index) + "content";
+                new_dir = new_dir.Substring(0, parent_index + "content".Length);
             }
                 
             EffectMaterialContent effectMaterial = new EffectMaterialContent();        

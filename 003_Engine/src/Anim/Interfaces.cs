@@ -14,7 +14,8 @@ namespace Engine.Anim
     Constant,
     Reset,
     Repeat,
-    Oscillate
+    Oscillate,
+    Cycle
   }
   #endregion
 
@@ -23,7 +24,8 @@ namespace Engine.Anim
   {
     Stepped,
     Linear,
-    CatmullRom
+    CatmullRom,
+    PowerIn
   }
   #endregion
 }

@@ -182,6 +182,7 @@ namespace Engine.Anim
                         time = lastTime;
                         break;
                     case Behaviour.Repeat:
+                    case Behaviour.Cycle:
                         // Repeat before the start counts back from the last key, for example keys
                         // 0..4 and time -1 give 3.
                         time = lastTime - (firstTime - time) % totalTime;
@@ -207,6 +208,7 @@ namespace Engine.Anim
                         if (time >= lastTime) time = firstTime;
                         break;
                     case Behaviour.Repeat:
+                    case Behaviour.Cycle:
                         time = firstTime + (time - firstTime) % totalTime;
                         break;
                     case Behaviour.Oscillate:
@@ -261,6 +263,13 @@ namespace Engine.Anim
                         float amount = (time - Times[i]) / delta;
                         return _linearInterpolator(Values[i], Values[i + 1], amount);
                     }
+                case Interpolation.PowerIn:
+                    {
+                        // Eases in: the amount is squared, so the value starts slowly and speeds
+                        // up toward the next key.
+                        float amount = (time - Times[i]) / (Times[i + 1] - Times[i]);
+                        return _linearInterpolator(Values[i], Values[i + 1], amount * amount);
+                    }
                 case Interpolation.CatmullRom:
                     {
                         int index0, index1, index2, index3;
@@ -299,9 +308,9 @@ namespace Engine.Anim
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith(";")) continue;
-                // Dots become commas, so the parse succeeds only under a culture with a comma
-                // decimal separator.
-                line = line.Replace('.', ',');
+                // Dots become the current culture's decimal separator, which the parses below
+                // use.
+                line = line.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                 var tokens = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (line.StartsWith("multiplier"))
                 {

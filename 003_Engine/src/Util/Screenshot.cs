@@ -17,7 +17,7 @@ namespace Engine.Util
         {
             _screenshotPath = typeof(Screenshot).Assembly.Location;
 
-            _screenshotPath = _screenshotPath.Substring(0, _screenshotPath.LastIndexOf("\\")) + "\\screenshots";
+            _screenshotPath = Path.Combine(Path.GetDirectoryName(_screenshotPath), "screenshots");
 
             if(!Directory.Exists(_screenshotPath))
                 Directory.CreateDirectory(_screenshotPath);
@@ -48,12 +48,12 @@ namespace Engine.Util
 
                 Int32 i = 1;
                 // A clash within the same second adds " (1)", " (2)" and so on.
-                while (File.Exists(String.Format("{0}\\{1}.png", _screenshotPath, name)))
+                while (File.Exists(Path.Combine(_screenshotPath, name + ".png")))
                 {
                     name = baseName + " (" + i + ")";
                     i++;
                 }
-                string fileName = String.Format("{0}\\{1}.png", _screenshotPath, name);
+                string fileName = Path.Combine(_screenshotPath, name + ".png");
                 screenshotRT.Save(fileName, ImageFileFormat.Png);
                 screenshotRT.Dispose();
             }

@@ -314,7 +314,7 @@ namespace Xbox360Game1
                 }
                 
             }
-            else if (GameOn && specialItems != null && specialItems.LiveItem.PhysicsBody.IsActive && specialItems.GetItemType() != ItemType.NOITEMSET)
+            else if (GameOn && specialItems != null && specialItems.LiveItem.PhysicsBody.IsActive && specialItems.GetItemType() != ItemType.None)
             {
                 //item collide
                 if (s2.Owner == specialItems.LiveItem.PhysicsBody)
@@ -346,7 +346,7 @@ namespace Xbox360Game1
 
             }
             //special items
-            else if (GameOn && specialItems != null && specialItems.GetItemType() == ItemType.NOITEMSET)
+            else if (GameOn && specialItems != null && specialItems.GetItemType() == ItemType.None)
             {
                 // While no item is set, returning false lets balls pass through the idle item
                 // body.

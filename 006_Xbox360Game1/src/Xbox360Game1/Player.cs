@@ -6,20 +6,6 @@ using Microsoft.Xna.Framework.Input;
 
 namespace Xbox360Game1
 {
-	/// <summary>
-	/// SpecialItems picks an item with (ItemType)(Next(maxitem)+1), so None must stay 0, Health 1,
-	/// and the order sets which items maxitem allows.
-	/// </summary>
-	public enum ItemType
-	{
-		None = 0,
-		Health = 1,
-		ColorChange = 2,
-		SuperBall = 3,
-		TripleShot = 4,
-		Repel = 5,
-		Explosion = 6
-	}
     /// <summary>
     /// One seat, human or AI. Tracks energy, shields, the active item and gamepad rumble.
     /// </summary>

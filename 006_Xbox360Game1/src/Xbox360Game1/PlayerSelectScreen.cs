@@ -527,7 +527,7 @@ namespace Xbox360Game1
                     {
                         txt = names[i] +
                             (ready[i] ? "\n\n          Ready" :
-                            upgrades[(int)cans[0]] == null ? "\n\n\n" + cans[i].ToString() : "");
+                            upgrades[(int)cans[i]] == null ? "\n\n\n" + cans[i].ToString() : "");
 
                         Vector2 readyPos = Vector2.Zero;
                         switch (i)
@@ -553,10 +553,10 @@ namespace Xbox360Game1
                         }
                         spriteBatch.DrawString(gameFont, ready[i] ? canceltxt : readytxt, readyPos, Color.Black);
 
-                        if (!ready[i] && upgrades[(int)cans[0]] != null)
+                        if (!ready[i] && upgrades[(int)cans[i]] != null)
                         {
                             spriteBatch.Draw(upgrades[(int)cans[i]], new Vector2(80, 120) + textPositions[i], null, Color.White, 0.0f,
-                                new Vector2(upgrades[(int)cans[i]].Width / 2, upgrades[(int)cans[0]].Height / 2), 0.5f,
+                                new Vector2(upgrades[(int)cans[i]].Width / 2, upgrades[(int)cans[i]].Height / 2), 0.5f,
                                 SpriteEffects.None, 0.0f);
                         }
                         pos = textPositions[i];

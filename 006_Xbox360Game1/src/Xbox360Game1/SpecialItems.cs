@@ -140,13 +140,13 @@ namespace Xbox360Game1
 			
 			itemCountdown = 2000.0f;
 			itemRotation = 0;
-			// r.Next(maxitem)+1 gives 1..maxitem. With maxitem 5, items run from Health to Repel,
-			// and Explosion (6) never appears.
+			// r.Next(maxitem)+1 gives 1..maxitem. With maxitem 5, items run from Health to TripleShot,
+			// and Repel (6) never appears.
 			liveItemType = (ItemType)(r.Next(maxitem) + 1);
 			appear.Play();
 
             // Sudden death gives a 1500 ms lifetime and halves the placement to -6..6. It also
-            // turns Health into ColorChange, so no healing spawns.
+            // turns Health into Explosion, so no healing spawns.
             if (SuddenDeath)
             {
                 itemCountdown = 1500.0f;

@@ -44,6 +44,7 @@ namespace ModShooter.GameScreens {
         }
         public override void UnloadContent() {
             ScreenManager.Game.Components.Remove(GameManager);
+            ScreenManager.Game.Components.Remove(GameManager.Console.Console);
             base.UnloadContent();
         }
         public override void HandleInput(InputState input) {
@@ -59,14 +60,9 @@ namespace ModShooter.GameScreens {
                 ScreenManager.AddScreen(new PauseScreen(GetTitle(), GetDetails(), this));
 
             }
-            // A connected gamepad takes precedence, so keyboard input is handled only when no pad
-            // is connected.
-            if (input.CurrentGamePadState.IsConnected) {
-                HandleGamePadInput(input);
-            }
-            else {
-                HandleKeyboardInput(input);
-            }
+            // The keyboard is read whether or not a pad is connected; the pad has no actions.
+            HandleGamePadInput(input);
+            HandleKeyboardInput(input);
             base.HandleInput(input);
         }
 

@@ -10,6 +10,7 @@ using System.Xml;
 using System.IO;
 using JigLibX.Math;
 using Microsoft.Xna.Framework.Audio;
+using XnaConsole;
 
 namespace ModShooter.GameSystem
 {

@@ -68,6 +68,8 @@ namespace ModShooter.GameSystem
             {
                 GameManager.SceneManager.Player.EquipWeapon(ToBeLoadedWeapon);
             }
+            ToBeLoadedHealth = -1;
+            ToBeLoadedWeapon = null;
         }
     }
 }

@@ -93,6 +93,15 @@ namespace ModShooter.ScreenSystem
             _menuSpriteFont = ScreenManager.ContentManager.Load<SpriteFont>("Content/Fonts/menuFont");
             CalculatePosition();
         }
+
+        /// <summary>
+        /// Lays the entries out again for a new viewport size; the subclasses' LoadContent reads
+        /// the borders from the viewport.
+        /// </summary>
+        public void Resized()
+        {
+            LoadContent();
+        }
         private void CalculatePosition()
         {
             // Work out where the center of the Pause Menu should be.

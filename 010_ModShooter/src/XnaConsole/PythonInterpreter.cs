@@ -9,6 +9,8 @@ using Microsoft.Xna.Framework.Input;
 using IronPython.Hosting;
 using IronPython.Modules;
 using IronPython.Compiler;
+using Microsoft.Scripting;
+using Microsoft.Scripting.Hosting;
 using System.IO;
 using ModShooter.GameSystem;
 using System.Xml;
@@ -28,32 +30,32 @@ namespace XnaConsole
         string multi;
 
         public XnaConsoleComponent Console;
-        PythonEngine PythonEngine;
+        ScriptEngine PythonEngine;
+        ScriptScope PythonScope;
         MemoryStream PythonOutput;
         System.Text.ASCIIEncoding ASCIIEncoder;
 
         public PythonInterpreter(GameManager gameManager, SpriteFont font)
             : base(gameManager.ScreenManager.Game)
         {
-            PythonEngine = new PythonEngine();
+            PythonEngine = Python.CreateEngine();
+            PythonScope = PythonEngine.CreateScope();
 
             PythonOutput = new MemoryStream();
             // Python print output is collected in memory and read back by getOutput after each
             // run.
-            PythonEngine.SetStandardOutput(PythonOutput);
+            PythonEngine.Runtime.IO.SetOutput(PythonOutput, System.Text.Encoding.ASCII);
 
             ASCIIEncoder = new System.Text.ASCIIEncoding();
 
-            ClrModule clr = PythonEngine.Import("clr") as ClrModule;
-            clr.AddReference("Microsoft.Xna.Framework");
-            clr.AddReference("Microsoft.Xna.Framework.Game");
+            PythonEngine.Runtime.LoadAssembly(typeof(Game).Assembly);
 
             
             // Brings the XNA namespaces into scope so console scripts can use their types without
             // qualifying them.
-            PythonEngine.Execute("from Microsoft.Xna.Framework import *");
-            PythonEngine.Execute("from Microsoft.Xna.Framework.Graphics import *");
-            PythonEngine.Execute("from Microsoft.Xna.Framework.Content import *");
+            PythonEngine.Execute("from Microsoft.Xna.Framework import *", PythonScope);
+            PythonEngine.Execute("from Microsoft.Xna.Framework.Graphics import *", PythonScope);
+            PythonEngine.Execute("from Microsoft.Xna.Framework.Content import *", PythonScope);
             
             multi = "";
             Console = new XnaConsoleComponent(gameManager.Game, font);
@@ -122,14 +124,14 @@ namespace XnaConsole
                     // the block open.
                     string temp = multi;
                     multi = "";
-                    PythonEngine.Execute(temp);
+                    PythonEngine.Execute(temp, PythonScope);
                     Console.WriteLine(this.getOutput());
                     Console.Prompt(Prompt, new InputHandler(this.Execute));
                     return;
                 }
                 else
                 {
-                    PythonEngine.Execute(input);
+                    PythonEngine.CreateScriptSourceFromString(input, SourceCodeKind.InteractiveCode).Execute(PythonScope);
                     Console.WriteLine(Console.Chomp(this.getOutput()));
                     Console.Prompt(Prompt, new InputHandler(this.Execute));
                     return;
@@ -304,8 +306,7 @@ namespace XnaConsole
 
         public void AddGlobal(string name, object value)
         {
-            // Throws if the name is already defined.
-            PythonEngine.Globals.Add(name, value);
+            PythonScope.SetVariable(name, value);
         }
     }
 }

@@ -41,11 +41,11 @@ namespace Engine.Graphics.Effects
 			this._entities = new List<Util.Pair<HardShadowEffect, IRenderable>>();
 			// Both effects are loaded through the renderer's content manager when the static
 			// singleton is first touched, so Renderer.Singleton must already be set up by then.
-			this._effect = Engine.Renderer.Singleton.Content.Load<Effect>("Shaders/HardShadow");
-			this._effectDarken = Engine.Renderer.Singleton.Content.Load<Effect>("Shaders/DarkenColor");
+			this._effect = Engine.Graphics.Renderer.Singleton.Content.Load<Effect>("Shaders/HardShadow");
+			this._effectDarken = Engine.Graphics.Renderer.Singleton.Content.Load<Effect>("Shaders/DarkenColor");
 
-			this._spriteBatch = new SpriteBatch(Engine.Renderer.Singleton.Device);
-			this._dev = Engine.Renderer.Singleton.Device;
+			this._spriteBatch = new SpriteBatch(Engine.Graphics.Renderer.Singleton.Device);
+			this._dev = Engine.Graphics.Renderer.Singleton.Device;
 
 			this._lightPositionParam = this._effect.Parameters["LightPosition"];
 			this._wvpLightParam = this._effect.Parameters["WvpLight"];

@@ -23,12 +23,12 @@ namespace Engine.Graphics.Effects2D
 
 
 		public GodRayEffect(string assetName)
-			: this(Engine.Renderer.Singleton.Content.Load<Texture2D>(assetName))
+			: this(Engine.Graphics.Renderer.Singleton.Content.Load<Texture2D>(assetName))
 		{
 		}
 
 		public GodRayEffect()
-			: this(null)
+			: this((Texture2D)null)
 		{
 			// Runs after the texture constructor, so a GodRayEffect with no texture starts with
 			// the non-compositing technique.

@@ -50,8 +50,16 @@ namespace ModShooter.GameSystem.Entities
             // Must run before SceneNode is cast to PhysicalNode below.
             base.LoadFromXml(node);
 
-            // Read drop type
+            // Read the dropped part: an action or barrel element, kept out of the scene
             XmlNode child = node.SelectSingleNode("drop");
+            if (child != null)
+            {
+                XmlNode part = child.FirstChild;
+                _actionOrBarrel = part.Name == "action" ? (Item)new Action(GameManager, 0, 0, ammoTypeEnum.SmallBullet, itemQualityEnum.Broken)
+                    : new Barrel(GameManager, barrelLengthEnum.Short, ammoTypeEnum.SmallBullet, itemQualityEnum.Broken);
+                _actionOrBarrel.LoadFromXml(part);
+                _actionOrBarrel.SceneNode.RemoveFromScene();
+            }
 
             // Must give the bodies owner external data...
             ((PhysicalNode)SceneNode).Body.CollisionSkin.Owner.ExternalData = this;
@@ -61,7 +69,8 @@ namespace ModShooter.GameSystem.Entities
         }
 
         /// <summary>
-        /// Writes no drop element; adding this to writtenEntities records it as saved.
+        /// Writes the part in a drop element when it has a scene node to write from; adding this to
+        /// writtenEntities records it as saved.
         /// </summary>
         public override void WriteXml(TextWriter tw, IList<Entity> writtenEntities)
         {
@@ -70,6 +79,12 @@ namespace ModShooter.GameSystem.Entities
             tw.WriteLine("<model>" + this.SceneNode.ModelPath + "</model>");
             tw.WriteLine("<position>" + this.SceneNode.Position.X + "," + this.SceneNode.Position.Y + "," + this.SceneNode.Position.Z + "</position>");
             tw.WriteLine("<scale>" + this.SceneNode.Scale + "</scale>");
+            if (_actionOrBarrel != null && _actionOrBarrel.SceneNode != null)
+            {
+                tw.WriteLine("<drop>");
+                _actionOrBarrel.WriteXml(tw, writtenEntities);
+                tw.WriteLine("</drop>");
+            }
             tw.WriteLine("</dropBox>");
             writtenEntities.Add(this);
         }

@@ -106,6 +106,12 @@ namespace ModShooter.GameSystem.Entities {
                 db.LoadFromXml(damageBoxNode);
             }
 
+            XmlNodeList dropBoxList = entities.SelectNodes("dropBox");
+            foreach (XmlNode dropBoxNode in dropBoxList) {
+                DropBox db = new DropBox(GameManager);
+                db.LoadFromXml(dropBoxNode);
+            }
+
             XmlNodeList healthBoxList = entities.SelectNodes("healthBox");
             foreach (XmlNode healthBoxNode in healthBoxList) {
                 HealthBox hb = new HealthBox(GameManager);

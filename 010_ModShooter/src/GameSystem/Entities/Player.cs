@@ -268,7 +268,7 @@ namespace ModShooter.GameSystem.Entities
                 equippedWeapon.Show();
                 // The yaw is shifted by a quarter turn to match the model's axes, and the pitch is
                 // applied as negative roll.
-                equippedWeapon.SceneNode.Body.Orientation = Matrix.CreateFromYawPitchRoll(GameManager.SceneManager.Camera.Rotation.Y - (float)Math.PI / 2f, 0, -1f * GameManager.SceneManager.Camera.Rotation.X);
+                ((SceneNodes.PhysicalNode)equippedWeapon.SceneNode).Body.Orientation = Matrix.CreateFromYawPitchRoll(GameManager.SceneManager.Camera.Rotation.Y - (float)Math.PI / 2f, 0, -1f * GameManager.SceneManager.Camera.Rotation.X);
             }
         }
 

@@ -20,8 +20,8 @@ namespace ModShooter.GameSystem.Entities
         private const int pelletsPerShotgun = 8;
 
         /// <summary>
-        /// These are only set by the action and barrel constructor. The default constructor and
-        /// LoadFromXml leave them at 0.
+        /// Computed from the action and barrel, by that constructor and by LoadFromXml. The default
+        /// constructor leaves them at 0.
         /// </summary>
         protected int fireRate; //total fire rate with respect to action and barrel
         protected int ammoCapacity; //total ammo capacity with respect to action and barrel
@@ -123,8 +123,8 @@ namespace ModShooter.GameSystem.Entities
         public bool CanIShootNow(GameTime gameTime, bool firstClick)
         {
             // Shots must be spaced more than 1000 / fireRate ms apart. At 4 shots per second that
-            // is over 250 ms. A fireRate of 0, as after an XML load, gives infinity and firing is
-            // never allowed.
+            // is over 250 ms. A fireRate of 0, as with the default constructor, gives infinity and
+            // firing is never allowed.
             if (gameTime.TotalRealTime.TotalMilliseconds - lastShootTime.TotalMilliseconds > (1000f / this.fireRate))
                 if (this.isAuto || firstClick)
                     return true;
@@ -229,8 +229,8 @@ namespace ModShooter.GameSystem.Entities
         }
 
         /// <summary>
-        /// Loading sets the action and barrel but does not recompute fireRate, ammoCapacity,
-        /// damage, ammo or isAuto.
+        /// Loading sets the action and barrel and computes the stats from them as the constructor
+        /// does.
         /// </summary>
         public override void LoadFromXml(XmlNode node)
         {
@@ -286,6 +286,11 @@ namespace ModShooter.GameSystem.Entities
                     // The parts are hidden so that only the weapon's own model shows in the scene.
                     this.action.Hide();
                     this.barrel.Hide();
+                    fireRate = action.FireRate;
+                    ammoCapacity = action.AmmoCapacity;
+                    damage = (int)(AmmoType.Damage(action.AmmoType) * ItemQuality.Modifier(action.Quality) * BarrelLength.DamageMod(barrel.Length));
+                    ammo = ammoCapacity;
+                    isAuto = action.IsAuto;
         }
 
         public override void WriteXml(TextWriter tw, System.Collections.Generic.IList<Entity> writtenEntities)

@@ -1,0 +1,10 @@
+// Stand-in for XNA's GamerPrivilegeSetting.
+namespace Microsoft.Xna.Framework.GamerServices
+{
+    public enum GamerPrivilegeSetting
+    {
+        Blocked,
+        Everyone,
+        FriendsOnly
+    }
+}

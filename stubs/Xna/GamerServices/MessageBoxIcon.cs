@@ -1,0 +1,11 @@
+// Stand-in for XNA's MessageBoxIcon: the icon of a Guide message box.
+namespace Microsoft.Xna.Framework.GamerServices
+{
+    public enum MessageBoxIcon
+    {
+        None,
+        Error,
+        Warning,
+        Alert
+    }
+}

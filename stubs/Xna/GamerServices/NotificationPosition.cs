@@ -1,0 +1,16 @@
+// Stand-in for XNA's NotificationPosition: where Guide notifications would appear (kept only).
+namespace Microsoft.Xna.Framework.GamerServices
+{
+    public enum NotificationPosition
+    {
+        TopLeft,
+        TopCenter,
+        TopRight,
+        CenterLeft,
+        Center,
+        CenterRight,
+        BottomLeft,
+        BottomCenter,
+        BottomRight
+    }
+}

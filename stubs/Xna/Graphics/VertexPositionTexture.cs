@@ -1,0 +1,26 @@
+// Stand-in for the XNA Framework 3.1 VertexPositionTexture vertex type.
+using System.Runtime.InteropServices;
+
+namespace Microsoft.Xna.Framework.Graphics
+{
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct VertexPositionTexture
+    {
+        public Vector3 Position;
+        public Vector2 TextureCoordinate;
+
+        public static readonly VertexElement[] VertexElements = new VertexElement[]
+        {
+            new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
+            new VertexElement(0, 12, VertexElementFormat.Vector2, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0)
+        };
+
+        public const int SizeInBytes = 20;
+
+        public VertexPositionTexture(Vector3 position, Vector2 textureCoordinate)
+        {
+            Position = position;
+            TextureCoordinate = textureCoordinate;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for XNA's AvailableNetworkSession: a session found by NetworkSession.Find (none are found here).
+namespace Microsoft.Xna.Framework.Net
+{
+    public sealed class AvailableNetworkSession
+    {
+        internal AvailableNetworkSession(string hostGamertag)
+        {
+            HostGamertag = hostGamertag;
+        }
+
+        public string HostGamertag { get; private set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for XNA's NetworkSessionEndReason.
+namespace Microsoft.Xna.Framework.Net
+{
+    public enum NetworkSessionEndReason
+    {
+        ClientSignedOut,
+        HostEndedSession,
+        RemovedByHost,
+        Disconnected
+    }
+}

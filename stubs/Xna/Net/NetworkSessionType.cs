@@ -1,0 +1,11 @@
+// Stand-in for XNA's NetworkSessionType.
+namespace Microsoft.Xna.Framework.Net
+{
+    public enum NetworkSessionType
+    {
+        Local,
+        SystemLink,
+        PlayerMatch,
+        Ranked
+    }
+}

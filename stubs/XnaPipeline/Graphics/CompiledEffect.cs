@@ -1,0 +1,24 @@
+// Stand-in for XNA 3.1's Microsoft.Xna.Framework.Graphics.CompiledEffect: the code and the
+// messages of a compiled effect, as the content pipeline's effect processors give it.
+namespace Microsoft.Xna.Framework.Graphics
+{
+    public struct CompiledEffect
+    {
+        private readonly byte[] compiledCode;
+        private readonly string errorsAndWarnings;
+
+        public CompiledEffect(byte[] compiledEffectCode, string errorsAndWarnings)
+        {
+            compiledCode = compiledEffectCode;
+            this.errorsAndWarnings = errorsAndWarnings;
+        }
+
+        public string ErrorsAndWarnings { get { return errorsAndWarnings; } }
+        public bool Success { get { return compiledCode != null && compiledCode.Length > 0; } }
+
+        public byte[] GetEffectCode()
+        {
+            return compiledCode;
+        }
+    }
+}

@@ -1,0 +1,227 @@
+using System.IO;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Xbox360Game1;
+using Xunit;
+
+namespace CannoBlast.Tests
+{
+    /// <summary>Issue 3: from the splash screen through single-player rounds to the trophy.</summary>
+    public class MatchTests : GameTest
+    {
+        [Fact]
+        public void Boot_ShowsSplashWithSongThenTitle()
+        {
+            Tick();
+            Assert.True(Drawn("tex Images/MenuTextures/RHLogo"));
+            Assert.True(Recorded("music Audio/Music/cannoblast"));
+
+            BootToTitle();
+            Assert.True(Drawn("tex Images/XBOXGlyphs/xboxControllerStart"));
+            Assert.NotNull(Screen<BackgroundScreen>());
+        }
+
+        [Fact]
+        public void Title_EnterClaimsPadSignsInAndOpensMainMenu()
+        {
+            BootToTitle();
+            Press("Enter");
+            Tick(40);
+
+            Assert.True(Recorded("guide ShowSignIn"));
+            Assert.Equal("Player1", Gamer.SignedInGamers[PlayerIndex.One].Gamertag);
+            Assert.Equal(PlayerIndex.One, Screen<MainMenuScreen>().ControllingPlayer);
+            Assert.True(Drawn("text \"Single Player\""));
+            Assert.Null(Screen<TitleScreen>());
+        }
+
+        [Fact]
+        public void SinglePlayerSetup_ChoicesGoToTheBoard()
+        {
+            BootToMainMenu();
+            Press("Pad1.A");
+            Assert.True(TickUntil(() => Drawn("text \"Arena Shape\""), 200));
+
+            // Each row: A locks it, the stick changes it, B unlocks it, down moves on.
+            foreach (string row in new[] { "arena shape", "difficulty", "upgrade" })
+            {
+                Press("Pad1.A");
+                Assert.True(Drawn("Left or right to change " + row));
+                Press("Pad1.LeftX=1");
+                Press("Pad1.B");
+                Press("Pad1.DPadDown");
+            }
+            Press("Pad1.X");                // the fire button row takes the next button pressed
+            Press("Pad1.DPadDown");
+            Press("Pad1.A");
+            Press("Pad1.LeftX=1");          // Lime -> Yellow
+            Press("Pad1.B");
+            Press("Pad1.DPadDown");
+            Assert.True(Drawn("text \"Start the game?\""));
+            Press("Pad1.A");
+
+            Assert.True(TickUntil(() => Drawn("text \"Starting in"), 200));
+            GameBoardScreen board = Screen<GameBoardScreen>();
+            Assert.Equal(2, board.Type);
+            Assert.Equal(1, board.Level);
+            Assert.Equal(CannonType.Shield1, board.Players[0].myCannon.myType);
+            Assert.Equal(Buttons.X, board.Players[0].myFireButton);
+            Assert.Equal(Color.Yellow, board.Players[0].myColor);
+            Assert.False(board.Players[1].PlayerControlled);
+        }
+
+        [Fact]
+        public void Match_HumanFiresStarChangesColourGoalCostsEnergyLastOneWins()
+        {
+            GameBoardScreen board = StartBoard();
+            Star star = Manager.StarManager.Stars[0];
+            star.PhysicsBody.MoveTo(new Vector3(0, 14, 5), Matrix.Identity);
+            star.PhysicsBody.Velocity = Vector3.Zero;
+
+            // Straight ahead from the +Z seat, fired with A.
+            Press("Pad1.A Pad1.LeftY=1");
+            Assert.True(TickUntil(() => star.GetColor() == Color.Lime.ToVector3(), 60));
+
+            Shoot(1);
+            Assert.Equal(90, board.Players[1].MyEnergy);
+            Tick();
+            Assert.True(Drawn("text \"90\""));
+
+            Win(board);
+            Assert.Same(board.Players[0], board.GameStats.WinningPlayer);
+            Assert.True(Drawn("text \"W    I    N    N    E    R\""));
+            Assert.True(Drawn("text \"Player1\" (640,340)"));
+            Assert.Equal(5, ScreenRecord.Frame.Count(x => x.StartsWith("tex Images/AwardTextures/largeblast")));
+        }
+
+        [Fact]
+        public void Goals_OwnColourIsFreeShieldAbsorbsOneHit()
+        {
+            GameBoardScreen board = StartBoard(1, CannonType.Shield1);
+
+            Shoot(0, Color.Lime.ToVector3());
+            Assert.Equal(100, board.Players[0].MyEnergy);
+            Shoot(0);
+            Assert.Equal(100, board.Players[0].MyEnergy);
+            Assert.Equal(0, board.Players[0].Shield);
+            Shoot(0);
+            Assert.Equal(90, board.Players[0].MyEnergy);
+        }
+
+        [Fact]
+        public void PowerUp_ShootingTheBoxGivesItsItem()
+        {
+            GameBoardScreen board = StartBoard();
+            SpecialItems items = Manager.BallManager.specialItems;
+            Assert.True(TickUntil(() => items.GetItemType() != ItemType.None, 400));
+            ItemType type = items.GetItemType();
+            board.Players[0].MyEnergy = 50;
+
+            Vector3 at = items.LiveItem.PhysicsBody.Position;
+            Manager.BallManager.FireBall(at + new Vector3(0, 0, 4), Vector3.Forward * 60, Color.Lime.ToVector3());
+            Tick(3);
+
+            Assert.Equal(ItemType.None, items.GetItemType());
+            Assert.Equal((int)type, board.Players[0].itemindex);
+            Assert.True(Drawn("tex Images/ItemTextures/" + (type == ItemType.Health ? "health" : "explosion")));
+            if (type == ItemType.Health)
+                Assert.Equal(70, board.Players[0].MyEnergy);
+        }
+
+        [Fact]
+        public void SuddenDeath_HumanOutCallsItWithA()
+        {
+            GameBoardScreen board = StartBoard();
+            board.Players[0].MyEnergy = 0;
+            Tick(2);
+            Assert.True(Drawn("text \"Sudden Death\""));
+            Assert.False(board.GameStats.SuddenDeath);
+
+            Press("Pad1.A");
+            Assert.True(board.GameStats.SuddenDeath);
+            Assert.Equal(ItemType.Repel, board.Players[0].myItem);
+            Assert.True(Drawn("tex Images/HUDTextures/suddendeath"));
+        }
+
+        [Fact]
+        public void SuddenDeath_StartsBelowThreePlayersAndDoublesHits()
+        {
+            GameBoardScreen board = StartBoard();
+            board.Players[2].MyEnergy = 0;
+            board.Players[3].MyEnergy = 0;
+            Tick(2);
+            Assert.True(board.GameStats.SuddenDeath);
+
+            Shoot(1);
+            Assert.Equal(80, board.Players[1].MyEnergy);
+        }
+
+        [Fact]
+        public void Pause_StartOpensMenuResumeOrQuitToMainMenu()
+        {
+            StartBoard();
+            Press("Pad1.Start");
+            Assert.NotNull(Screen<PauseMenuScreen>());
+            Assert.False(Manager.ActivatePhysics);
+            Tick(30);
+            Assert.True(Drawn("text \"Resume Game\""));
+
+            Press("Pad1.A");
+            Assert.True(TickUntil(() => Screen<PauseMenuScreen>() == null, 60));
+            Tick();
+            Assert.True(Manager.ActivatePhysics);
+
+            Press("Pad1.Start");
+            Press("Pad1.DPadDown");
+            Press("Pad1.A");
+            Assert.True(TickUntil(() => Screen<MainMenuScreen>() != null, 120));
+            Assert.Null(Screen<GameBoardScreen>());
+            Assert.NotNull(Screen<BackgroundScreen>());
+        }
+
+        [Fact]
+        public void Results_AfterRoundThenNextBoardWithOneMoreStar()
+        {
+            GameBoardScreen board = StartBoard();
+            Win(board);
+            Press("Pad1.A");
+            Assert.NotNull(Screen<SingleplayerResultsScreen>());
+            Tick(2);
+            Assert.True(Drawn("text \"Continue\""));
+            Assert.True(Drawn("text \"Player1\n\nPoints: 100\""));
+
+            Press("Pad1.A");
+            Assert.True(TickUntil(() => Screen<GameBoardScreen>() != null, 120));
+            Assert.Equal(2, Screen<GameBoardScreen>().Level);
+            Assert.Equal(2, Manager.StarManager.Stars.Count(s => !s.PhysicsBody.Immovable));
+        }
+
+        [Fact]
+        public void Trophy_AfterFourthRoundInFullVersionThenTitle()
+        {
+            Guide.SimulateTrialMode = false;
+            GameBoardScreen board = StartBoard();
+            for (int round = 1; round <= 4; round++)
+            {
+                Assert.Equal(round, board.Level);
+                Win(board);
+                Press("Pad1.A");
+                Press("Pad1.A");
+                Assert.True(TickUntil(() => Screen<GameBoardScreen>() != null && Screen<GameBoardScreen>() != board || Screen<TrophyAwardScreen>() != null, 200));
+                board = Screen<GameBoardScreen>();
+                if (board != null)
+                    Assert.True(TickUntil(() => board.GameStats.GameStarted, 300));
+            }
+            Assert.Null(Screen<UpsellScreen>());
+            Tick(2);
+            Assert.True(Drawn("text \"Crown Medal Awarded To Player1\""));
+            Assert.Equal("505", Manager.Saver.GetSave("Player1").SquareMedals);
+
+            Press("Pad1.A");
+            Assert.True(TickUntil(() => Screen<TitleScreen>() != null, 120));
+        }
+    }
+}

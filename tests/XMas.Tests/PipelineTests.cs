@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Content.Pipeline;
+using Microsoft.Xna.Framework.Content.Pipeline.Graphics;
+using Microsoft.Xna.Framework.Content.Pipeline.Processors;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace XMas.Tests
+{
+    [Collection("XMas")]
+    public class PipelineTests
+    {
+        public PipelineTests()
+        {
+            TestData.Prepare();
+        }
+
+        // Job 1: a Cal3D model (.csf, .cmf, .caf, texture) builds into a model whose Tag is the
+        // skeleton data with its bind pose and clips.
+        [Fact]
+        public void Cal3DModelBuildsWithSkeletonDataInTag()
+        {
+            string src = TestData.NewFolder(), outDir = TestData.NewFolder();
+            string csf = TestData.WriteCal3DModel(src);
+
+            PipelineBuilder.Build(csf, "Hero", "CCald3DImporter", "CCald3DProcess", outDir, null, null);
+            Model model = TestData.Content(outDir).Load<Model>("Hero");
+
+            CSkeletonData data = Assert.IsType<CSkeletonData>(model.Tag);
+            Assert.Equal(2, data.bind_skeleton.Count);
+            Assert.Equal(new Vector3(0, 0, -1), data.inverse_bind_skeleton[1].Translation);
+            CSkeletonData.CAnimationData walk = data.list_animations["walk"];
+            Assert.Equal(0.25f, walk.frame_rate);
+            Assert.Equal(4, walk.list_frames.Count);
+            Assert.Equal(0, walk.list_frames[2].list_skeleton[1].parent);
+            Assert.NotEqual(Matrix.Identity, data.worldModelTransform);
+
+            // root node, the mesh and both bones; the mesh part's vertices carry the skinning
+            ModelMeshPart part = model.Meshes[0].MeshParts[0];
+            Assert.Equal(new[] { "Bone0", "Bone1" }, model.Bones.Select(b => b.Name).Where(n => n != null && n.StartsWith("Bone")));
+            Assert.Equal(1, part.PrimitiveCount);
+            Assert.Contains(part.VertexDeclaration.GetVertexElements(), e => e.VertexElementUsage == VertexElementUsage.BlendWeight);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(src, "SkinnedModel.fx")), part.Effect.EffectCode);
+            Assert.IsType<Texture2D>(part.Effect.Parameters["Texture"].Value);
+        }
+
+        // Job 2: an MD5 model and its .md5anim clips.
+        [Fact]
+        public void Md5ModelBuildsWithItsAnimation()
+        {
+            string outDir = TestData.NewFolder();
+            string mesh = Path.Combine(TestData.DataDir, "md5", "robot.md5mesh");
+
+            PipelineBuilder.Build(mesh, "Robot", "MD5Importer", "MD5Process", outDir, null, null);
+            Model model = TestData.Content(outDir).Load<Model>("Robot");
+
+            CSkeletonData data = (CSkeletonData)model.Tag;
+            Assert.Equal(2, data.bind_skeleton.Count);
+            Assert.Equal(2, data.inverse_bind_skeleton.Count);
+            Assert.Equal(new Vector3(-1, 0, 0), data.inverse_bind_skeleton[1].Translation);
+            CSkeletonData.CAnimationData wave = data.list_animations["wave"];
+            Assert.Equal(0.25f, wave.frame_rate, 5);
+            Assert.Equal(4, wave.list_frames.Count);
+            Assert.Equal(0.70711f, wave.list_frames[2].list_skeleton[1].oriented.X, 4);
+            // bind bones are named as the weights name them
+            Assert.True(model.Bones.TryGetValue("Bone02", out ModelBone arm));
+            Assert.Equal("Bone01", arm.Parent.Name);
+            Assert.Equal(2, model.Meshes[0].MeshParts[0].PrimitiveCount);
+
+            // animated through the system: the arm turns about X by 90 degrees at frame 2
+            XMAnimationSystem system = new XMAnimationSystem();
+            AnimNode_Start start = new AnimNode_Start();
+            AnimNode_Animation clip = new AnimNode_Animation { AnimationName = "wave" };
+            system.AddNode(start);
+            system.AddNode(clip);
+            system.LinkTwoNodes(start, 0, clip);
+            system.SkiningData = data;
+            system.Update(TimeSpan.FromSeconds(0.5));
+            Assert.Equal(2, clip.CurrentKeyframe);
+            Assert.Equal(2, system.GetSkinTransforms().Length);
+        }
+
+        // Job 3: the FBX processor on a skeleton with animations; XNA's FBX importer can't be had.
+        [Fact]
+        public void FbxProcessorTurnsAnimationsIntoClips()
+        {
+            string dir = TestData.NewFolder();
+            NodeContent root = new NodeContent { Name = "Scene", Identity = new ContentIdentity(Path.Combine(dir, "man.fbx")) };
+            BoneContent hip = new BoneContent { Name = "Hip" };
+            BoneContent leg = new BoneContent { Name = "Leg", Transform = Matrix.CreateTranslation(0, -1, 0) };
+            hip.Children.Add(leg);
+            root.Children.Add(hip);
+
+            MeshBuilder builder = MeshBuilder.StartMesh("body");
+            builder.SetMaterial(new BasicMaterialContent());
+            int weights = builder.CreateVertexChannel<BoneWeightCollection>(VertexChannelNames.Weights());
+            for (int i = 0; i < 3; i++)
+            {
+                int p = builder.CreatePosition(i, -i, 0);
+                BoneWeightCollection w = new BoneWeightCollection { new BoneWeight(i == 0 ? "Hip" : "Leg", 1) };
+                builder.SetVertexChannelData(weights, w);
+                builder.AddTriangleVertex(p);
+            }
+            root.Children.Add(builder.FinishMesh());
+
+            AnimationContent kick = new AnimationContent { Duration = TimeSpan.FromSeconds(1) };
+            foreach (string bone in new[] { "Hip", "Leg" })
+            {
+                AnimationChannel channel = new AnimationChannel();
+                for (int k = 0; k < 2; k++)
+                    channel.Add(new AnimationKeyframe(TimeSpan.FromSeconds(k * 0.5), Matrix.CreateTranslation(0, bone == "Hip" ? k : -1, 0)));
+                kick.Channels.Add(bone, channel);
+            }
+            hip.Animations.Add("kick", kick);
+
+            ModelContent model = (ModelContent)PipelineBuilder.BuildContent(root, "Man", "SkinnedModelProcessor", dir,
+                new OpaqueDataDictionary { { "IncludeShader", false } }, null);
+
+            CSkeletonData data = (CSkeletonData)model.Tag;
+            CSkeletonData.CAnimationData clip = data.list_animations["kick"];
+            Assert.Equal(0.5f, clip.frame_rate);
+            Assert.Equal(2, clip.list_frames.Count);
+            Assert.Equal(new Vector3(0, 1, 0), clip.list_frames[1].list_skeleton[0].pos);
+            Assert.Equal(0, clip.list_frames[1].list_skeleton[1].parent);
+            Assert.Equal(new Vector3(0, 1, 0), data.inverse_bind_skeleton[1].Translation);
+            Assert.IsType<CSkeletonData>(TestData.Content(dir).Load<Model>("Man").Tag);
+
+            string fbx = Path.Combine(dir, "man.fbx");
+            File.WriteAllText(fbx, "; FBX 6.1.0 project file");
+            InvalidContentException e = Assert.Throws<InvalidContentException>(() =>
+                PipelineBuilder.Build(fbx, "Fbx", "FbxImporter", "SkinnedModelProcessor", dir, null, null));
+            Assert.Contains("FBX SDK", e.Message);
+        }
+
+        // Job 4: skeleton data written to .xnb and read back through the readers (every member
+        // and every one of the four types).
+        [Fact]
+        public void SkeletonDataRoundTripsThroughXnb()
+        {
+            string dir = TestData.NewFolder();
+            CSkeletonData data = TestData.Skeleton(TestData.Clip("idle", 0.1f, 1, 2), TestData.Clip("run", 0.05f, 3));
+            data.worldModelTransform = Matrix.CreateRotationX(0.5f);
+            data.bind_skeleton[1] = Matrix.CreateTranslation(1, 2, 3);
+            data.list_animations["idle"].list_frames[1].list_skeleton[1].oriented = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, 1);
+            data.normals.Add(Vector3.UnitY);
+            data.tangents.Add(Vector3.UnitX);
+            data.binormals.Add(Vector3.UnitZ);
+
+            PipelineBuilder.BuildContent(data, "Skeleton", "PassThroughProcessor", dir, null, null);
+            CSkeletonData read = TestData.Content(dir).Load<CSkeletonData>("Skeleton");
+
+            Assert.Equal(data.worldModelTransform, read.worldModelTransform);
+            Assert.Equal(data.bind_skeleton, read.bind_skeleton);
+            Assert.Equal(data.inverse_bind_skeleton, read.inverse_bind_skeleton);
+            Assert.Equal(data.normals, read.normals);
+            Assert.Equal(data.tangents, read.tangents);
+            Assert.Equal(data.binormals, read.binormals);
+            Assert.Equal(new[] { "idle", "run" }, read.list_animations.Keys);
+            foreach (string name in data.list_animations.Keys)
+            {
+                CSkeletonData.CAnimationData a = data.list_animations[name], b = read.list_animations[name];
+                Assert.Equal(a.frame_rate, b.frame_rate);
+                Assert.Equal(a.list_frames.Count, b.list_frames.Count);
+                for (int f = 0; f < a.list_frames.Count; f++)
+                    for (int n = 0; n < 2; n++)
+                    {
+                        CSkeletonData.CSkeletonNode x = a.list_frames[f].list_skeleton[n], y = b.list_frames[f].list_skeleton[n];
+                        Assert.Equal(x.pos, y.pos);
+                        Assert.Equal(x.oriented, y.oriented);
+                        Assert.Equal(x.parent, y.parent);
+                    }
+            }
+        }
+
+        // Job 7: an .fx file compiled by MyEffectProcessor through the fxc stand-in.
+        [Fact]
+        public void EffectCompilesThroughFxc()
+        {
+            string dir = TestData.NewFolder();
+            string fx = Path.Combine(TestData.DataDir, "md5", "SkinnedModel.fx");
+
+            PipelineBuilder.Build(fx, "Skinned", "EffectImporter", "MyEffectProcessor", dir, null, null);
+
+            Effect effect = TestData.Content(dir).Load<Effect>("Skinned");
+            Assert.Equal(Encoding.UTF8.GetBytes(File.ReadAllText(fx)), effect.EffectCode);
+        }
+
+        [Fact]
+        public void Md5VersionOtherThanTenIsRefused()
+        {
+            string dir = TestData.NewFolder();
+            string mesh = Path.Combine(dir, "old.md5mesh");
+            File.WriteAllText(mesh, "MD5Version 6\nnumJoints 0\nnumMeshes 0\n");
+            InvalidContentException e = Assert.Throws<InvalidContentException>(() =>
+                PipelineBuilder.Build(mesh, "Old", "MD5Importer", "MD5Process", dir, null, null));
+            Assert.Contains("not 6", e.Message);
+        }
+
+        [Fact]
+        public void WeightOnBoneMissingFromSkeletonFailsTheBuild()
+        {
+            NodeContent root = new NodeContent { Identity = new ContentIdentity("x.fbx") };
+            root.Children.Add(new BoneContent { Name = "Hip" });
+            MeshBuilder builder = MeshBuilder.StartMesh("body");
+            int weights = builder.CreateVertexChannel<BoneWeightCollection>(VertexChannelNames.Weights());
+            builder.SetVertexChannelData(weights, new BoneWeightCollection { new BoneWeight("Tail", 1) });
+            for (int i = 0; i < 3; i++)
+                builder.AddTriangleVertex(builder.CreatePosition(i, 0, i * i));
+            root.Children.Add(builder.FinishMesh());
+
+            InvalidContentException e = Assert.Throws<InvalidContentException>(() =>
+                PipelineBuilder.BuildContent(root, "Bad", "ModelProcessor", TestData.NewFolder(), null, null));
+            Assert.Contains("'Tail'", e.Message);
+        }
+    }
+}
