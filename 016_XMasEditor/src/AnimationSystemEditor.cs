@@ -19,6 +19,9 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 
 using WinFormsContentLoading;
+using Point = System.Drawing.Point;
+using Rectangle = System.Drawing.Rectangle;
+using Color = System.Drawing.Color;
 
 
 namespace XMasEditor
@@ -242,8 +245,8 @@ namespace XMasEditor
                 _ContentBuilder.Add(strPath, "Model", "FbxImporter", "SkinnedModelProcessor");
             }
             string vPathwayExe = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            System.IO.File.Copy(vPathwayExe + ".\\Content\\SkinnedModel.xnb", _ContentBuilder.BuildDirectory + "\\SkinnedModel.xnb", true);
-            System.IO.File.Copy(vPathwayExe + ".\\Content\\SkinnedModel.fx", _ContentBuilder.BuildDirectory + "\\SkinnedModel.fx", true);
+            System.IO.File.Copy(Path.Combine(vPathwayExe, "Content/SkinnedModel.xnb"), Path.Combine(_ContentBuilder.BuildDirectory, "SkinnedModel.xnb"), true);
+            System.IO.File.Copy(Path.Combine(vPathwayExe, "Content/SkinnedModel.fx"), Path.Combine(_ContentBuilder.BuildDirectory, "SkinnedModel.fx"), true);
             
             string message = _ContentBuilder.Build();
             _controlParent.Refresh();
@@ -269,7 +272,7 @@ namespace XMasEditor
             _ContentManager.RootDirectory = System.IO.Path.GetDirectoryName(strPath);
             string vContentFile = System.IO.Path.GetFileNameWithoutExtension(strPath);
             string vPathwayExe = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            System.IO.File.Copy(vPathwayExe + ".\\Content\\SkinnedModel.xnb", _ContentManager.RootDirectory + "\\SkinnedModel.xnb", true);
+            System.IO.File.Copy(Path.Combine(vPathwayExe, "Content/SkinnedModel.xnb"), Path.Combine(_ContentManager.RootDirectory, "SkinnedModel.xnb"), true);
             try
             {
                 _CurrentModel = _ContentManager.Load<Model>(vContentFile);
@@ -279,7 +282,7 @@ namespace XMasEditor
                 _CurrentModel = null;
                 MessageBox.Show(e.Message + "\r\n" + e.InnerException, "Load fails");
             }
-            System.IO.File.Delete(_ContentManager.RootDirectory + "\\SkinnedModel.xnb");
+            System.IO.File.Delete(Path.Combine(_ContentManager.RootDirectory, "SkinnedModel.xnb"));
         }
 
         // Scrollea todos los controles
@@ -625,6 +628,7 @@ namespace XMasEditor
                         XmlReaderSettings vSettings = new XmlReaderSettings();
                         vSettings.DtdProcessing = DtdProcessing.Prohibit;
                         vSettings.XmlResolver = null;
+                        vSettings.IgnoreWhitespace = true;
                         XmlReader vReader = XmlReader.Create(TestFileStream, vSettings);
                         _XMAnimationSystem = (XMAnimationSystem)deserializer.Deserialize(vReader);
                         

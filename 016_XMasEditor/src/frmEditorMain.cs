@@ -12,6 +12,9 @@ using Microsoft.Xna.Framework.Content;
 
 using AnimationControls;
 using XMas;
+using Point = System.Drawing.Point;
+using Rectangle = System.Drawing.Rectangle;
+using Color = System.Drawing.Color;
 
 namespace XMasEditor
 {
@@ -278,7 +281,7 @@ namespace XMasEditor
             AddAssemblyToList(Asm, NodesWithOutCategory, NodesWithCategory);
 
             //Agregamos los nodos custom
-            string path = "./Content/Nodes";
+            string path = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Content/Nodes");
             foreach (string tmpPath in Directory.GetFiles(path, "*.dll"))
             {
                 String fullfilepath = Path.GetFullPath(tmpPath);

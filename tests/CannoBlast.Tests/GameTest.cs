@@ -75,6 +75,11 @@ namespace CannoBlast.Tests
 
         protected static bool Drawn(string item) { return ScreenRecord.Frame.Any(x => x.Contains(item)); }
 
+        protected static void AssertDrawn(string item)
+        {
+            Assert.True(Drawn(item), item + " not drawn in: " + string.Join(" | ", ScreenRecord.Frame));
+        }
+
         protected static bool Recorded(string item) { return ScreenRecord.Lines.Any(x => x.Contains(item)); }
 
         /// <summary>Boots to the title screen, as Program.Main does.</summary>
@@ -126,15 +131,21 @@ namespace CannoBlast.Tests
             return board;
         }
 
-        /// <summary>Sends the first star at goal box i (0 +Z, 1 -Z, 2 -X, 3 +X) and lets it strike.</summary>
+        /// <summary>
+        /// Sends the first star at goal box i (0 +Z, 1 -Z, 2 -X, 3 +X) from just in front of it,
+        /// with the balls in flight cleared, so no cannon can touch it on the way.
+        /// </summary>
         internal void Shoot(int goal, Vector3? color = null)
         {
             Vector3[] dirs = { Vector3.Backward, Vector3.Forward, Vector3.Left, Vector3.Right };
+            Manager.BallManager.Reset();
+            Manager.BallManager.GameOn = true;
             Star star = Manager.StarManager.Stars[0];
             star.SetColor(color ?? Vector3.One * 0.75f);
-            star.PhysicsBody.MoveTo(new Vector3(0, 14, 0) + dirs[goal] * 15, Matrix.Identity);
+            star.PhysicsBody.MoveTo(new Vector3(0, 14, 0) + dirs[goal] * 16.2f, Matrix.Identity);
             star.PhysicsBody.Velocity = dirs[goal] * 20;
-            Tick(8);
+            star.PhysicsBody.SetActive();
+            Tick(4);
             star.PhysicsBody.MoveTo(new Vector3(0, 14, 0), Matrix.Identity);
             star.PhysicsBody.Velocity = Vector3.Zero;
         }

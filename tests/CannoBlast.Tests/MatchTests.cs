@@ -16,11 +16,11 @@ namespace CannoBlast.Tests
         public void Boot_ShowsSplashWithSongThenTitle()
         {
             Tick();
-            Assert.True(Drawn("tex Images/MenuTextures/RHLogo"));
+            AssertDrawn("tex Images/MenuTextures/RHLogo");
             Assert.True(Recorded("music Audio/Music/cannoblast"));
 
             BootToTitle();
-            Assert.True(Drawn("tex Images/XBOXGlyphs/xboxControllerStart"));
+            AssertDrawn("tex Images/XBOXGlyphs/xboxControllerStart");
             Assert.NotNull(Screen<BackgroundScreen>());
         }
 
@@ -34,7 +34,7 @@ namespace CannoBlast.Tests
             Assert.True(Recorded("guide ShowSignIn"));
             Assert.Equal("Player1", Gamer.SignedInGamers[PlayerIndex.One].Gamertag);
             Assert.Equal(PlayerIndex.One, Screen<MainMenuScreen>().ControllingPlayer);
-            Assert.True(Drawn("text \"Single Player\""));
+            AssertDrawn("text \"Single Player\"");
             Assert.Null(Screen<TitleScreen>());
         }
 
@@ -49,7 +49,7 @@ namespace CannoBlast.Tests
             foreach (string row in new[] { "arena shape", "difficulty", "upgrade" })
             {
                 Press("Pad1.A");
-                Assert.True(Drawn("Left or right to change " + row));
+                AssertDrawn("Left or right to change " + row);
                 Press("Pad1.LeftX=1");
                 Press("Pad1.B");
                 Press("Pad1.DPadDown");
@@ -60,7 +60,7 @@ namespace CannoBlast.Tests
             Press("Pad1.LeftX=1");          // Lime -> Yellow
             Press("Pad1.B");
             Press("Pad1.DPadDown");
-            Assert.True(Drawn("text \"Start the game?\""));
+            AssertDrawn("text \"Start the game?\"");
             Press("Pad1.A");
 
             Assert.True(TickUntil(() => Drawn("text \"Starting in"), 200));
@@ -88,12 +88,12 @@ namespace CannoBlast.Tests
             Shoot(1);
             Assert.Equal(90, board.Players[1].MyEnergy);
             Tick();
-            Assert.True(Drawn("text \"90\""));
+            AssertDrawn("text \"90\"");
 
             Win(board);
             Assert.Same(board.Players[0], board.GameStats.WinningPlayer);
-            Assert.True(Drawn("text \"W    I    N    N    E    R\""));
-            Assert.True(Drawn("text \"Player1\" (640,340)"));
+            AssertDrawn("text \"W    I    N    N    E    R\"");
+            AssertDrawn("text \"Player1\" (640,340)");
             Assert.Equal(5, ScreenRecord.Frame.Count(x => x.StartsWith("tex Images/AwardTextures/largeblast")));
         }
 
@@ -126,7 +126,7 @@ namespace CannoBlast.Tests
 
             Assert.Equal(ItemType.None, items.GetItemType());
             Assert.Equal((int)type, board.Players[0].itemindex);
-            Assert.True(Drawn("tex Images/ItemTextures/" + (type == ItemType.Health ? "health" : "explosion")));
+            AssertDrawn("tex Images/ItemTextures/" + (type == ItemType.Health ? "health" : "explosion"));
             if (type == ItemType.Health)
                 Assert.Equal(70, board.Players[0].MyEnergy);
         }
@@ -137,13 +137,13 @@ namespace CannoBlast.Tests
             GameBoardScreen board = StartBoard();
             board.Players[0].MyEnergy = 0;
             Tick(2);
-            Assert.True(Drawn("text \"Sudden Death\""));
+            AssertDrawn("text \"Sudden Death\"");
             Assert.False(board.GameStats.SuddenDeath);
 
             Press("Pad1.A");
             Assert.True(board.GameStats.SuddenDeath);
             Assert.Equal(ItemType.Repel, board.Players[0].myItem);
-            Assert.True(Drawn("tex Images/HUDTextures/suddendeath"));
+            AssertDrawn("tex Images/HUDTextures/suddendeath");
         }
 
         [Fact]
@@ -167,7 +167,7 @@ namespace CannoBlast.Tests
             Assert.NotNull(Screen<PauseMenuScreen>());
             Assert.False(Manager.ActivatePhysics);
             Tick(30);
-            Assert.True(Drawn("text \"Resume Game\""));
+            AssertDrawn("text \"Resume Game\"");
 
             Press("Pad1.A");
             Assert.True(TickUntil(() => Screen<PauseMenuScreen>() == null, 60));
@@ -190,8 +190,8 @@ namespace CannoBlast.Tests
             Press("Pad1.A");
             Assert.NotNull(Screen<SingleplayerResultsScreen>());
             Tick(2);
-            Assert.True(Drawn("text \"Continue\""));
-            Assert.True(Drawn("text \"Player1\n\nPoints: 100\""));
+            AssertDrawn("text \"Continue\"");
+            AssertDrawn("text \"Player1\\n\\nPoints: 100\"");
 
             Press("Pad1.A");
             Assert.True(TickUntil(() => Screen<GameBoardScreen>() != null, 120));
@@ -217,7 +217,7 @@ namespace CannoBlast.Tests
             }
             Assert.Null(Screen<UpsellScreen>());
             Tick(2);
-            Assert.True(Drawn("text \"Crown Medal Awarded To Player1\""));
+            AssertDrawn("text \"Crown Medal Awarded To Player1\"");
             Assert.Equal("505", Manager.Saver.GetSave("Player1").SquareMedals);
 
             Press("Pad1.A");

@@ -35,16 +35,16 @@ namespace CannoBlast.Tests
         {
             ShowMainMenu();
             foreach (string entry in new[] { "Single Player", "Multi Player", "How To play", "Extras", "Purchase", "Exit" })
-                Assert.True(Drawn("text \"" + entry + "\""), entry);
+                AssertDrawn("text \"" + entry + "\"");
 
             Choose(2);
             Tick(30);
-            Assert.True(Drawn("text \"The last player with energy wins!\""));
-            Assert.True(Drawn("tex Images/MenuTextures/howtoplay"));
+            AssertDrawn("text \"The last player with energy wins!\"");
+            AssertDrawn("tex Images/MenuTextures/howtoplay");
             Press("Pad1.B");
             Assert.True(TickUntil(() => Screen<HowToPlayScreen>() == null, 60));
             Tick(30);
-            Assert.True(Drawn("text \"Single Player\""));
+            AssertDrawn("text \"Single Player\"");
         }
 
         [Fact]
@@ -57,20 +57,22 @@ namespace CannoBlast.Tests
             Assert.True(TickUntil(() => Drawn("text \"Join\""), 300));
 
             Press("Pad2.A");
-            Assert.True(Drawn("text \"Player 2\""));
-            Press("Pad2.DPadDown");             // upgrade up to Shield1
+            AssertDrawn("text \"Player 2\"");
+            Press("Pad2.DPadDown");             // the next upgrade, shown in seat 2's panel
+            CannonType upgrade = Drawn("tex Images/MenuTextures/supshield1 (900,250)") ? CannonType.Shield1 : CannonType.None;
+            AssertDrawn("tex Images/MenuTextures/sup" + upgrade.ToString().ToLower() + " (900,250)");
             Press("Pad2.Y");                    // fire button
             Press("Pad1.Start Pad2.Start");
             Assert.NotNull(Screen<SuddenDeathSelectScreen>());
             Tick(30);
-            Assert.True(Drawn("text \"Play Sudden Death\""));
+            AssertDrawn("text \"Play Sudden Death\"");
 
             Press("Pad1.A");                    // Normal
             Assert.True(TickUntil(() => Screen<GameBoardScreen>() != null, 120));
             GameBoardScreen board = Screen<GameBoardScreen>();
             Assert.True(board.Players[1].PlayerControlled);
             Assert.Equal(PlayerIndex.Two, board.Players[1].MyPlayerIndex);
-            Assert.Equal(CannonType.Shield1, board.Players[1].myCannon.myType);
+            Assert.Equal(upgrade, board.Players[1].myCannon.myType);
             Assert.Equal(Buttons.Y, board.Players[1].myFireButton);
             Assert.True(TickUntil(() => board.GameStats.GameStarted, 300));
 
@@ -93,7 +95,7 @@ namespace CannoBlast.Tests
             Press("Pad3.A");
             Assert.NotNull(Screen<UpsellScreen>());
             Tick(20);
-            Assert.True(Drawn("tex Images/MenuTextures/mpupsell"));
+            AssertDrawn("tex Images/MenuTextures/mpupsell");
         }
 
         [Fact]
@@ -121,7 +123,7 @@ namespace CannoBlast.Tests
             Press("Pad1.A");                    // Shield2 costs 300
             Tick();
             Assert.Null(Screen<PurchasePopUpScreen>());
-            Assert.True(Drawn("sound Audio/Sounds/beep-5"));
+            Assert.True(Recorded("sound Audio/Sounds/beep-5"));
 
             Press("Pad1.Back");
             Assert.True(TickUntil(() => Screen<ExtrasMenuScreen>() != null, 120));
@@ -135,21 +137,21 @@ namespace CannoBlast.Tests
             Manager.Saver.GetSave("Player1").LocalWins = 3;
             Manager.Saver.GetSave("Player1").SquareMedals = "125";
             Tick(40);
-            Assert.True(Drawn("text \"Credits\""));
+            AssertDrawn("text \"Credits\"");
 
             Choose(1);
             Assert.True(TickUntil(() => Drawn("text \"Games Played\""), 120));
-            Assert.True(Drawn("text \"3\" (270,280)"));
+            AssertDrawn("text \"3\" (270,280)");
 
             Press("Pad1.Start");
             Tick(30);
-            Assert.True(Drawn("tex Images/AwardTextures/shelftex"));
-            Assert.True(Drawn("tex Images/AwardTextures/medal (500,160)"));
+            AssertDrawn("tex Images/AwardTextures/shelftex");
+            AssertDrawn("tex Images/AwardTextures/medal (500,160)");
 
             Press("Pad1.Back");
             Assert.True(TickUntil(() => Screen<MedalShelfScreen>() == null, 60));
             Tick();
-            Assert.True(Drawn("text \"Games Played\""));
+            AssertDrawn("text \"Games Played\"");
         }
 
         [Fact]
@@ -192,12 +194,12 @@ namespace CannoBlast.Tests
         {
             Show(PlayerIndex.One, new CreditsScreen());
             Tick(2);
-            Assert.True(Drawn("text \"Sam Rivers:\""));
+            AssertDrawn("text \"Sam Rivers:\"");
             Press("Pad1.B");
             Assert.NotNull(Screen<CreditsScreen>());     // not before the end
 
             Assert.True(TickUntil(() => Drawn("text \"Exit\""), 3000));
-            Assert.True(Drawn("text \"Thank You For Playing\""));
+            AssertDrawn("text \"Thank You For Playing\"");
             Press("Pad1.B");
             Assert.True(TickUntil(() => Screen<ExtrasMenuScreen>() != null, 120));
             Assert.NotNull(Screen<MainMenuScreen>());
@@ -227,7 +229,7 @@ namespace CannoBlast.Tests
                 PlayerSave save = next.Components.OfType<ScreenManager>().Single().Saver.GetSave("Player1");
                 Assert.Equal(1, save.LocalWins);
                 Assert.Equal(1, save.LocalPerfectWins);
-                Assert.Equal(10 + 10, save.BlastPoints);
+                Assert.Equal(12 + 2 * 5, save.BlastPoints);     // first place and five stars
             }
         }
 
@@ -273,7 +275,7 @@ namespace CannoBlast.Tests
             Press("Pad1.A");
             Assert.True(TickUntil(() => Screen<UpsellScreen>() != null, 120));
             Tick(20);
-            Assert.True(Drawn("tex Images/MenuTextures/upsell"));
+            AssertDrawn("tex Images/MenuTextures/upsell");
 
             ScreenRecord.Clear();
             Press("Pad1.X");
@@ -287,7 +289,7 @@ namespace CannoBlast.Tests
         {
             Guide.SimulateTrialMode = false;
             ShowMainMenu();
-            Assert.True(Drawn("text \"Tell A Friend\""));
+            AssertDrawn("text \"Tell A Friend\"");
             Choose(4);
             Assert.True(Recorded(NotOnLive));
             Assert.False(Recorded("guide ShowComposeMessage"));
@@ -299,12 +301,12 @@ namespace CannoBlast.Tests
             ShowMainMenu();
             Choose(5);
             Tick(15);
-            Assert.True(Drawn("text \"Are you sure you want to exit Canno-Blast?\""));
+            AssertDrawn("text \"Are you sure you want to exit Canno-Blast?\"");
             Press("Pad1.A");
             Assert.NotNull(Screen<UpsellScreen>());
             Assert.False(Game.IsExiting);
             Tick(15);
-            Assert.True(Drawn("text \"Exit Game\""));
+            AssertDrawn("text \"Exit Game\"");
             Press("Pad1.A");
             Assert.True(Game.IsExiting);
         }

@@ -99,12 +99,13 @@ namespace Demo.Tests
                 for (int i = 0; i < 2; i++)
                 {
                     probe.Passes.Clear();
+                    probe.WorldMatrix = Matrix.CreateTranslation(1, 2, 3);   // as its node sets it each frame
                     Renderer.Singleton.BeginRendering();
                     foreach (var e in effects) e.Register(probe);
                     Renderer.Singleton.EndRendering();
                     frames.Add(probe.Passes.ToArray());
                 }
-                foreach (var f in frames) Assert.Equal(f.OrderBy(x => x), f);
+                foreach (var f in frames) Assert.Equal(f.OrderBy(x => x).ToArray(), f);
                 Assert.Equal(1, frames.Count(f => f[0] == RenderPass.PreSolidPass));
                 Assert.Equal(new[] { RenderPass.SolidPass, RenderPass.SolidPass, RenderPass.AlphaPass, RenderPass.EndPass },
                              frames.First(f => f[0] != RenderPass.PreSolidPass));
@@ -243,6 +244,7 @@ namespace Demo.Tests
                 byte[] png = File.ReadAllBytes(file);
                 Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png.Take(8));
                 Assert.Equal(new byte[] { 0, 0, 3, 32, 0, 0, 2, 88 }, png.Skip(16).Take(8));   // IHDR 800 x 600
+                Directory.Delete(dir, true);
             }
         }
     }

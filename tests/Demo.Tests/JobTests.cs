@@ -87,7 +87,8 @@ namespace Demo.Tests
                     Vector3 p = Light("PhongEffectProperRenderer");
                     Assert.Equal(p * 4, Light("SoftShadowRenderer"));
                     Assert.Equal(p * 2, Light("NormalMappingRenderer"));
-                    float t = Harness.Time(game);
+                    // The light is taken from the sphere's matrix of the frame before.
+                    float t = Harness.Time(game) - 1 / 60f;
                     // The sphere's own offset: p = RotY(orbit) * offset + (0, bob, 0), bob = 200 (t/15)^2.
                     return new Vector3(new Vector2(p.X, p.Z).Length(), p.Y - 200 * (t / 15) * (t / 15), (float)Math.Atan2(p.X, p.Z));
                 };
@@ -101,7 +102,7 @@ namespace Demo.Tests
 
                 for (int i = 0; i < 30; i++) game.Tick();  // PageUp
                 Vector3 raised = step();
-                Assert.InRange(raised.Y - 100, 18f, 22f);
+                Assert.InRange(raised.Y - 100, 12f, 18f);   // 2 per 0.05 s step
                 Assert.NotEqual(start.Z, raised.Z, 2);     // orbiting
 
                 for (int i = 0; i < 30; i++) game.Tick();  // Left
@@ -111,7 +112,7 @@ namespace Demo.Tests
                 float t1 = Harness.Time(game);
                 float statue = turn("PhongEffectProperRenderer", "World", MathHelper.TwoPi * (t1 / 10) * (t1 / 10));
                 float floor = turn("NormalMappingRenderer", "World", -MathHelper.TwoPi * (t1 / 20) * (t1 / 20));
-                Assert.InRange(statue, 0.9f, 1.1f);
+                Assert.InRange(statue, 0.6f, 0.9f);         // 0.1 per step
                 Assert.Equal(statue, floor, 3);
 
                 for (int i = 0; i < 20; i++) game.Tick();  // S

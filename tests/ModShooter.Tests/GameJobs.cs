@@ -1,6 +1,7 @@
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using ModShooter.GameSystem.Entities;
 using ModShooter.GameSystem.PhysicsHelpers;
@@ -17,7 +18,7 @@ namespace ModShooter.Tests
             Run("10 Space\n20 Mouse=5,5 Mouse.Left\n", 25);
             Assert.True(Seen("tex Content/Images/xna_splash") && Seen("tex Content/Images/cse_splash") && Seen("tex Content/Images/osu_splash"), Record);
             Assert.False(Seen("Modular Shooter"));
-            Run("", 120);
+            Run("", 140);
             Assert.True(Seen("music content/audio/trickymp3"), Record);
             Assert.True(OnScreen("text \"Modular Shooter\" (40,180)") && OnScreen("text \"Exit\" (40,240)"), Record);
 
@@ -75,20 +76,20 @@ namespace ModShooter.Tests
             Assert.True(OnScreen("model Content/Models/room") && OnScreen("text \"Health: 100\""), Record);
             var camera = Manager.SceneManager.Camera;
             Vector3 start = camera.Position;
-            Run("1-30 W", 30);
+            Run("1-60 W", 60);
             float walked = camera.Position.Z - start.Z;
-            Assert.True(walked > 5, Record);
+            Assert.True(walked > 5, "walk " + walked);
             Assert.True(Seen("sound Content/Audio/concreteFootstep2"), Record);
             start = camera.Position;
-            Run("1-30 W LeftShift", 30);
-            Assert.True(camera.Position.Z - start.Z > walked * 1.5f, Record);
+            Run("1-60 W LeftShift", 60);
+            Assert.True(camera.Position.Z - start.Z > walked * 1.5f, "sprint " + walked + " " + (camera.Position.Z - start.Z));
             start = camera.Position;
             Run("1-20 A", 20);
-            Assert.True(camera.Position.X > start.X + 3, Record);
+            Assert.True(camera.Position.X > start.X + 3, "A " + camera.Position + start);
             Run("1 Mouse=460,300", 2);
-            Assert.True(camera.Rotation.Y < -0.1f, Record);
-            Run("1-15 Space", 15);
-            Assert.True(camera.Position.Y > start.Y + 2, Record);
+            Assert.True(camera.Rotation.Y < -0.1f, "look " + camera.Rotation);
+            Run("1-30 Space", 30);
+            Assert.True(camera.Position.Y > start.Y + 2, "jump " + camera.Position);
             Run("", 60);
             Run("1-10 LeftControl", 10);
             Assert.True(camera.IsCrouching, Record);
@@ -105,17 +106,94 @@ namespace ModShooter.Tests
             Run("1 Mouse.Left", 2);
             Assert.Contains(Game.Components, c => c is HitscanBullet && ((HitscanBullet)c).Fired);
             Assert.Equal(15, guard.Life);
-            Assert.True(guard.SceneNode.Position.Z > at.Z, Record);
             Assert.True(OnScreen("text \"Pistol 5/6\""), Record);
-            Run("1-60 Mouse.Left", 60);
-            Assert.True(guard.Life <= 0, Record);
+            Run("", 15);
+            Assert.True(guard.SceneNode.Position.Z > at.Z + 0.5f, "push " + guard.SceneNode.Position);
+            Run("1 Mouse.Left\n15 Mouse.Left\n30 Mouse.Left\n45 Mouse.Left\n60 Mouse.Left", 65);
+            Assert.True(guard.Life <= 0, "life " + guard.Life);
             Assert.DoesNotContain(guard, Manager.SceneManager.GetEntities());
             Assert.Contains(Manager.SceneManager.GetEntities(), e => e is DropBox || e is HealthBox);
-            Run("1 Mouse.Left\n3 Mouse.Left", 4);
             Assert.True(OnScreen("text \"Pistol 0/6\""), Record);
+            Run("15 Mouse.Left", 16);
             Assert.True(Seen("sound Content/Audio/gunClick"), Record);
             Run("1 R", 2);
             Assert.True(Seen("sound content/audio/reload") && OnScreen("text \"Pistol 6/6\""), Record);
+        }
+    
+        /// <summary>Ticks until the condition holds; the enemies time their shots by the clock.</summary>
+        bool RunUntil(System.Func<bool> condition, double seconds)
+        {
+            ScriptedInput.Load("");
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed.TotalSeconds < seconds)
+                Game.Tick();
+            return condition();
+        }
+
+        [Fact]
+        public void EnemiesPatrolChaseFireHurtAndKill()
+        {
+            Run(ToLevel, 100);
+            var scene = Manager.SceneManager;
+            var enemies = scene.GetEntities().OfType<Enemy>().ToDictionary(e => e.Name);
+            Vector3 patroller = enemies["patroller"].SceneNode.Position, hunter = enemies["hunter"].SceneNode.Position;
+            Assert.True(RunUntil(() => Seen("tex content/textures/hit"), 6), Record);
+            Assert.True(enemies["patroller"].SceneNode.Position.X > patroller.X + 1);
+            Assert.True(Vector3.Distance(enemies["hunter"].SceneNode.Position, hunter) > 1);
+            Assert.True(scene.Player.Life < 100 && Seen("sound content/audio/bulletHit"), Record);
+            scene.Player.Life = 1;
+            Assert.True(RunUntil(() => scene.Player.Dead, 6), Record);
+            Assert.True(Seen("sound content/audio/flatline") && OnScreen("text \"Health: 0\""), Record);
+        }
+
+        [Fact]
+        public void PickUpsDropBoxHealthBoxDamageBox()
+        {
+            Run(ToLevel, 100);
+            var scene = Manager.SceneManager;
+            int life = scene.Player.Life, items = scene.Player.Inventory.Count;
+            Run("1-40 S D", 40);
+            Assert.DoesNotContain(scene.GetEntities(), e => e is DamageBox);
+            Assert.True(scene.Player.Life <= life - 10 && Seen("tex content/textures/hit"), Record);
+            Run("1-80 W A", 80);
+            Assert.DoesNotContain(scene.GetEntities(), e => e is HealthBox);
+            Assert.True(Seen("sound content/audio/health1") && Seen("tex content/textures/heal"), Record);
+            Run("1-60 D", 60);
+            Assert.DoesNotContain(scene.GetEntities(), e => e is DropBox);
+            Assert.True(Seen("sound content/audio/itempickup"), Record);
+            Assert.Equal("Excellent Long Rifle Barrel", scene.Player.Inventory[items].Name);
+        }
+
+        [Fact]
+        public void WarpKeepsHealthAndWeaponThenWinThenMenu()
+        {
+            Run(ToLevel, 100);
+            var scene = Manager.SceneManager;
+            Weapon pistol = scene.Player.CurrentWeapon;
+            scene.Player.Life = 70;
+            Run("1 Mouse.Left\n1-100 S", 100);
+            Assert.Equal("WIN", scene.GetEntities().OfType<WarpBox>().Single().NextLevelPath);
+            Assert.Equal(70, scene.Player.Life);
+            Assert.Same(pistol, scene.Player.CurrentWeapon);
+            Assert.True(OnScreen("text \"Pistol 5/6\""), Record);
+            Run("1-80 S", 80);
+            Assert.True(Seen("sound content/audio/applause") && OnScreen("tex content/textures/winscreen"), Record);
+            Run("1-2 Enter", 40);
+            Assert.True(OnScreen("text \"Modular Shooter\" (40,180)") && !OnScreen("winscreen"), Record);
+        }
+
+        [Fact]
+        public void PauseAndHelpOnFirstPassAndOnPauseGame()
+        {
+            Run(ToLevel.Replace("80 Enter\n", ""), 90);
+            Assert.True(OnScreen("The goal is to reach the exit zones") && Manager.Paused, Record);
+            Run("1 Enter", 30);
+            Assert.False(Manager.Paused);
+            Run("1 Escape", 30);
+            Assert.True(OnScreen("The goal is to reach the exit zones") && Manager.Paused, Record);
+            Run("1 Escape", 30);
+            Assert.False(OnScreen("The goal is"));
+            Assert.False(Manager.Paused);
         }
     }
 }

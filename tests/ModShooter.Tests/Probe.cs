@@ -12,22 +12,16 @@ namespace ModShooter.Tests
     {
         ITestOutputHelper o;
         public Probe(ITestOutputHelper o) { this.o = o; }
+        void P(string s) { var sm = Manager.SceneManager; o.WriteLine(s + " cam " + sm.Camera.Position + " life " + sm.Player.Life + " " + string.Join(",", sm.GetEntities().Where(e => e is Item && !(e is WeaponPart) && !(e is Weapon)).Select(e => e.GetType().Name + e.SceneNode.Position))); }
 
         [Fact]
-        public void Fire()
+        public void Pick()
         {
             Run(ToLevel, 100);
-            var sm = Manager.SceneManager;
-            Enemy guard = sm.GetEntities().OfType<Enemy>().First(e => e.Name == "guard");
-            o.WriteLine("guard " + guard.SceneNode.Position + " life " + guard.Life);
-            for (int i = 0; i < 8; i++) {
-            Run("1 Mouse.Left", 1);
-            o.WriteLine("guard " + guard.SceneNode.Position + " life " + guard.Life + " v " + ((PhysicalNode)guard.SceneNode).Body.Velocity);
-            }
-            for (int i = 0; i < 8; i++) {
-            Run("1 Mouse.Left", 15);
-            o.WriteLine("guard " + guard.SceneNode.Position + " life " + guard.Life + " v " + ((PhysicalNode)guard.SceneNode).Body.Velocity + " " + string.Join(",", sm.GetEntities().Select(e=>e.GetType().Name)));
-            }
+            P("start");
+            for (int i = 0; i < 4; i++) { Run("1-10 S D", 10); P("SD"); }
+            for (int i = 0; i < 6; i++) { Run("1-10 W A", 10); P("WA"); }
+            for (int i = 0; i < 6; i++) { Run("1-10 D\n1-5 S", 10); P("D"); }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -88,6 +89,18 @@ namespace SpacePC.Tests
             Assert.False(Field<bool>(campaign, "TextBoxOn"));
         }
 
+        /// <summary>Moves the cursor with the left stick (11 pixels a frame at full tilt) onto a screen point.</summary>
+        internal static void MoveCursor(Game1 game, Vector2 to)
+        {
+            Vector2 delta = to - Cursor.cursorPosition;
+            int frames = (int)Math.Ceiling(Math.Max(Math.Abs(delta.X), Math.Abs(delta.Y)) / 11f);
+            if (frames == 0)
+                return;
+            ScriptedInput.Load(string.Format(CultureInfo.InvariantCulture, "1-{0} Pad1.LeftX={1} Pad1.LeftY={2}\n",
+                frames, delta.X / (11f * frames), -delta.Y / (11f * frames)));
+            Run(game, frames);
+        }
+
         /// <summary>Runs campaign frames, closing with Start every dialogue box that opens.</summary>
         internal static void Play(Game1 game, Campaign campaign, int frames)
         {
@@ -173,7 +186,7 @@ namespace SpacePC.Tests
             Run(game, 2);
             ScriptedInput.Load("1 Pad1.A\n");
             RunUntil(game, () => State(game) == "Menu", 400);
-            Recorded("guide ShowMarketplace");
+            Assert.Single(ScreenRecord.Lines, l => l.Contains("guide ShowMarketplace"));
             Assert.True(Guide.IsTrialMode);
         }
 
@@ -258,15 +271,13 @@ namespace SpacePC.Tests
             Assert.True(first.inFleetOn && second.inFleetOn);
 
             // Select the fleet with A, then X on the enemy ship: the fleet attacks until it is dead.
-            Vector2 at = fleet.location;
-            Cursor.cursorPosition = at;
-            Items.cursor.position = at;
-            ScriptedInput.Load("2 Pad1.A\n");
-            Run(game, 2);
+            MoveCursor(game, fleet.location);
+            ScriptedInput.Load("1 Pad1.A\n");
+            Run(game, 1);
             Assert.True(fleet.selected);
-            Items.cursor.position = enemy.location;
-            ScriptedInput.Load("2 Pad1.X\n");
-            Run(game, 2);
+            MoveCursor(game, enemy.location);
+            ScriptedInput.Load("1 Pad1.X\n");
+            Run(game, 1);
             Assert.True(fleet.attacking);
             Assert.Same(enemy, fleet.target);
             // The advisers' dialogue opens meanwhile; Start closes it.

@@ -348,7 +348,7 @@ namespace SpacePC
 
                                 Guide.ShowSignIn(1, true);
                             }
-                            shownPurchase = false;
+                            Campaign.showPurchase = false;
                         }
                     }
 

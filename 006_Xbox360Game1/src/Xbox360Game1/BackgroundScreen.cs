@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using JigLibX.Physics;
 using JigLibX.Collision;
 using JigLibX.Geometry;
-using JigLibX.Collision.Shared;
 using Particle3DSample;
 
 namespace Xbox360Game1

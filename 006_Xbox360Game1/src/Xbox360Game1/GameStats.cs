@@ -8,8 +8,6 @@ using JigLibX.Geometry;
 using JigLibX.Collision;
 using JigLibX.Math;
 using JigLibX.Physics;
-using JigLibX.Utils;
-using JigLibX.Vehicles;
 
 namespace Xbox360Game1
 {

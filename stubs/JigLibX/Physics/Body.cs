@@ -59,29 +59,50 @@ namespace JigLibX.Physics
         /// <summary>Anything the game wants to hang on the body.</summary>
         public object ExternalData { get; set; }
 
+        /// <summary>Placing a body wakes it when frozen.</summary>
         public Vector3 Position
         {
             get { return position; }
-            set { position = value; }
+            set
+            {
+                position = value;
+                Wake();
+            }
         }
 
+        /// <summary>Turning a body wakes it when frozen.</summary>
         public Matrix Orientation
         {
             get { return orientation; }
-            set { orientation = JM.Orthonormalize(value); }
+            set
+            {
+                orientation = JM.Orthonormalize(value);
+                Wake();
+            }
         }
 
+        /// <summary>Setting a velocity that is not zero wakes a frozen body.</summary>
         public Vector3 Velocity
         {
             get { return velocity; }
-            set { velocity = value; }
+            set
+            {
+                velocity = value;
+                if (value != Vector3.Zero)
+                    Wake();
+            }
         }
 
         /// <summary>World-space angular velocity in radians a second.</summary>
         public Vector3 AngularVelocity
         {
             get { return angularVelocity; }
-            set { angularVelocity = value; }
+            set
+            {
+                angularVelocity = value;
+                if (value != Vector3.Zero)
+                    Wake();
+            }
         }
 
         public float Mass
@@ -179,7 +200,7 @@ namespace JigLibX.Physics
                 System.RemoveBody(this);
         }
 
-        /// <summary>Places the body and stops it (velocities are cleared).</summary>
+        /// <summary>Places the body and stops it (velocities are cleared); wakes it when frozen.</summary>
         public void MoveTo(Vector3 pos, Matrix orientation)
         {
             position = pos;
@@ -243,7 +264,7 @@ namespace JigLibX.Physics
             torque += JM.Mul(t, orientation);
         }
 
-        /// <summary>Forces and impulses wake a frozen body (not one parked with SetInactive while disabled).</summary>
+        /// <summary>Forces, impulses, placing and setting a velocity wake a frozen body.</summary>
         private void Wake()
         {
             if (System != null && !active && !immovable)

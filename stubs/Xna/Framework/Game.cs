@@ -1,6 +1,7 @@
 // Stand-in for the XNA Framework 3.1 Game class (see shared/STANDIN.md): runs frames with no window.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -16,7 +17,7 @@ namespace Microsoft.Xna.Framework
         bool initialized;
         bool exitRequested;
         bool disposed;
-        long frames;
+        int frames;
         TimeSpan totalTime = TimeSpan.Zero;
         readonly List<IUpdateable> updateables = new List<IUpdateable>();
         readonly List<IDrawable> drawables = new List<IDrawable>();
@@ -55,7 +56,7 @@ namespace Microsoft.Xna.Framework
         public bool IsActive { get; internal set; }
 
         /// <summary>Frames this game has run (stand-in only).</summary>
-        public long FrameCount { get { return frames; } }
+        public int FrameCount { get { return frames; } }
 
         /// <summary>True once Exit() has been called (stand-in only).</summary>
         public bool IsExiting { get { return exitRequested; } }
@@ -123,7 +124,6 @@ namespace Microsoft.Xna.Framework
             ScriptedInput.Advance();
             frames++;
             totalTime += TargetElapsedTime;
-            Microsoft.Xna.Framework.Audio.AudioClock.Advance(TargetElapsedTime);
             Audio.AudioClock.Advance(TargetElapsedTime);
             GameTime time = new GameTime(totalTime, TargetElapsedTime, totalTime, TargetElapsedTime, false);
             Update(time);
@@ -181,16 +181,15 @@ namespace Microsoft.Xna.Framework
 
         protected virtual void Update(GameTime gameTime)
         {
-            List<IUpdateable> list = new List<IUpdateable>(updateables);
-            list.Sort((a, b) => a.UpdateOrder.CompareTo(b.UpdateOrder));
+            // A stable sort: components of the same UpdateOrder run in the order they were added.
+            List<IUpdateable> list = new List<IUpdateable>(updateables.OrderBy(u => u.UpdateOrder));
             foreach (IUpdateable u in list)
                 if (u.Enabled) u.Update(gameTime);
         }
 
         protected virtual void Draw(GameTime gameTime)
         {
-            List<IDrawable> list = new List<IDrawable>(drawables);
-            list.Sort((a, b) => a.DrawOrder.CompareTo(b.DrawOrder));
+            List<IDrawable> list = new List<IDrawable>(drawables.OrderBy(d => d.DrawOrder));
             foreach (IDrawable d in list)
                 if (d.Visible) d.Draw(gameTime);
         }

@@ -335,17 +335,17 @@ namespace Microsoft.Xna.Framework
 
         public static void CreateReflection(ref Plane value, out Matrix result) { result = CreateReflection(value); }
 
-        /// <summary>Flattens geometry onto the plane as seen from a light in lightDirection (W = 0: directional).</summary>
+        /// <summary>Flattens geometry onto the plane along lightDirection (the direction toward the light).</summary>
         public static Matrix CreateShadow(Vector3 lightDirection, Plane plane)
         {
             plane.Normalize();
-            Vector4 l = new Vector4(lightDirection, 0f);
-            float a = -plane.Normal.X, b = -plane.Normal.Y, c = -plane.Normal.Z, d = -plane.D;
-            float dot = a * l.X + b * l.Y + c * l.Z;
-            return new Matrix(dot - a * l.X, -a * l.Y, -a * l.Z, 0f,
-                              -b * l.X, dot - b * l.Y, -b * l.Z, 0f,
-                              -c * l.X, -c * l.Y, dot - c * l.Z, 0f,
-                              -d * l.X, -d * l.Y, -d * l.Z, dot);
+            Vector3 n = plane.Normal;
+            Vector3 l = lightDirection;
+            float dot = Vector3.Dot(n, l);
+            return new Matrix(dot - n.X * l.X, -n.X * l.Y, -n.X * l.Z, 0f,
+                              -n.Y * l.X, dot - n.Y * l.Y, -n.Y * l.Z, 0f,
+                              -n.Z * l.X, -n.Z * l.Y, dot - n.Z * l.Z, 0f,
+                              -plane.D * l.X, -plane.D * l.Y, -plane.D * l.Z, dot);
         }
 
         public static void CreateShadow(ref Vector3 lightDirection, ref Plane plane, out Matrix result) { result = CreateShadow(lightDirection, plane); }

@@ -33,19 +33,23 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static NotificationPosition NotificationPosition { get; set; }
 
         /// <summary>
-        /// Signs in local profiles Player1..PlayerN on the first paneCount pads that have none; with
-        /// onlineOnly nobody is signed in, as there is no Live here.
+        /// Signs in paneCount local profiles on the first pads that have none, each named after its pad
+        /// (Player1 on pad One, ...); with onlineOnly nobody is signed in, as there is no Live here.
         /// </summary>
         public static void ShowSignIn(int paneCount, bool onlineOnly)
         {
             ScreenRecord.Add("guide ShowSignIn");
             if (onlineOnly)
                 return;
-            for (int i = 0; i < paneCount && i < 4; i++)
+            int signedIn = 0;
+            for (int i = 0; i < 4 && signedIn < paneCount; i++)
             {
                 PlayerIndex player = (PlayerIndex)i;
                 if (Gamer.SignedInGamers[player] == null)
+                {
                     SignedInGamer.SignIn(new SignedInGamer("Player" + (i + 1), player));
+                    signedIn++;
+                }
             }
         }
 

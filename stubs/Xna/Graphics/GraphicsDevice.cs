@@ -100,6 +100,17 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Present() { }
 
+        long presentedFrames;
+
+        /// <summary>
+        /// A host without a Game (a WinForms panel) presents its frame to a window: the frame ends in the
+        /// screen record, numbered by the presents of this device (stand-in only).
+        /// </summary>
+        public void Present(Rectangle? sourceRectangle, Rectangle? destinationRectangle, IntPtr overrideWindowHandle)
+        {
+            ScreenRecord.EndFrame(++presentedFrames);
+        }
+
         public void Reset()
         {
             Reset(presentationParameters);

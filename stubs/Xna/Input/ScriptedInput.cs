@@ -28,7 +28,7 @@ namespace Microsoft.Xna.Framework.Input
 
         static readonly List<Entry> entries = new List<Entry>();
         static readonly bool[] connected = { true, false, false, false };
-        static long frame;
+        static int frame;
         static bool environmentLoaded;
         static KeyboardState keyboard;
         static readonly GamePadState[] pads = new GamePadState[4];
@@ -44,7 +44,7 @@ namespace Microsoft.Xna.Framework.Input
         }
 
         /// <summary>Frames run so far.</summary>
-        public static long Frame { get { return frame; } }
+        public static int Frame { get { return frame; } }
 
         /// <summary>
         /// Replaces the input script. Frame numbers count from now: 1 is the next frame to run. Pad1 is always
@@ -346,7 +346,7 @@ namespace Microsoft.Xna.Framework.Input
                     | Buttons.RightThumbstickLeft | Buttons.RightThumbstickRight | Buttons.RightThumbstickUp | Buttons.RightThumbstickDown
                     | Buttons.LeftTrigger | Buttons.RightTrigger;
                 GamePadState state = new GamePadState(new Vector2(lx, ly), new Vector2(rx, ry), lt, rt, b & ~derived);
-                state.PacketNumber = (int)frame;
+                state.PacketNumber = frame;
                 pads[p] = state;
             }
             mouse = new MouseState(mouseX, mouseY, wheel,

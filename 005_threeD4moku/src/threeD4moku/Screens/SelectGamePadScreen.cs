@@ -23,6 +23,7 @@ namespace threeD4moku.Screens
         bool next_flag = false;
         Texture2D pushstart;
         PadEntry copypad = null;
+        int copyindex = 0;
         PlayerIndex kuroplayer;
         PlayerIndex siroplayer;
         Texture2D backgroundTexture;
@@ -223,6 +224,7 @@ namespace threeD4moku.Screens
                         {
 
                             copypad = new PadEntry();
+                            copyindex = i;
                             copypad.Texture = playerpad[i].Texture;
                             copypad.position = new Vector2(this.ScreenManager.GraphicsDevice.Viewport.Width / 2, ScreenManager.GraphicsDevice.Viewport.Height / 2.2f);
                             copypad.activeEntry = true;
@@ -248,7 +250,7 @@ namespace threeD4moku.Screens
                 if (padEntries[i].positioning == 1)
                 {
                     siro_f = true;
-                    siroplayer = (PlayerIndex)i;
+                    siroplayer = (PlayerIndex)(padEntries[i] == copypad ? copyindex : i);
                 }
 
                 for (int j = 0; j < padEntries.Count; j++)
@@ -263,7 +265,7 @@ namespace threeD4moku.Screens
                 if (padEntries[i].positioning == 2)
                 {
                     kuro_f = true;
-                    kuroplayer = (PlayerIndex)i;
+                    kuroplayer = (PlayerIndex)(padEntries[i] == copypad ? copyindex : i);
                 }
 
 

@@ -287,6 +287,8 @@ namespace ModShooter.GameSystem.Entities
             equippedWeapon.LoadFromXml(weaponNode);
             // Parenting to the camera makes the loaded weapon follow the view.
             equippedWeapon.SceneNode.Parent = GameManager.SceneManager.Camera;
+            // Kept in the inventory too, where EquipWeapon looks for it when it is carried on.
+            itemInventory.Add(equippedWeapon);
         }
 
         public override void WriteXml(TextWriter tw, IList<Entity> writtenEntities)
@@ -295,8 +297,8 @@ namespace ModShooter.GameSystem.Entities
             GameManager.SceneManager.Camera.WriteXml(tw);
             tw.WriteLine("<life>" + _life + "</life>");
             // Entities already written are skipped so a shared weapon is serialized only once; the
-            // player is recorded afterwards.
-            if (!writtenEntities.Contains(equippedWeapon))
+            // player is recorded afterwards. With no weapon equipped none is written.
+            if (equippedWeapon != null && !writtenEntities.Contains(equippedWeapon))
             {
                 equippedWeapon.WriteXml(tw, writtenEntities);
             }
