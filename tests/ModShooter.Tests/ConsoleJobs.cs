@@ -12,10 +12,10 @@ namespace ModShooter.Tests
     [Collection("ModShooter")]
     public class ConsoleJobs : Harness
     {
-        /// <summary>Opens the console in the level, types the lines (each ended by Enter) and closes it.</summary>
+        /// <summary>Opens the console in the level unless it is open, and types the lines, each ended by Enter.</summary>
         void Console(params string[] lines)
         {
-            string script = "1 OemTilde\n";
+            string script = Manager.Console.Console.State == ConsoleState.Closed ? "1 OemTilde\n" : "";
             int frame = 3;
             foreach (string line in lines)
             {
@@ -33,18 +33,21 @@ namespace ModShooter.Tests
         {
             Run(ToLevel, 100);
             var camera = Manager.SceneManager.Camera;
-            Vector3 at = camera.Position;
             Console("1+2", "for i in range(3):", "  print(i)", "", "game.SceneManager.Player", "print 1", "wwww");
             Assert.Equal(ConsoleState.Open, Manager.Console.Console.State);
-            Assert.True(OnScreen("text \">>> 1+2\" (10,10) | text \"3\""), Record);
+            Assert.True(Seen("text \">>> 1+2\" (10,10) | text \"3\" (10,30)"), Record);
             Assert.True(OnScreen("text \"0\"") && OnScreen("text \"1\"") && OnScreen("text \"2\""), Record);
             Assert.True(OnScreen("text \"<ModShooter.GameSystem.Entities.Player object"), Record);
             Assert.True(OnScreen("text \"ERROR: invalid syntax\""), Record);
             Assert.True(OnScreen("ERROR: name 'wwww' is not defined"), Record);
-            Assert.True(Vector3.Distance(at, camera.Position) < 0.5f);
-            Run("1 OemTilde", 2);
+            // The player takes no input while the console is open.
+            Vector3 at = camera.Position;
+            Run("1-60 W", 60);
+            Assert.True(Vector3.Distance(at, camera.Position) < 3, "moved " + at + camera.Position);
+            Run("1 OemTilde\n3-62 W", 62);
             Assert.False(OnScreen(">>>"));
             Assert.Equal(ConsoleState.Closed, Manager.Console.Console.State);
+            Assert.True(camera.Position.Z > at.Z + 10);
         }
 
         [Fact]
@@ -58,9 +61,8 @@ namespace ModShooter.Tests
             Console("save saved.xml", "load saved.xml", "load missing.xml");
             Assert.True(File.ReadAllText(file).Contains("<enemytype>PATROL_AND_CHASE</enemytype>"));
             Assert.NotSame(first, levels.CurrentLevel);
-            Assert.Equal(4, Manager.SceneManager.GetEntities().OfType<Enemy>().Count());
+            Assert.True(4 == Manager.SceneManager.GetEntities().OfType<Enemy>().Count(), string.Join(" | ", ScreenRecord.Frame.Where(l => l.StartsWith("text"))));
             Assert.True(OnScreen("text \"Error loading missing.xml\""), Record);
-            File.Delete(file);
         }
 
         [Fact]
@@ -75,8 +77,65 @@ namespace ModShooter.Tests
             var spawned = scene.GetEntities().Skip(count).ToList();
             Assert.Equal(new[] { "Item", "Enemy", "WarpBox", "DamageBox", "HealthBox", "DropBox" }, spawned.Select(e => e.GetType().Name));
             Assert.False(OnScreen("Unable to interpret spawn command"));
-            Console("spawn thing", "spawn item scale 1");
-            Assert.Equal(2, ScreenRecord.Frame.Count(l => l == "text \"Unable to interpret spawn command\" (10,10)" || l.StartsWith("text \"Unable to interpret spawn command\"")));
+            Console("spawn thing", "spawn", "spawn enemy model enemy");
+            Assert.True(3 == ScreenRecord.Frame.Count(l => l.StartsWith("text \"Unable to interpret spawn command\"")), string.Join(" | ", ScreenRecord.Frame.Where(l => l.StartsWith("text"))));
+        }
+    
+        /// <summary>A click at the point: pressed on the first frame, released on the second.</summary>
+        void Click(int x, int y)
+        {
+            Run("1 Mouse=" + x + "," + y + " Mouse.Left", 3);
+        }
+
+        [Fact]
+        public void InventoryCreateEquipUnequipDisassembleDiscard()
+        {
+            Run(ToLevel + "101 I", 102);
+            var player = Manager.SceneManager.Player;
+            Assert.True(OnScreen("text \"Inventory\" (34,30)") && OnScreen("text \"Broken Rifle Action\" (60,100)") && OnScreen("text \"Pistol\" (340,60)"), Record);
+            Click(70, 105);
+            Assert.True(OnScreen("text \"LargeBullet\" (60,230)"), Record);
+            Click(210, 65);
+            Click(170, 205);
+            Assert.True(OnScreen("text \"Incompatible types!\""), Record);
+            Click(390, 325);
+            Click(70, 65);
+            Click(210, 65);
+            Click(170, 205);
+            Assert.True(OnScreen("text \"Weapon Created!\"") && OnScreen("text \"Good Pistol Action and Poor Short Pistol Barrel combined!\""), Record);
+            Click(390, 325);
+            Click(350, 85);
+            Assert.True(OnScreen("text \"Damage: 4\" (340,230)") && OnScreen("text \"Shots/second: 2\""), Record);
+            Click(485, 65);
+            Assert.True(OnScreen("text \"Weapon Equipped\""), Record);
+            Weapon created = player.CurrentWeapon;
+            Click(390, 325);
+            Click(615, 35);
+            Run("", 2);
+            Assert.False(Manager.Paused);
+            Enemy guard = Manager.SceneManager.GetEntities().OfType<Enemy>().First(e => e.Name == "guard");
+            Run("1 Mouse.Left", 2);
+            Assert.True(guard.Life == 16 && OnScreen("text \"Pistol 11/12\""), "guard " + guard.Life + " " + guard.SceneNode.Position + Manager.SceneManager.Camera.Position + Manager.SceneManager.Camera.Rotation);
+
+            Run("1 I", 2);
+            Click(485, 95);
+            Assert.Null(player.CurrentWeapon);
+            Click(350, 85);
+            Click(485, 125);
+            Assert.True(OnScreen("text \"Weapon Disassembled!\""), Record);
+            Assert.DoesNotContain(created, player.Inventory);
+            Click(390, 325);
+            int count = player.Inventory.Count;
+            Click(485, 385);
+            Assert.True(OnScreen("text \"Discard Item\" (64,60)"), Record);
+            Click(100, 95);
+            Click(265, 515);
+            Assert.Equal(count - 1, player.Inventory.Count);
+            Click(445, 65);
+            Click(615, 35);
+            Run("", 2);
+            Assert.False(OnScreen("Inventory"));
+            Assert.False(Manager.Paused);
         }
     }
 }

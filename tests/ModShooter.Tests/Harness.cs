@@ -25,7 +25,7 @@ namespace ModShooter.Tests
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             // The record is read from ScreenRecord; the camera's own trace line is not wanted.
-            Console.SetOut(TextWriter.Null);
+            Console.SetOut(new StreamWriter(Stream.Null));
             ScriptedInput.Reset();
             ScreenRecord.Clear();
             MediaPlayer.Stop();

@@ -39,6 +39,12 @@ namespace ModShooter.GameSystem
 
         public void LoadLevel(string level)
         {
+            // The file is read first, so a level that can't be read leaves the current one as it is.
+            XmlDocument doc = new XmlDocument();
+            // Without a resolver, external DTDs and entities referenced by the level file are not
+            // fetched.
+            doc.XmlResolver = null;
+            doc.Load(level);
             // Entities and scene nodes from the old level are removed before the new level is
             // built, so nothing from it remains.
             List<Entity> oldEntities = GameManager.SceneManager.GetEntities();
@@ -52,11 +58,6 @@ namespace ModShooter.GameSystem
                 oldSceneNodes[j].RemoveFromScene();
             }
             CurrentLevel = new Level(GameManager);
-            XmlDocument doc = new XmlDocument();
-            // Without a resolver, external DTDs and entities referenced by the level file are not
-            // fetched.
-            doc.XmlResolver = null;
-            doc.Load(level);
             CurrentLevel.LoadFromXml(doc.DocumentElement);
             // Carried-over health and weapon are applied after the level's own XML, so they
             // override whatever the level set.

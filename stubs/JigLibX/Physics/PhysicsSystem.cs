@@ -314,16 +314,20 @@ namespace JigLibX.Physics
                 // them leaves the pair unresolved.
                 System.Tuple<CollisionSkin, CollisionSkin> key = System.Tuple.Create(s0, s1);
                 bool resolve;
+                bool moved = false;
                 if (!decided.TryGetValue(key, out resolve))
                 {
+                    Vector3 p0 = Where(s0.Owner), p1 = Where(s1.Owner);
                     bool r0 = s0.RaiseCallbacks(s1);
                     bool r1 = s1.RaiseCallbacks(s0);
                     resolve = r0 && r1;
                     decided[key] = resolve;
                     decided[System.Tuple.Create(s1, s0)] = resolve;
+                    moved = Where(s0.Owner) != p0 || Where(s1.Owner) != p1;
                 }
-                // A callback may have moved, parked or removed either body.
-                if (!resolve || s0.CollisionSystem != collisionSystem || s1.CollisionSystem != collisionSystem
+                // A callback may have moved, parked or removed either body: the contacts found
+                // before it no longer hold.
+                if (!resolve || moved || s0.CollisionSystem != collisionSystem || s1.CollisionSystem != collisionSystem
                     || (!Moves(s0.Owner) && !Moves(s1.Owner)))
                 {
                     result.RemoveRange(first, result.Count - first);
@@ -350,6 +354,11 @@ namespace JigLibX.Physics
                 }
             }
             return result;
+        }
+
+        private static Vector3 Where(Body b)
+        {
+            return b != null ? b.Position : Vector3.Zero;
         }
 
         private static bool Frozen(Body b)
