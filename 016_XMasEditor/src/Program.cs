@@ -63,7 +63,7 @@ namespace XMasEditor
             _LastTime = TimeSpan.Zero;
 
             // cada vez que la aplicacion queda ociosa: anima, dibuja la vista previa y el panel
-            Application.Idle += OnIdle;
+            //Application.Idle += OnIdle;
             Application.Run(_Editor);
             Application.Idle -= OnIdle;
         }

@@ -118,10 +118,11 @@ namespace CannoBlast.Tests
         }
 
         /// <summary>Player 1 human on the square board against three CPUs, once the countdown is over.</summary>
-        internal GameBoardScreen StartBoard(int level = 1, CannonType cannon = CannonType.None, PlayerIndex? second = null)
+        internal GameBoardScreen StartBoard(int level = 1, CannonType cannon = CannonType.None, PlayerIndex? second = null, int maxItem = 2)
         {
             Guide.ShowSignIn(1, false);
             Show(PlayerIndex.One);
+            Manager.Saver.gamesave.MaxItem = maxItem;
             GameBoardScreen board = new GameBoardScreen(Manager, new PlayerIndex?[] { PlayerIndex.One, second, null, null }, 1, level,
                 new[] { cannon, CannonType.None, CannonType.None, CannonType.None },
                 new[] { Buttons.A, Buttons.A, Buttons.A, Buttons.A },

@@ -77,8 +77,11 @@ namespace CannoBlast.Tests
         public void Match_HumanFiresStarChangesColourGoalCostsEnergyLastOneWins()
         {
             GameBoardScreen board = StartBoard();
+            Assert.True(TickUntil(() => Manager.BallManager.Balls.balls.Any(b => b.PhysicsBody.IsActive && b.GetColor() == Color.Red.ToVector3()), 120));
+            Manager.BallManager.Reset();         // no CPU ball in flight while player 1 shoots
+            Manager.BallManager.GameOn = true;
             Star star = Manager.StarManager.Stars[0];
-            star.PhysicsBody.MoveTo(new Vector3(0, 14, 5), Matrix.Identity);
+            star.PhysicsBody.MoveTo(new Vector3(0, 14, 10), Matrix.Identity);
             star.PhysicsBody.Velocity = Vector3.Zero;
 
             // Straight ahead from the +Z seat, fired with A.
@@ -112,23 +115,35 @@ namespace CannoBlast.Tests
         }
 
         [Fact]
-        public void PowerUp_ShootingTheBoxGivesItsItem()
+        public void PowerUps_ShootingABoxGivesEachItemItsEffect()
         {
-            GameBoardScreen board = StartBoard();
+            GameBoardScreen board = StartBoard(1, CannonType.None, null, 6);
             SpecialItems items = Manager.BallManager.specialItems;
-            Assert.True(TickUntil(() => items.GetItemType() != ItemType.None, 400));
-            ItemType type = items.GetItemType();
-            board.Players[0].MyEnergy = 50;
+            Player me = board.Players[0];
+            var seen = new System.Collections.Generic.HashSet<ItemType>();
+            for (int spawn = 0; spawn < 80 && seen.Count < 6; spawn++)
+            {
+                foreach (Player p in board.Players)
+                    p.MyEnergy = 100;            // nobody goes out while the items come and go
+                Assert.True(TickUntil(() => items.GetItemType() != ItemType.None, 700));
+                ItemType type = items.GetItemType();
+                me.MyEnergy = 50;
+                me.myItem = ItemType.None;
+                me.dispTime = 0;
+                board.Players[1].debuffColor = Color.Teal;
 
-            Vector3 at = items.LiveItem.PhysicsBody.Position;
-            Manager.BallManager.FireBall(at + new Vector3(0, 0, 4), Vector3.Forward * 60, Color.Lime.ToVector3());
-            Tick(3);
-
-            Assert.Equal(ItemType.None, items.GetItemType());
-            Assert.Equal((int)type, board.Players[0].itemindex);
-            AssertDrawn("tex Images/ItemTextures/" + (type == ItemType.Health ? "health" : "explosion"));
-            if (type == ItemType.Health)
-                Assert.Equal(70, board.Players[0].MyEnergy);
+                Manager.BallManager.FireBall(items.LiveItem.PhysicsBody.Position + new Vector3(0, 0, 4), Vector3.Forward * 60, Color.Lime.ToVector3());
+                Tick(2);
+                if (me.dispTime <= 0 || me.itemindex != (int)type)
+                    continue;                    // a CPU's ball got there first
+                seen.Add(type);
+                AssertDrawn("tex Images/ItemTextures/");
+                Assert.Equal(type == ItemType.Health ? 70 : 50, me.MyEnergy);
+                Assert.Equal(type == ItemType.ColorChange ? Color.Lime : Color.Teal, board.Players[1].debuffColor);
+                if (type == ItemType.SuperBall || type == ItemType.TripleShot || type == ItemType.Repel)
+                    Assert.Equal(type, me.myItem);
+            }
+            Assert.Equal(6, seen.Count);
         }
 
         [Fact]

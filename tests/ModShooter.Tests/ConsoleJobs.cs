@@ -110,12 +110,12 @@ namespace ModShooter.Tests
             Assert.True(OnScreen("text \"Weapon Equipped\""), Record);
             Weapon created = player.CurrentWeapon;
             Click(390, 325);
-            Click(615, 35);
-            Run("", 2);
+            // Closing the form; the mouse goes back to the middle before the view takes it again.
+            Run("1 Mouse=615,35 Mouse.Left\n3 Mouse=400,300", 4);
             Assert.False(Manager.Paused);
             Enemy guard = Manager.SceneManager.GetEntities().OfType<Enemy>().First(e => e.Name == "guard");
             Run("1 Mouse.Left", 2);
-            Assert.True(guard.Life == 16 && OnScreen("text \"Pistol 11/12\""), "guard " + guard.Life + " " + guard.SceneNode.Position + Manager.SceneManager.Camera.Position + Manager.SceneManager.Camera.Rotation);
+            Assert.True(guard.Life == 16 && OnScreen("text \"Pistol 11/12\""), Record);
 
             Run("1 I", 2);
             Click(485, 95);

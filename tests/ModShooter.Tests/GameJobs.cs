@@ -152,13 +152,13 @@ namespace ModShooter.Tests
             Run(ToLevel, 100);
             var scene = Manager.SceneManager;
             int life = scene.Player.Life, items = scene.Player.Inventory.Count;
-            Run("1-40 S D", 40);
+            Run("1-20 S", 20);
             Assert.DoesNotContain(scene.GetEntities(), e => e is DamageBox);
             Assert.True(scene.Player.Life <= life - 10 && Seen("tex content/textures/hit"), Record);
-            Run("1-80 W A", 80);
+            Run("1-20 S", 20);
             Assert.DoesNotContain(scene.GetEntities(), e => e is HealthBox);
             Assert.True(Seen("sound content/audio/health1") && Seen("tex content/textures/heal"), Record);
-            Run("1-60 D", 60);
+            Run("1-20 S", 20);
             Assert.DoesNotContain(scene.GetEntities(), e => e is DropBox);
             Assert.True(Seen("sound content/audio/itempickup"), Record);
             Assert.Equal("Excellent Long Rifle Barrel", scene.Player.Inventory[items].Name);
@@ -170,8 +170,9 @@ namespace ModShooter.Tests
             Run(ToLevel, 100);
             var scene = Manager.SceneManager;
             Weapon pistol = scene.Player.CurrentWeapon;
+            Run("1 Mouse.Left\n1-70 S", 70);
             scene.Player.Life = 70;
-            Run("1 Mouse.Left\n1-100 S", 100);
+            Run("1-40 S", 40);
             Assert.Equal("WIN", scene.GetEntities().OfType<WarpBox>().Single().NextLevelPath);
             Assert.Equal(70, scene.Player.Life);
             Assert.Same(pistol, scene.Player.CurrentWeapon);

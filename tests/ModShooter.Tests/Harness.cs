@@ -53,7 +53,7 @@ namespace ModShooter.Tests
         /// <summary>The last lines of the record, for failure messages.</summary>
         protected string Record
         {
-            get { File.WriteAllLines("/tmp/ms/fail.txt", ScreenRecord.Lines); return string.Join("\n", ScreenRecord.Lines.Skip(ScreenRecord.Lines.Count - 6).Select(l => l.Length > 600 ? l.Substring(0, 600) : l)); }
+            get { return string.Join("\n", ScreenRecord.Lines.Skip(ScreenRecord.Lines.Count - 6).Select(l => l.Length > 600 ? l.Substring(0, 600) : l)); }
         }
 
         protected bool Seen(string text)

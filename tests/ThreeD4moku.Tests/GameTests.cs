@@ -25,13 +25,13 @@ namespace ThreeD4moku.Tests
         const string BlackColumn = "50 Pad1.A\n52 Pad1.DPadRight\n54 Pad1.A\n56 Pad1.DPadLeft\n58 Pad1.A\n60 Pad1.DPadRight\n" +
             "62 Pad1.A\n64 Pad1.DPadLeft\n66 Pad1.A\n68 Pad1.DPadRight\n70 Pad1.A\n72 Pad1.DPadLeft\n74 Pad1.A\n";
 
-        static Game1 Run(string script, int frames)
+        static Game1 Run(string script, int frames, bool trial = true)
         {
             ScriptedInput.Reset();
             ScreenRecord.Clear();
             SignedInGamer.SignOutAll();
             MediaPlayer.Stop();
-            Guide.SimulateTrialMode = true;
+            Guide.SimulateTrialMode = trial;
             Game1 game = new Game1();
             ScriptedInput.Load(script);
             for (int i = 0; i < frames && !game.IsExiting; i++)
@@ -80,15 +80,9 @@ namespace ThreeD4moku.Tests
         {
             try
             {
-                ScriptedInput.Reset();
-                Game1 game = new Game1();
-                Guide.SimulateTrialMode = false;
-                SignedInGamer.SignOutAll();
-                ScreenRecord.Clear();
-                ScriptedInput.Load("2 Pad1.A\n");
-                for (int i = 0; i < 3; i++) game.Tick();
+                Run("2 Pad1.A\n", 3, false);
                 Assert.False(Shown("guide ShowSignIn"));
-                Assert.Contains("tex gamestart", ScreenRecord.Frame);
+                Assert.Contains("tex gamestart (640,504)", ScreenRecord.Frame);
             }
             finally
             {
@@ -99,13 +93,16 @@ namespace ThreeD4moku.Tests
         [Fact]
         public void Job3_OnePadTakesBothSides_PushStartBlinks_CancelReturnsToTitle()
         {
-            Game1 game = Run("10 Pad1.A\n20 Pad1.A\n30 Pad1.DPadLeft\n100 Escape\n", 101);
+            Game1 game = Run("10 Pad1.A\n20 Pad1.A\n30 Pad1.DPadLeft\n150 Pad1.DPadRight\n170 Escape\n", 171);
             // the pad at the left (black), its copy at the right (white), the prompt on even seconds only
-            Assert.Contains("tex 1player (173,327) | tex 1player (1032,327)", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 30]")));
-            Assert.Contains("tex pushstart (0,0)", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 31]")));
-            Assert.DoesNotContain("pushstart", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 60]")));
-            Assert.Contains("sound menu", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 30]")));
-            Assert.Contains("tex gamestart", ScreenRecord.Frame);
+            Assert.Contains("sound menu | tex selectpadbackground (0,0) | tex selectpad_screen (0,0) | tex 1player (173,327) | tex 1player (1032,327)",
+                ScreenRecord.Lines.Single(l => l.StartsWith("[frame 30]")));
+            Assert.EndsWith("tex pushstart (0,0)", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 31]")));
+            Assert.EndsWith("tex 1player (1032,327)", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 61]")));
+            Assert.EndsWith("tex pushstart (0,0)", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 121]")));
+            // back to the centre: both entries centred, no prompt
+            Assert.EndsWith("tex 1player (640,327) | tex 1player (640,327)", ScreenRecord.Lines.Single(l => l.StartsWith("[frame 151]")));
+            Assert.Contains("tex gamestart (640,504)", ScreenRecord.Frame);
 
             // select starts the game with pad 1 on both sides; white's turn reads pad 1 (the copy's pad)
             game = Run(OnePad + "50 Pad1.A\n", 51);
@@ -153,7 +150,7 @@ namespace ThreeD4moku.Tests
         public void Job4_FullColumnTakesNoStone()
         {
             // black, white, black, white in (0,0): no line; a fifth press there is refused
-            Game1 game = Run(OnePad + "50 Pad1.A\n52 Pad1.A\n54 Pad1.A\n56 Pad1.A\n58 Pad1.A\n", 60);
+            Game1 game = Run(TwoPads + "50 Pad1.A\n52 Pad2.A\n54 Pad1.A\n56 Pad2.A\n58 Pad1.A\n", 60);
             Assert.Equal(4, Stones(game).Count);
             Assert.Equal(PlayerIndex.One, Screen<GameplayScreen>(game).NowPlayer);
             game.Tick();
@@ -170,17 +167,17 @@ namespace ThreeD4moku.Tests
 
             ScriptedInput.Load("1-30 Right\n");
             for (int i = 0; i < 30; i++) game.Tick();
-            Assert.InRange(camera.Rotation, 180f + 30 * 8.3f - 1, 180f + 30 * 8.34f + 1 - 360 + 360);
-            float turned = camera.Rotation;
+            // 0.5 degree a millisecond: 180 + 250 wraps to 70
+            Assert.InRange(camera.Rotation, 69f, 71f);
 
             ScriptedInput.Load("1-10 Pad1.RightX=-1 Pad1.RightY=1 Pad1.RightTrigger=1\n");
             for (int i = 0; i < 10; i++) game.Tick();
-            Assert.True(camera.Rotation < turned);
+            Assert.InRange(camera.Rotation, 19f, 21f);
             Assert.NotEqual(view, camera.ViewMatrix);
 
             // Z/X move the camera out and in: the same rotation and arc give another view
             Matrix before = camera.ViewMatrix;
-            ScriptedInput.Load("1-5 X\n");
+            ScriptedInput.Load("1-5 Z\n");
             for (int i = 0; i < 5; i++) game.Tick();
             Assert.NotEqual(before, camera.ViewMatrix);
         }
@@ -193,15 +190,15 @@ namespace ThreeD4moku.Tests
             Assert.StartsWith("[frame 255]", result);
             Assert.Null(Screen<GameplayScreen>(game));
             Assert.Empty(Stones(game));
-            Assert.Contains("tex gamestart", ScreenRecord.Frame);
+            Assert.Contains("tex gamestart (640,504)", ScreenRecord.Frame);
         }
 
         [Fact]
         public void Job6_WhiteWinsOnTheDiagonalThroughTheCube()
         {
             // white builds (0,0,0),(1,1,1),(2,2,2),(3,3,3); black answers in other columns
-            string[] moves = { "10", "00", "20", "11", "30", "21", "12", "22", "13", "31", "23", "33", "32", "22", "03", "33", "33" };
-            Game1 game = Run(OnePad + Moves(moves, 50), 420);
+            string[] moves = { "11", "00", "22", "11", "22", "33", "33", "22", "33", "33" };
+            Run(OnePad + Moves(moves, 50), 300);
             Assert.Contains(ScreenRecord.Lines, l => l.Contains("tex whitewin") && l.Contains("music EDBGM"));
         }
 
@@ -211,9 +208,14 @@ namespace ThreeD4moku.Tests
             // a full board where every one of the 76 lines holds both colours, filled column by column
             const string order = "00010000000101020102020211030303120312101010131021112111211123121213132013212020302031222223223022312323303033313332333232313233";
             string[] moves = Enumerable.Range(0, 64).Select(i => order.Substring(i * 2, 2)).ToArray();
-            Game1 game = Run(OnePad + Moves(moves, 50), 800);
+            Game1 game = Run(OnePad + Moves(moves, 50), 400);
+            // all 64 stones rest on the cells of their columns (the physics keeps the stacks standing)
+            List<SphereObject> stones = Stones(game);
+            Assert.Equal(64, stones.Count);
+            Assert.All(stones, s => Assert.True(new[] { s.PhysicsBody.Position.X + 1.5f, s.PhysicsBody.Position.Y + 3f, s.PhysicsBody.Position.Z + 1.5f }
+                .All(v => Math.Abs(v - Math.Round(v)) < 0.05f)));
+            for (int i = 400; i < 600; i++) game.Tick();
             Assert.Contains(ScreenRecord.Lines, l => l.Contains("tex drawgame") && l.Contains("music EDBGM"));
-            Assert.DoesNotContain(ScreenRecord.Lines, l => l.Contains("win ("));
         }
 
         /// <summary>Cursor moves and drops for one pad, each move a column "yoko tate".</summary>

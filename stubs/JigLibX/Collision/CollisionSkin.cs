@@ -37,7 +37,7 @@ namespace JigLibX.Collision
         public Body Owner { get; internal set; }
 
         /// <summary>The collision system the skin is in, or null.</summary>
-        public CollisionSystem CollisionSystem { get; internal set; }
+        internal CollisionSystem CollisionSystem { get; set; }
 
         public event CollisionCallbackFn callbackFn;
 
@@ -47,7 +47,7 @@ namespace JigLibX.Collision
             get { return nonCollidables; }
         }
 
-        public int NumPrimitives
+        internal int NumPrimitives
         {
             get { return primitivesLocal.Count; }
         }
@@ -73,12 +73,12 @@ namespace JigLibX.Collision
             return primitivesLocal[prim];
         }
 
-        public Primitive GetPrimitiveNewWorld(int prim)
+        internal Primitive GetPrimitiveNewWorld(int prim)
         {
             return WorldPrimitives()[prim];
         }
 
-        public MaterialProperties GetMaterialProperties(int prim)
+        internal MaterialProperties GetMaterialProperties(int prim)
         {
             return materials[prim];
         }
@@ -138,7 +138,7 @@ namespace JigLibX.Collision
             return result;
         }
 
-        public BoundingBox WorldBoundingBox
+        internal BoundingBox WorldBoundingBox
         {
             get
             {

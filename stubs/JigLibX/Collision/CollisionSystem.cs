@@ -16,7 +16,7 @@ namespace JigLibX.Collision
         /// <summary>Kept as a setting; the physics step always cuts fast moves into short steps.</summary>
         public bool UseSweepTests { get; set; }
 
-        public List<CollisionSkin> CollisionSkins
+        internal List<CollisionSkin> CollisionSkins
         {
             get { return skins; }
         }

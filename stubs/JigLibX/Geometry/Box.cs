@@ -19,30 +19,30 @@ namespace JigLibX.Geometry
             this.sideLengths = sideLengths;
         }
 
-        public Vector3 Position
+        internal Vector3 Position
         {
             get { return transform.Position; }
             set { transform.Position = value; }
         }
 
-        public Matrix Orientation
+        internal Matrix Orientation
         {
             get { return transform.Orientation; }
             set { transform.Orientation = value; }
         }
 
-        public Vector3 SideLengths
+        internal Vector3 SideLengths
         {
             get { return sideLengths; }
             set { sideLengths = value; }
         }
 
-        public Vector3 GetCentre()
+        internal Vector3 GetCentre()
         {
             return transform.Position + JM.Mul(sideLengths * 0.5f, transform.Orientation);
         }
 
-        public override Primitive Clone()
+        internal override Primitive Clone()
         {
             return new Box(transform.Position, transform.Orientation, sideLengths);
         }

@@ -21,13 +21,13 @@ namespace JigLibX.Geometry
             this.length = length;
         }
 
-        public Vector3 Position
+        internal Vector3 Position
         {
             get { return transform.Position; }
             set { transform.Position = value; }
         }
 
-        public Matrix Orientation
+        internal Matrix Orientation
         {
             get { return transform.Orientation; }
             set { transform.Orientation = value; }
@@ -45,7 +45,7 @@ namespace JigLibX.Geometry
             set { length = value; }
         }
 
-        public override Primitive Clone()
+        internal override Primitive Clone()
         {
             return new Capsule(transform.Position, transform.Orientation, radius, length);
         }

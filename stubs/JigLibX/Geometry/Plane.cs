@@ -27,18 +27,18 @@ namespace JigLibX.Geometry
         }
 
         /// <summary>The normal in the plane's parent space (its transform applied).</summary>
-        public Vector3 Normal
+        internal Vector3 Normal
         {
             get { return JM.Mul(normal, transform.Orientation); }
         }
 
         /// <summary>The offset in the plane's parent space (its transform applied).</summary>
-        public float D
+        internal float D
         {
             get { return -Vector3.Dot(Normal, transform.Apply(-normal * d)); }
         }
 
-        public override Primitive Clone()
+        internal override Primitive Clone()
         {
             Plane p = new Plane(normal, d);
             p.transform = transform;

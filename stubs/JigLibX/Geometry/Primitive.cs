@@ -18,7 +18,7 @@ namespace JigLibX.Geometry
             set { transform = value; }
         }
 
-        public abstract Primitive Clone();
+        internal abstract Primitive Clone();
 
         /// <summary>The volume (Solid) or surface area (Shell) the mass is spread over.</summary>
         internal abstract float GetVolume(PrimitiveProperties.MassDistributionEnum distribution);

@@ -17,12 +17,12 @@ namespace JigLibX.Geometry
             Delta = delta;
         }
 
-        public Vector3 GetPoint(float t)
+        internal Vector3 GetPoint(float t)
         {
             return Origin + Delta * t;
         }
 
-        public Vector3 GetEnd()
+        internal Vector3 GetEnd()
         {
             return Origin + Delta;
         }

@@ -15,7 +15,7 @@ namespace JigLibX.Geometry
             this.radius = radius;
         }
 
-        public Vector3 Position
+        internal Vector3 Position
         {
             get { return transform.Position; }
             set { transform.Position = value; }
@@ -27,7 +27,7 @@ namespace JigLibX.Geometry
             set { radius = value; }
         }
 
-        public override Primitive Clone()
+        internal override Primitive Clone()
         {
             Sphere s = new Sphere(transform.Position, radius);
             s.transform = transform;

@@ -42,18 +42,13 @@ namespace JigLibX.Geometry
             placed = null;
         }
 
-        public int GetNumTriangles()
-        {
-            return triangles.Length;
-        }
-
         public override Transform Transform
         {
             get { return transform; }
             set { transform = value; placed = null; }
         }
 
-        public override Primitive Clone()
+        internal override Primitive Clone()
         {
             TriangleMesh m = new TriangleMesh();
             m.vertices = vertices;

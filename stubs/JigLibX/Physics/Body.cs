@@ -115,7 +115,7 @@ namespace JigLibX.Physics
             }
         }
 
-        public float InverseMass
+        internal float InverseMass
         {
             get { return invMass; }
         }
@@ -131,7 +131,7 @@ namespace JigLibX.Physics
             }
         }
 
-        public Matrix BodyInvInertia
+        internal Matrix BodyInvInertia
         {
             get { return bodyInvInertia; }
         }
@@ -145,7 +145,7 @@ namespace JigLibX.Physics
             bodyInertia = JM.Diagonal(xx != 0 ? 1 / xx : 0, yy != 0 ? 1 / yy : 0, zz != 0 ? 1 / zz : 0);
         }
 
-        public Matrix WorldInvInertia
+        internal Matrix WorldInvInertia
         {
             get { return JM.RotateInertia(bodyInvInertia, orientation); }
         }
@@ -217,12 +217,12 @@ namespace JigLibX.Physics
 
         #region Forces and impulses
 
-        public Vector3 Force
+        internal Vector3 Force
         {
             get { return force; }
         }
 
-        public Vector3 Torque
+        internal Vector3 Torque
         {
             get { return torque; }
         }
@@ -247,11 +247,6 @@ namespace JigLibX.Physics
             force += JM.Mul(f, orientation);
         }
 
-        public void AddBodyForce(Vector3 f, Vector3 pos)
-        {
-            AddWorldForce(JM.Mul(f, orientation), position + JM.Mul(pos, orientation));
-        }
-
         public void AddWorldTorque(Vector3 t)
         {
             Wake();
@@ -271,7 +266,7 @@ namespace JigLibX.Physics
                 SetActive();
         }
 
-        public void ClearForces()
+        internal void ClearForces()
         {
             force = Vector3.Zero;
             torque = Vector3.Zero;
@@ -307,13 +302,8 @@ namespace JigLibX.Physics
             angularVelocity += JM.Mul(angImpulse, WorldInvInertia);
         }
 
-        public void ApplyBodyAngImpulse(Vector3 angImpulse)
-        {
-            ApplyWorldAngImpulse(JM.Mul(angImpulse, orientation));
-        }
-
         /// <summary>The velocity of the body's point at relPos from its centre (world axes).</summary>
-        public Vector3 GetVelocity(Vector3 relPos)
+        internal Vector3 GetVelocity(Vector3 relPos)
         {
             return velocity + Vector3.Cross(angularVelocity, relPos);
         }

@@ -2,32 +2,10 @@
 namespace JigLibX.Physics
 {
     /// <summary>
-    /// A constraint listed in the current physics system while enabled. The stand-in's callers
-    /// only create constraints and clear the system's list.
+    /// The kind of PhysicsSystem.Constraints. The games only create constraints and clear that
+    /// list; none is ever attached, so a constraint holds nothing.
     /// </summary>
     public abstract class Constraint
     {
-        private PhysicsSystem system;
-
-        public bool IsConstraintEnabled
-        {
-            get { return system != null; }
-        }
-
-        public void EnableConstraint()
-        {
-            if (system != null || PhysicsSystem.CurrentPhysicsSystem == null)
-                return;
-            system = PhysicsSystem.CurrentPhysicsSystem;
-            system.AddConstraint(this);
-        }
-
-        public void DisableConstraint()
-        {
-            if (system == null)
-                return;
-            system.RemoveConstraint(this);
-            system = null;
-        }
     }
 }

@@ -9,11 +9,6 @@ namespace JigLibX.Physics
     {
         private PhysicsSystem system;
 
-        public bool IsControllerEnabled
-        {
-            get { return system != null; }
-        }
-
         public void EnableController()
         {
             if (system != null || PhysicsSystem.CurrentPhysicsSystem == null)

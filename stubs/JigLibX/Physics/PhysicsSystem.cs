@@ -64,16 +64,12 @@ namespace JigLibX.Physics
         /// <summary>Lets resting bodies (with AllowFreezing) go inactive until something touches them.</summary>
         public bool EnableFreezing { get; set; }
 
-        // Settings kept as given.
+        // Settings kept as given (the contact solver runs at least 10 and at most 30 passes,
+        // NumContactIterations when it lies between).
         public Solver SolverType { get; set; }
         public int NumCollisionIterations { get; set; }
         public int NumContactIterations { get; set; }
         public int NumPenetrationRelaxtionTimesteps { get; set; }
-
-        public List<Body> Bodies
-        {
-            get { return bodies; }
-        }
 
         public List<Controller> Controllers
         {
@@ -85,7 +81,7 @@ namespace JigLibX.Physics
             get { return constraints; }
         }
 
-        public void AddBody(Body body)
+        internal void AddBody(Body body)
         {
             if (body.System == this)
                 return;
@@ -97,7 +93,7 @@ namespace JigLibX.Physics
                 collisionSystem.AddCollisionSkin(body.CollisionSkin);
         }
 
-        public bool RemoveBody(Body body)
+        internal bool RemoveBody(Body body)
         {
             if (!bodies.Remove(body))
                 return false;
@@ -107,21 +103,15 @@ namespace JigLibX.Physics
             return true;
         }
 
-        public void AddController(Controller controller)
+        internal void AddController(Controller controller)
         {
             if (!controllers.Contains(controller))
                 controllers.Add(controller);
         }
 
-        public bool RemoveController(Controller controller)
+        internal bool RemoveController(Controller controller)
         {
             return controllers.Remove(controller);
-        }
-
-        public void AddConstraint(Constraint constraint)
-        {
-            if (!constraints.Contains(constraint))
-                constraints.Add(constraint);
         }
 
         public bool RemoveConstraint(Constraint constraint)

@@ -10,7 +10,7 @@ namespace threeD4moku.Screens
     /// 対局画面。黒が先手で、手番のプレイヤーがカーソルを 4x4 の列の上で動かして石を落とす。
     /// 石はその列の一番下の空いた高さに積まれ、置くたびに hantei で四目がそろったか調べる。
     /// </summary>
-    class GameplayScreen : GameScreen
+    public class GameplayScreen : GameScreen
     {
         const int YOKO = 4;
         const int TATE = 4;
@@ -49,6 +49,7 @@ namespace threeD4moku.Screens
             siroplayer = white;
 
             physics = new PhysicsSystem();
+            physics.EnableFreezing = true;
             stage = new StageCreate(game, physics);
             hantei = new hantei(YOKO, TATE, TAKASA);
             camera = new Camera(game);

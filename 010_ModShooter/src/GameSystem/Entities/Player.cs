@@ -282,8 +282,11 @@ namespace ModShooter.GameSystem.Entities
             // handling run on load.
             _life = int.Parse(lifeNode.InnerText);
             Dead = false;
-            equippedWeapon = new Weapon(GameManager);
             XmlNode weaponNode = node.SelectSingleNode("weapon");
+            // A level saved with no weapon equipped loads with none.
+            equippedWeapon = weaponNode == null ? null : new Weapon(GameManager);
+            if (weaponNode == null)
+                return;
             equippedWeapon.LoadFromXml(weaponNode);
             // Parenting to the camera makes the loaded weapon follow the view.
             equippedWeapon.SceneNode.Parent = GameManager.SceneManager.Camera;
