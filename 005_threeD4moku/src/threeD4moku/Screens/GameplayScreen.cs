@@ -49,6 +49,7 @@ namespace threeD4moku.Screens
             siroplayer = white;
 
             physics = new PhysicsSystem();
+            // 止まった石は眠らせて、積んだ球が転がり落ちないようにする
             physics.EnableFreezing = true;
             stage = new StageCreate(game, physics);
             hantei = new hantei(YOKO, TATE, TAKASA);
