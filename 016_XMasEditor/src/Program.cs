@@ -62,13 +62,17 @@ namespace XMasEditor
             _Clock = Stopwatch.StartNew();
             _LastTime = TimeSpan.Zero;
 
-            // cada vez que la aplicacion queda ociosa: anima, dibuja la vista previa y el panel
-            //Application.Idle += OnIdle;
+            // cada tick: anima, dibuja la vista previa y el panel. Un timer y no Application.Idle:
+            // bajo Mono el repintado del panel en Idle vuelve a lanzar Idle y no deja pasar la entrada
+            Timer vTimer = new Timer();
+            vTimer.Interval = 33;
+            vTimer.Tick += OnTick;
+            vTimer.Start();
             Application.Run(_Editor);
-            Application.Idle -= OnIdle;
+            vTimer.Stop();
         }
 
-        private static void OnIdle(object sender, EventArgs e)
+        private static void OnTick(object sender, EventArgs e)
         {
             if (_DeviceService.GraphicsDevice == null)
             {

@@ -8,7 +8,7 @@ namespace xWinFormsLib
 {
     public class Form
     {
-        public enum BorderStyle { None, Flat }
+        public enum BorderStyle { Flat }
 
         const int TitleBarHeight = 20;
 

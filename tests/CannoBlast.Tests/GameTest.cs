@@ -146,7 +146,7 @@ namespace CannoBlast.Tests
             star.PhysicsBody.MoveTo(new Vector3(0, 14, 0) + dirs[goal] * 16.2f, Matrix.Identity);
             star.PhysicsBody.Velocity = dirs[goal] * 20;
             star.PhysicsBody.SetActive();
-            Tick(4);
+            Tick(2);                             // it strikes in the first frame
             star.PhysicsBody.MoveTo(new Vector3(0, 14, 0), Matrix.Identity);
             star.PhysicsBody.Velocity = Vector3.Zero;
         }

@@ -10,6 +10,7 @@ using Xunit;
 namespace CannoBlast.Tests
 {
     /// <summary>Issue 3: from the splash screen through single-player rounds to the trophy.</summary>
+    [Collection("CannoBlast")]
     public class MatchTests : GameTest
     {
         [Fact]
@@ -118,13 +119,12 @@ namespace CannoBlast.Tests
         public void PowerUps_ShootingABoxGivesEachItemItsEffect()
         {
             GameBoardScreen board = StartBoard(1, CannonType.None, null, 6);
+            Manager.StarManager.Reset();         // no star in play: energy changes only by items
             SpecialItems items = Manager.BallManager.specialItems;
             Player me = board.Players[0];
             var seen = new System.Collections.Generic.HashSet<ItemType>();
             for (int spawn = 0; spawn < 80 && seen.Count < 6; spawn++)
             {
-                foreach (Player p in board.Players)
-                    p.MyEnergy = 100;            // nobody goes out while the items come and go
                 Assert.True(TickUntil(() => items.GetItemType() != ItemType.None, 700));
                 ItemType type = items.GetItemType();
                 me.MyEnergy = 50;

@@ -11,6 +11,7 @@ using Xunit;
 namespace CannoBlast.Tests
 {
     /// <summary>Issue 4: menus, multiplayer, shop, stats, awards, saving and the trial.</summary>
+    [Collection("CannoBlast")]
     public class MenuTests : GameTest
     {
         const string NotOnLive = "guide MessageBox \"You must be signed in to Xbox Live for this feature.\"";

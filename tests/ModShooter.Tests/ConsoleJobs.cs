@@ -59,10 +59,12 @@ namespace ModShooter.Tests
             var levels = Manager.LevelManager;
             Level first = levels.CurrentLevel;
             Console("save saved.xml", "load saved.xml", "load missing.xml");
-            Assert.True(File.ReadAllText(file).Contains("<enemytype>PATROL_AND_CHASE</enemytype>"));
+            Assert.Contains("<enemytype>PATROL_AND_CHASE</enemytype>", File.ReadAllText(file));
             Assert.NotSame(first, levels.CurrentLevel);
-            Assert.True(4 == Manager.SceneManager.GetEntities().OfType<Enemy>().Count(), string.Join(" | ", ScreenRecord.Frame.Where(l => l.StartsWith("text"))));
+            // The file that is missing leaves the loaded level in place.
+            Assert.Equal(4, Manager.SceneManager.GetEntities().OfType<Enemy>().Count());
             Assert.True(OnScreen("text \"Error loading missing.xml\""), Record);
+            File.Delete(file);
         }
 
         [Fact]
@@ -74,7 +76,7 @@ namespace ModShooter.Tests
             Console("spawn item model Cats scale 1", "spawn enemy model enemy scale 3 enemytype PATROL",
                 "spawn warpbox scale 1 level WIN", "spawn damagebox scale 1 damage 5",
                 "spawn healthbox model cross scale 1 health 10", "spawn dropbox model Cats scale 1");
-            var spawned = scene.GetEntities().Skip(count).ToList();
+            var spawned = scene.GetEntities().Skip(count).Where(e => !(e is Bullet)).ToList();
             Assert.Equal(new[] { "Item", "Enemy", "WarpBox", "DamageBox", "HealthBox", "DropBox" }, spawned.Select(e => e.GetType().Name));
             Assert.False(OnScreen("Unable to interpret spawn command"));
             Console("spawn thing", "spawn", "spawn enemy model enemy");

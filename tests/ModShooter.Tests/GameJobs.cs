@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
+using ModShooter.GameSystem;
 using ModShooter.GameSystem.Entities;
 using ModShooter.GameSystem.PhysicsHelpers;
 
@@ -174,13 +175,15 @@ namespace ModShooter.Tests
             scene.Player.Life = 70;
             Run("1-40 S", 40);
             Assert.Equal("WIN", scene.GetEntities().OfType<WarpBox>().Single().NextLevelPath);
-            Assert.Equal(70, scene.Player.Life);
+            // Level 2 starts the player at 100; an enemy's shot may land on the way.
+            Assert.InRange(scene.Player.Life, 1, 70);
             Assert.Same(pistol, scene.Player.CurrentWeapon);
             Assert.True(OnScreen("text \"Pistol 5/6\""), Record);
             Run("1-80 S", 80);
             Assert.True(Seen("sound content/audio/applause") && OnScreen("tex content/textures/winscreen"), Record);
             Run("1-2 Enter", 40);
             Assert.True(OnScreen("text \"Modular Shooter\" (40,180)") && !OnScreen("winscreen"), Record);
+            Assert.DoesNotContain(Game.Components, c => c is GameManager || c is XnaConsole.XnaConsoleComponent);
         }
 
         [Fact]

@@ -175,6 +175,11 @@ namespace JigLibX.Collision
             return primitivesWorld;
         }
 
+        internal bool HasCallbacks
+        {
+            get { return callbackFn != null; }
+        }
+
         /// <summary>Runs every callback of this skin; false when any of them refuses the pair.</summary>
         internal bool RaiseCallbacks(CollisionSkin other)
         {

@@ -245,6 +245,22 @@ namespace JigLibX.Physics
         private List<Contact> FindContacts(Dictionary<System.Tuple<CollisionSkin, CollisionSkin>, bool> decided, float h)
         {
             List<Contact> result = new List<Contact>();
+            HashSet<System.Tuple<CollisionSkin, CollisionSkin>> done = new HashSet<System.Tuple<CollisionSkin, CollisionSkin>>();
+            // A body woken by a contact must meet its other contacts (e.g. the floor it rests on)
+            // in the same step, so the search runs again while bodies wake up.
+            for (int round = 0; round < 4; round++)
+            {
+                if (!FindContactsRound(decided, h, result, done))
+                    break;
+            }
+            return result;
+        }
+
+        /// <summary>One search over the pairs not yet looked at; true when it woke a body.</summary>
+        private bool FindContactsRound(Dictionary<System.Tuple<CollisionSkin, CollisionSkin>, bool> decided, float h,
+            List<Contact> result, HashSet<System.Tuple<CollisionSkin, CollisionSkin>> done)
+        {
+            bool woke = false;
             List<CollisionSkin> skins = new List<CollisionSkin>();
             foreach (CollisionSkin skin in collisionSystem.CollisionSkins)
                 if (skin.NumPrimitives > 0)
@@ -255,6 +271,12 @@ namespace JigLibX.Physics
             {
                 boxes[i] = skins[i].WorldBoundingBox;
                 movingSkin[i] = Moves(skins[i].Owner);
+                if (movingSkin[i])
+                {
+                    // Swept over this step, for the early (speculative) contacts below.
+                    Vector3 move = skins[i].Owner.Velocity * h;
+                    boxes[i] = new BoundingBox(boxes[i].Min + Vector3.Min(move, Vector3.Zero), boxes[i].Max + Vector3.Max(move, Vector3.Zero));
+                }
             }
             List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
             collisionSystem.FindPairs(skins, boxes, movingSkin, Margin, pairs);
@@ -272,6 +294,16 @@ namespace JigLibX.Physics
                     continue;
                 if (!Moves(s0.Owner) && !Moves(s1.Owner))
                     continue;
+                if (!done.Add(System.Tuple.Create(s0, s1)) || !done.Add(System.Tuple.Create(s1, s0)))
+                    continue;
+
+                // Pairs nobody listens to also get early contacts, up to this step's travel
+                // apart, so that a body about to land (or pushed onto what it rests on) is held
+                // at the surface; a pair with a callback is reported only when it touches.
+                bool listened = s0.HasCallbacks || s1.HasCallbacks;
+                float margin = Margin;
+                if (!listened)
+                    margin += (Speed(s0.Owner) + Speed(s1.Owner)) * h;
 
                 List<Primitive> w0 = s0.WorldPrimitives(), w1 = s1.WorldPrimitives();
                 int first = result.Count;
@@ -279,7 +311,7 @@ namespace JigLibX.Physics
                     for (int j = 0; j < w1.Count; j++)
                     {
                         points.Clear();
-                        Detect.Collide(w0[i], w1[j], points, Margin);
+                        Detect.Collide(w0[i], w1[j], points, margin);
                         if (points.Count == 0)
                             continue;
                         MaterialProperties m0 = s0.GetMaterialProperties(i), m1 = s1.GetMaterialProperties(j);
@@ -338,12 +370,18 @@ namespace JigLibX.Physics
                         {
                             if (Frozen(s0.Owner)) s0.Owner.SetActive();
                             if (Frozen(s1.Owner)) s1.Owner.SetActive();
+                            woke = true;
                             break;
                         }
                     }
                 }
             }
-            return result;
+            return woke;
+        }
+
+        private static float Speed(Body b)
+        {
+            return Moves(b) ? b.Velocity.Length() : 0;
         }
 
         private static Vector3 Where(Body b)

@@ -101,14 +101,16 @@ namespace ModShooter.GameSystem.Entities
 
                 // The box is only marked for deletion, so removal happens later, outside the
                 // callback.
-                GameManager.SceneManager.Player.Inventory.Add(_actionOrBarrel);
+                if (_actionOrBarrel != null)
+                    GameManager.SceneManager.Player.Inventory.Add(_actionOrBarrel);
                 ((DropBox)skin0.Owner.ExternalData).SceneNode.ToBeDeleted = true;
             }
             if (skin1.Owner.ExternalData is DropBox && skin0.Owner.ExternalData is FPSCamera)
             {
                 itemSoundEffect.Play();
 
-                GameManager.SceneManager.Player.Inventory.Add(_actionOrBarrel);
+                if (_actionOrBarrel != null)
+                    GameManager.SceneManager.Player.Inventory.Add(_actionOrBarrel);
                 ((DropBox)skin1.Owner.ExternalData).SceneNode.ToBeDeleted = true;
                 
             }

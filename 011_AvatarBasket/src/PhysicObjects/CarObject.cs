@@ -1,0 +1,17 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace AvatarBasket.PhysicObjects
+{
+    /// <summary>
+    /// Objeto fisico del mundo (un coche). El juego solo lo distingue de los balones al
+    /// limpiar la escena, que lo conserva.
+    /// </summary>
+    public class CarObject : PhysicObject
+    {
+        public CarObject(Game game, Model model)
+            : base(game, model)
+        {
+        }
+    }
+}
