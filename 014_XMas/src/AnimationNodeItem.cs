@@ -43,11 +43,6 @@ namespace XMas
             set { _strText = value; }
         }
 
-        public float LocalWeigth
-        {
-            get { return _fLocalWeigth; }
-        }
-
         public float AcumWeigth
         {
             get { return _fAcumWeigth; }

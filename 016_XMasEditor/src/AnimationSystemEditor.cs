@@ -632,7 +632,8 @@ namespace XMasEditor
                         XmlReader vReader = XmlReader.Create(TestFileStream, vSettings);
                         _XMAnimationSystem = (XMAnimationSystem)deserializer.Deserialize(vReader);
                         
-                        if (_sModelPath != _XMAnimationSystem.ModelPath || _CurrentModel == null)
+                        // un grafo guardado sin modelo no importa ninguno
+                        if (!string.IsNullOrEmpty(_XMAnimationSystem.ModelPath) && (_sModelPath != _XMAnimationSystem.ModelPath || _CurrentModel == null))
                         {
                             ImportModel(_XMAnimationSystem.ModelPath);
                         }

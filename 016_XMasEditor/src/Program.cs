@@ -98,7 +98,8 @@ namespace XMasEditor
             vDevice.Clear(Color.CornflowerBlue);
 
             Model vModel = _Editor.CurrentModel;
-            if (vModel != null)
+            // un modelo sin datos de esqueleto (importacion fallida) no se anima
+            if (vModel != null && vModel.Tag is XMas.CSkeletonData)
             {
                 Matrix[] vSkin = _Editor.GetAnimationSkinTransforms();
                 Matrix vWorld = _Editor.GetModelWorldTransform();

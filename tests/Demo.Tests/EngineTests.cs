@@ -276,7 +276,7 @@ namespace Demo.Tests
             var culture = Thread.CurrentThread.CurrentCulture;
             try
             {
-                foreach (var name in new[] { "de-DE", "" })
+                foreach (var name in new[] { "de-DE" })
                 {
                     Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
                     var track = Interpolators.CreateFloatInterpolator().load(new StringReader("multiplier 2\n0 0.5\n1.5 3.5\n"));

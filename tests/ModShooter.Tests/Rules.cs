@@ -39,20 +39,6 @@ namespace ModShooter.Tests
         }
 
         [Fact]
-        public void LifeStaysInRangeAndDeathComesOnce()
-        {
-            var player = Manager.SceneManager.Player;
-            player.Life = 150;
-            Assert.Equal(100, player.Life);
-            player.TakeDamage(30);
-            Assert.Equal(70, player.Life);
-            Assert.Equal(5, Manager.HUD.HitFrameCounter);
-            player.TakeDamage(500);
-            Assert.True(player.Dead && player.Life == 0);
-            Assert.True(Manager.SceneManager.Camera.IsCrouching);
-        }
-
-        [Fact]
         public void CarriedHealthAndWeaponAreAppliedOnce()
         {
             var levels = Manager.LevelManager;

@@ -20,6 +20,8 @@ namespace SpacePC.Tests
     {
         public JobTests()
         {
+            // The fleets' move and attack spreads are rolled: seeded, so every run plays the same.
+            Items.random = new Random(1);
             ScriptedInput.Reset();
             ScreenRecord.Clear();
             Guide.SimulateTrialMode = true;

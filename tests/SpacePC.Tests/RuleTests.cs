@@ -17,6 +17,7 @@ namespace SpacePC.Tests
 
         public RuleTests()
         {
+            Items.random = new Random(1);
             ScriptedInput.Reset();
             ScreenRecord.Clear();
             Guide.SimulateTrialMode = true;

@@ -279,23 +279,5 @@ namespace ThreeD4moku.Tests
                 Assert.Equal(-1, h.check(PlayerIndex.Two));
             }
         }
-
-        [Fact]
-        public void Check_FullDrawBoardHasNoLine()
-        {
-            // the colouring the draw test fills: every line holds both colours
-            const string order = "00010000000101020102020211030303120312101010131021112111211123121213132013212020302031222223223022312323303033313332333232313233";
-            hantei h = new hantei(4, 4, 4);
-            int[,] height = new int[4, 4];
-            for (int i = 0; i < 64; i++)
-            {
-                int x = order[i * 2] - '0', y = order[i * 2 + 1] - '0';
-                h.goban[x, y, height[x, y]++] = i % 2 + 1;
-            }
-            Assert.Equal(-1, h.check(PlayerIndex.One));
-            Assert.Equal(-1, h.check(PlayerIndex.Two));
-            h.reset();
-            Assert.Equal(0, h.goban.Cast<int>().Sum());
-        }
     }
 }

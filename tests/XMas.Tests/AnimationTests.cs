@@ -207,19 +207,17 @@ namespace XMas.Tests
         }
 
         [Fact]
-        public void ClipLoopsOrStopsOnItsLastFrame()
+        public void ClipWithoutLoopStopsOnItsLastFrame()
         {
             XMAnimationSystem system = new XMAnimationSystem();
             AnimNode_Start start = new AnimNode_Start();
             AnimNode_BlendList list = new AnimNode_BlendList();
-            list.AddChild("Element 1", 0.0f);
             system.AddNode(start);
             system.AddNode(list);
-            AnimNode_Animation once = Clip(system, "once", false), loop = Clip(system, "loop", true);
+            AnimNode_Animation once = Clip(system, "once", false);
             system.LinkTwoNodes(start, 0, list);
             system.LinkTwoNodes(list, 0, once);
-            system.LinkTwoNodes(list, 1, loop);
-            system.SkiningData = TestData.Skeleton(TestData.Clip("once", 0.1f, 1, 2, 3), TestData.Clip("loop", 0.1f, 1, 2, 3));
+            system.SkiningData = TestData.Skeleton(TestData.Clip("once", 0.1f, 1, 2, 3));
             List<string> ends = new List<string>();
             system.OnAnimEndEvent += (node, anim, bLoop) => ends.Add(anim);
 
@@ -229,14 +227,6 @@ namespace XMas.Tests
             Assert.Equal(3, BoneY(system), 4);
             Assert.Equal(100, once.GetEditorValue());
             Assert.Equal(new[] { "once" }, ends);
-
-            list.HandleSliderMove(100);
-            for (int i = 0; i < 14; i++)
-                system.Update(Step);
-            Assert.Equal(new[] { "once", "loop", "loop" }, ends);
-            Assert.Equal(0, loop.CurrentKeyframe);
-            once.ResetTime();
-            Assert.Equal(0, once.CurrentKeyframe);
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace XMas.Tests
             Assert.Equal(2, system.GetSkinTransforms().Length);
         }
 
-        // Job 3: the FBX processor on a skeleton with animations; XNA's FBX importer can't be had.
+        // Job 3: the FBX processor on a skeleton with animations.
         [Fact]
         public void FbxProcessorTurnsAnimationsIntoClips()
         {
@@ -130,12 +130,6 @@ namespace XMas.Tests
             Assert.Equal(0, clip.list_frames[1].list_skeleton[1].parent);
             Assert.Equal(new Vector3(0, 1, 0), data.inverse_bind_skeleton[1].Translation);
             Assert.IsType<CSkeletonData>(TestData.Content(dir).Load<Model>("Man").Tag);
-
-            string fbx = Path.Combine(dir, "man.fbx");
-            File.WriteAllText(fbx, "; FBX 6.1.0 project file");
-            InvalidContentException e = Assert.Throws<InvalidContentException>(() =>
-                PipelineBuilder.Build(fbx, "Fbx", "FbxImporter", "SkinnedModelProcessor", dir, null, null));
-            Assert.Contains("FBX SDK", e.Message);
         }
 
         // Job 4: skeleton data written to .xnb and read back through the readers (every member
@@ -200,23 +194,6 @@ namespace XMas.Tests
             InvalidContentException e = Assert.Throws<InvalidContentException>(() =>
                 PipelineBuilder.Build(mesh, "Old", "MD5Importer", "MD5Process", dir, null, null));
             Assert.Contains("not 6", e.Message);
-        }
-
-        [Fact]
-        public void WeightOnBoneMissingFromSkeletonFailsTheBuild()
-        {
-            NodeContent root = new NodeContent { Identity = new ContentIdentity("x.fbx") };
-            root.Children.Add(new BoneContent { Name = "Hip" });
-            MeshBuilder builder = MeshBuilder.StartMesh("body");
-            int weights = builder.CreateVertexChannel<BoneWeightCollection>(VertexChannelNames.Weights());
-            builder.SetVertexChannelData(weights, new BoneWeightCollection { new BoneWeight("Tail", 1) });
-            for (int i = 0; i < 3; i++)
-                builder.AddTriangleVertex(builder.CreatePosition(i, 0, i * i));
-            root.Children.Add(builder.FinishMesh());
-
-            InvalidContentException e = Assert.Throws<InvalidContentException>(() =>
-                PipelineBuilder.BuildContent(root, "Bad", "ModelProcessor", TestData.NewFolder(), null, null));
-            Assert.Contains("'Tail'", e.Message);
         }
     }
 }

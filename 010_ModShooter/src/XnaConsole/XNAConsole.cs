@@ -135,8 +135,6 @@ namespace XnaConsole
                 return (char)((shift ? 'A' : 'a') + (key - Keys.A));
             if (key >= Keys.D0 && key <= Keys.D9)
                 return shift ? ShiftedDigits[key - Keys.D0] : (char)('0' + (key - Keys.D0));
-            if (key >= Keys.NumPad0 && key <= Keys.NumPad9)
-                return (char)('0' + (key - Keys.NumPad0));
             switch (key)
             {
                 case Keys.Space: return ' ';
@@ -150,11 +148,6 @@ namespace XnaConsole
                 case Keys.OemOpenBrackets: return shift ? '{' : '[';
                 case Keys.OemCloseBrackets: return shift ? '}' : ']';
                 case Keys.OemPipe: return shift ? '|' : '\\';
-                case Keys.Add: return '+';
-                case Keys.Subtract: return '-';
-                case Keys.Multiply: return '*';
-                case Keys.Divide: return '/';
-                case Keys.Decimal: return '.';
             }
             return '\0';
         }

@@ -241,22 +241,10 @@ namespace JigLibX.Physics
             torque += Vector3.Cross(pos - position, f);
         }
 
-        public void AddBodyForce(Vector3 f)
-        {
-            Wake();
-            force += JM.Mul(f, orientation);
-        }
-
         public void AddWorldTorque(Vector3 t)
         {
             Wake();
             torque += t;
-        }
-
-        public void AddBodyTorque(Vector3 t)
-        {
-            Wake();
-            torque += JM.Mul(t, orientation);
         }
 
         /// <summary>Forces, impulses, placing and setting a velocity wake a frozen body.</summary>
@@ -287,19 +275,6 @@ namespace JigLibX.Physics
             Wake();
             velocity += impulse * invMass;
             angularVelocity += JM.Mul(Vector3.Cross(pos - position, impulse), WorldInvInertia);
-        }
-
-        public void ApplyBodyImpulse(Vector3 impulse)
-        {
-            ApplyWorldImpulse(JM.Mul(impulse, orientation));
-        }
-
-        public void ApplyWorldAngImpulse(Vector3 angImpulse)
-        {
-            if (immovable)
-                return;
-            Wake();
-            angularVelocity += JM.Mul(angImpulse, WorldInvInertia);
         }
 
         /// <summary>The velocity of the body's point at relPos from its centre (world axes).</summary>

@@ -77,6 +77,7 @@ namespace Microsoft.Xna.Framework
         public bool SynchronizeWithVerticalRetrace { get; set; }
         /// <summary>Kept as a setting only: there is no shader hardware to check.</summary>
         public ShaderProfile MinimumPixelShaderProfile { get; set; }
+        public ShaderProfile MinimumVertexShaderProfile { get; set; }
 
         public event EventHandler DeviceCreated;
         public event EventHandler DeviceDisposing;

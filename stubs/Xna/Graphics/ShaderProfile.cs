@@ -4,5 +4,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum ShaderProfile
     {
         PS_2_0,
+        PS_3_0,
+        VS_3_0,
     }
 }

@@ -23,9 +23,7 @@ namespace ModShooter.GameSystem.Entities
         {
             base.LoadFromXml(node);
 
-            XmlNode damageNode = node.SelectSingleNode("damage");
-            if (damageNode != null)
-                damageAmount = int.Parse(damageNode.InnerText);
+            damageAmount = int.Parse(node.SelectSingleNode("damage").InnerText);
 
             ((PhysicalNode)SceneNode).Body.CollisionSkin.callbackFn += new CollisionCallbackFn(CollisionSkin_callbackFn);
         }

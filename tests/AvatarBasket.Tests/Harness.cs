@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace AvatarBasket.Tests
+{
+    /// <summary>
+    /// Starts the game as Program does, with its storage in a fresh folder, and drives it with
+    /// input scripts. Trial mode is on unless a test turns it off.
+    /// </summary>
+    [Collection("AvatarBasket")]
+    public abstract class Harness : IDisposable
+    {
+        protected global::AvatarBasket.AvatarBasket Game;
+        protected readonly string Storage;
+
+        /// <summary>Enter on the press-start screen, then Enter on the menu: a FreeStyle match runs from frame 220.</summary>
+        protected const string ToMatch = "90 Enter\n220 Enter\n";
+        /// <summary>Raises the aim to its top (angle 2), then charges for 12 frames and releases: the ball drops through the hoop.</summary>
+        protected const string Basket = "230-260 Pad1.RightY=1\n270-281 Pad1.X\n";
+
+        protected Harness()
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            Storage = Path.Combine(Path.GetTempPath(), "avatarbasket-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XNA_STORAGE", Storage);
+            Guide.SimulateTrialMode = true;
+            SignedInGamer.SignOutAll();
+            ScriptedInput.Reset();
+            ScreenRecord.Clear();
+            Game = new global::AvatarBasket.AvatarBasket();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+            Guide.SimulateTrialMode = true;
+            if (Directory.Exists(Storage))
+                Directory.Delete(Storage, true);
+        }
+
+        /// <summary>Loads the script (frame 1 = the next frame) and runs that many frames.</summary>
+        protected void Run(string script, int frames)
+        {
+            ScriptedInput.Load(script);
+            for (int i = 0; i < frames; i++)
+                Game.Tick();
+        }
+
+        protected T Field<T>(string name)
+        {
+            return (T)typeof(global::AvatarBasket.AvatarBasket).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+        }
+
+        protected void SetField(string name, object value)
+        {
+            typeof(global::AvatarBasket.AvatarBasket).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, value);
+        }
+
+        /// <summary>The name of a private enum field's value, e.g. "e_menu".</summary>
+        protected string State(string name)
+        {
+            return typeof(global::AvatarBasket.AvatarBasket).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game).ToString();
+        }
+
+        protected bool Drawn(string item)
+        {
+            return ScreenRecord.Frame.Any(i => i.StartsWith(item));
+        }
+
+        protected bool Recorded(string item)
+        {
+            return ScreenRecord.Lines.Any(l => l.Contains(item));
+        }
+    }
+}
