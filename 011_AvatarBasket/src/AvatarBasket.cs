@@ -798,7 +798,7 @@ namespace AvatarBasket
                         this.fondoPressStartParpadeo = new cObject2D(this, "fondoPressStart_parpadeo",
                                                                 new Vector2(512, -384),
                                                                 new Vector2(1024, 768));
-                        fondoPressStart.Fading = 1;
+                        fondoPressStartParpadeo.Fading = 1;
 
                         this.manejadorDeTextoEstadosCarga = new cTextWriter(this, new Vector2(400, -630), cTextWriter.cSize.z_24);
                         this.manejadorDeTextoEstadosCarga.C1 = Color.White;

@@ -63,6 +63,11 @@ namespace ModShooter.GameSystem
             {
                 body.AngularVelocity = Vector3.Dot(body.AngularVelocity, axis) * axis;
             }
+            // Contacts within the step must not turn the body about a locked axis either.
+            if (constrainedAxes.Count > 1)
+                body.SetBodyInvInertia(0, 0, 0);
+            else if (constrainedAxes.Count == 1)
+                body.SetBodyInvInertia(0, 1 / body.BodyInertia.M22, 0);
         }
     }
 }

@@ -14,8 +14,3 @@ namespace ModShooter.GameSystem.Scripting
 namespace XnaConsole.Console
 {
 }
-
-// PhysicalNode imports it; the JigLibX stand-in has no type there.
-namespace JigLibX.Physics.Constraints
-{
-}

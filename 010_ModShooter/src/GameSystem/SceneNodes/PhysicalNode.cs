@@ -5,7 +5,6 @@ using JigLibX.Collision;
 using JigLibX.Geometry;
 using JigLibX.Math;
 using JigLibX.Physics;
-using JigLibX.Physics.Constraints;
 using System;
 using System.Linq;
 
