@@ -21,8 +21,8 @@ namespace AvatarBasket.Tests
 
         /// <summary>Enter on the press-start screen, then Enter on the menu: a FreeStyle match runs from frame 220.</summary>
         protected const string ToMatch = "90 Enter\n220 Enter\n";
-        /// <summary>Raises the aim to its top (angle 2), then charges for 12 frames and releases: the ball drops through the hoop.</summary>
-        protected const string Basket = "230-260 Pad1.RightY=1\n270-281 Pad1.X\n";
+        /// <summary>Raises the aim from 1 to 1.48, then charges for 12 frames and releases: the ball drops through the hoop.</summary>
+        protected const string Basket = "230-241 Pad1.RightY=1\n270-281 Pad1.X\n";
 
         protected Harness()
         {
@@ -50,6 +50,26 @@ namespace AvatarBasket.Tests
             ScriptedInput.Load(script);
             for (int i = 0; i < frames; i++)
                 Game.Tick();
+        }
+
+        /// <summary>Runs more frames of the script already loaded.</summary>
+        protected void Tick(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+                Game.Tick();
+        }
+
+        /// <summary>Loads the script and runs the game as Program does, until it exits (Exiting saves the scores).</summary>
+        protected void RunToExit(string script)
+        {
+            ScriptedInput.Load(script);
+            Game.Run();
+        }
+
+        /// <summary>The save file in the game's storage container.</summary>
+        protected string SaveFile
+        {
+            get { return Path.Combine(Storage, "AvatarBasketBallContainer", "GameData.sav"); }
         }
 
         protected T Field<T>(string name)

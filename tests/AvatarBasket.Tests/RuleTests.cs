@@ -1,0 +1,80 @@
+using Microsoft.Xna.Framework.GamerServices;
+using Xunit;
+
+namespace AvatarBasket.Tests
+{
+    /// <summary>The rules the matches rest on; the other modes run in the full version.</summary>
+    public class RuleTests : Harness
+    {
+        [Fact]
+        public void Basket_FromCloserScoresLess()
+        {
+            // walk 10 units towards the hoop, then throw from 24.2 units away: distance 12, 120 points
+            Run("90 Enter\n220 Enter\n230-269 Pad1.LeftY=1\n280-286 Pad1.RightY=1\n300-311 Pad1.X\n", 500);
+            Assert.Equal(1, Field<int>("numCanastas"));
+            Assert.Equal(12, Field<int>("distanciaUltimaCanasta"));
+            Assert.Equal(120f, Field<float[,]>("highScoreLocal")[0, 1]);
+        }
+
+        [Fact]
+        public void TwoMinutes_FullVersionEndsInTheSummaryAfterTheTimeAndFourSeconds()
+        {
+            Guide.SimulateTrialMode = false;
+            Run("90 Enter\n200 Down\n230 Enter\n", 290);
+            Assert.Equal("e_jugando", State("estadosJuego"));
+            Assert.True(Drawn("text \"You made 0 baskets    Distance of the last basket: 0\\nGlobal HighScore: 0    Local HighScore: 0    Left Time: 119\""));
+            Assert.False(Drawn("tex fondoPurchase"));
+            Tick(60 * 119 + 180);
+            Assert.True(Recorded("sound tiempoAcabandose"));
+            Assert.Equal("e_jugando", State("estadosJuego"));
+            Tick(120);
+            Assert.Equal("e_resumen", State("estadosJuego"));
+        }
+
+        [Fact]
+        public void Survivor_BasketAddsTwentySeconds()
+        {
+            Guide.SimulateTrialMode = false;
+            Run("90 Enter\n200 Down\n220 Down\n240 Enter\n260-271 Pad1.RightY=1\n290-301 Pad1.X\n", 455);
+            Assert.Equal("t_survivor", State("tipoPartida"));
+            Assert.Equal(0, Field<int>("numCanastas"));
+            float before = Field<cTimer>("temporizadorPartida").ActualTime;
+            Tick(20);
+            Assert.Equal(1, Field<int>("numCanastas"));
+            Assert.InRange(Field<cTimer>("temporizadorPartida").ActualTime - before, 19.6f, 20f);
+            Assert.True(Drawn("tex fondoTiempoExtra"));
+        }
+
+        [Fact]
+        public void Master_FiveShotsThenTheSummary()
+        {
+            Guide.SimulateTrialMode = false;
+            string script = "90 Enter\n200 Down\n220 Down\n240 Down\n260 Enter\n";
+            // each shot: charge, release, then step aside (on Easy the next throw needs a move)
+            for (int i = 0; i < 5; i++)
+            {
+                int b = 270 + 60 * i;
+                script += b + "-" + (b + 11) + " Pad1.X\n" + (b + 20) + "-" + (b + 23) + " Pad1.LeftX=1\n";
+            }
+            Run(script, 560);
+            Assert.Equal("t_master", State("tipoPartida"));
+            Assert.Equal(5, Field<int>("numeroVecesLanzadaLaPelotaEnPartidaActual"));
+            Assert.True(Drawn("text \"You made 0 baskets    Distance of the last basket: 0\\nGlobal HighScore: 0    Local HighScore: 0   Left shoots: 0\""));
+            // the last ball has four seconds to score
+            Assert.Equal("e_jugando", State("estadosJuego"));
+            Tick(240);
+            Assert.Equal("e_resumen", State("estadosJuego"));
+        }
+
+        [Fact]
+        public void HighScore_SavedByOneGameIsLoadedByTheNext()
+        {
+            RunToExit(ToMatch + Basket + "600 Escape\n");
+            Game.Dispose();
+
+            Game = new global::AvatarBasket.AvatarBasket();
+            Run("90 Enter\n200-210 B\n", 210);
+            Assert.True(Drawn("text \"FreeStyle\\n\\n     Very Easy->  Local: 0 // Global: 0\\n\\n     Easy->  Local: 0 // Global: 160"));
+        }
+    }
+}
