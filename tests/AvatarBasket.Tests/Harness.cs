@@ -77,11 +77,6 @@ namespace AvatarBasket.Tests
             return (T)typeof(global::AvatarBasket.AvatarBasket).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
         }
 
-        protected void SetField(string name, object value)
-        {
-            typeof(global::AvatarBasket.AvatarBasket).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, value);
-        }
-
         /// <summary>The name of a private enum field's value, e.g. "e_menu".</summary>
         protected string State(string name)
         {

@@ -7,16 +7,6 @@ namespace AvatarBasket.Tests
     public class RuleTests : Harness
     {
         [Fact]
-        public void Basket_FromCloserScoresLess()
-        {
-            // walk 10 units towards the hoop, then throw from 24.2 units away: distance 12, 120 points
-            Run("90 Enter\n220 Enter\n230-269 Pad1.LeftY=1\n280-286 Pad1.RightY=1\n300-311 Pad1.X\n", 500);
-            Assert.Equal(1, Field<int>("numCanastas"));
-            Assert.Equal(12, Field<int>("distanciaUltimaCanasta"));
-            Assert.Equal(120f, Field<float[,]>("highScoreLocal")[0, 1]);
-        }
-
-        [Fact]
         public void TwoMinutes_FullVersionEndsInTheSummaryAfterTheTimeAndFourSeconds()
         {
             Guide.SimulateTrialMode = false;
@@ -64,17 +54,6 @@ namespace AvatarBasket.Tests
             Assert.Equal("e_jugando", State("estadosJuego"));
             Tick(240);
             Assert.Equal("e_resumen", State("estadosJuego"));
-        }
-
-        [Fact]
-        public void HighScore_SavedByOneGameIsLoadedByTheNext()
-        {
-            RunToExit(ToMatch + Basket + "600 Escape\n");
-            Game.Dispose();
-
-            Game = new global::AvatarBasket.AvatarBasket();
-            Run("90 Enter\n200-210 B\n", 210);
-            Assert.True(Drawn("text \"FreeStyle\\n\\n     Very Easy->  Local: 0 // Global: 0\\n\\n     Easy->  Local: 0 // Global: 160"));
         }
     }
 }

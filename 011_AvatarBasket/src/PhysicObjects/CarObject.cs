@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace AvatarBasket.PhysicObjects
 {
@@ -9,8 +8,8 @@ namespace AvatarBasket.PhysicObjects
     /// </summary>
     public class CarObject : PhysicObject
     {
-        public CarObject(Game game, Model model)
-            : base(game, model)
+        public CarObject(Game game)
+            : base(game)
         {
         }
     }

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace AvatarBasket.PhysicObjects
 {
@@ -9,8 +8,8 @@ namespace AvatarBasket.PhysicObjects
     /// </summary>
     public class HeightmapObject : PhysicObject
     {
-        public HeightmapObject(Game game, Model model)
-            : base(game, model)
+        public HeightmapObject(Game game)
+            : base(game)
         {
         }
     }

@@ -7,12 +7,12 @@ using JigLibX.Collision;
 namespace AvatarBasket.PhysicObjects
 {
     /// <summary>
-    /// Una esfera fisica (el balon). La esfera de colision y la escala del modelo salen del radio.
+    /// Una esfera fisica (el balon). La esfera de colision sale del radio.
     /// </summary>
     public class SphereObject : PhysicObject
     {
         public SphereObject(Game game, Model model, float radius, Matrix orientation, Vector3 position)
-            : base(game, model)
+            : base(game)
         {
             body = new Body();
             collision = new CollisionSkin(body);
@@ -25,8 +25,6 @@ namespace AvatarBasket.PhysicObjects
 
             body.MoveTo(position + com, orientation);
             body.EnableBody();
-
-            this.scale = Vector3.One * radius;
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -17,7 +16,7 @@ namespace AvatarBasket.PhysicObjects
         private TriangleMesh triangleMesh;
 
         public TriangleMeshObject(Game game, Model model, Matrix orientation, Vector3 position)
-            : base(game, model)
+            : base(game)
         {
             body = new Body();
             collision = new CollisionSkin(body);
@@ -65,9 +64,6 @@ namespace AvatarBasket.PhysicObjects
                     for (int i = 0; i != vertexData.Length; ++i)
                         Vector3.Transform(ref vertexData[i], ref boneTransform, out vertexData[i]);
                     vertices.AddRange(vertexData);
-
-                    if (mesh.IndexBuffer.IndexElementSize != IndexElementSize.SixteenBits)
-                        throw new Exception("Model uses 32-bit indices, which are not supported.");
 
                     short[] indexElements = new short[meshPart.PrimitiveCount * 3];
                     mesh.IndexBuffer.GetData(meshPart.StartIndex * 2, indexElements, 0, meshPart.PrimitiveCount * 3);

@@ -1,27 +1,23 @@
-// Stand-in for XNA 3.1's AvatarAnimation: a preset animation that runs its clock (2 s long, looping or
-// stopping at its end); having no animation data, it keeps every bone at rest.
+// Stand-in for XNA 3.1's AvatarAnimation: a preset animation that runs its clock (2 s long, looping);
+// having no animation data, it keeps every bone at rest.
 using System;
 using System.Collections.ObjectModel;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
-    public class AvatarAnimation : IDisposable
+    public class AvatarAnimation
     {
         private readonly ReadOnlyCollection<Matrix> boneTransforms;
         private TimeSpan currentPosition;
 
         public AvatarAnimation(AvatarAnimationPreset animationPreset)
         {
-            Preset = animationPreset;
             Length = TimeSpan.FromSeconds(2);
             Matrix[] bones = new Matrix[AvatarRenderer.BoneCount];
             for (int i = 0; i < bones.Length; i++)
                 bones[i] = Matrix.Identity;
             boneTransforms = new ReadOnlyCollection<Matrix>(bones);
         }
-
-        /// <summary>Stand-in only: the preset this animation plays.</summary>
-        public AvatarAnimationPreset Preset { get; private set; }
 
         public TimeSpan Length { get; private set; }
 
@@ -41,16 +37,12 @@ namespace Microsoft.Xna.Framework.GamerServices
             get { return new AvatarExpression(); }
         }
 
-        /// <summary>Advances the clock; with loop it wraps at Length, else it stops there.</summary>
+        /// <summary>Advances the clock, wrapping at Length.</summary>
         public void Update(TimeSpan elapsedAnimationTime, bool loop)
         {
             currentPosition += elapsedAnimationTime;
             if (currentPosition >= Length)
-                currentPosition = loop ? TimeSpan.FromTicks(currentPosition.Ticks % Length.Ticks) : Length;
-        }
-
-        public void Dispose()
-        {
+                currentPosition = TimeSpan.FromTicks(currentPosition.Ticks % Length.Ticks);
         }
     }
 }
