@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -30,6 +31,8 @@ namespace CannoBlast.Tests
             StorageFolder = Path.Combine(Path.GetTempPath(), "cannoblast-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XNA_STORAGE", StorageFolder);
             Game = new Game1();
+            // The game's shared Random is seeded, so the CPU cannons and item drops repeat run to run.
+            typeof(ScreenManager).GetField("rand", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Manager, new Random(1));
         }
 
         public void Dispose()

@@ -198,32 +198,18 @@ namespace CannoBlast.Tests
         }
 
         [Fact]
-        public void Results_AfterRoundThenNextBoardWithOneMoreStar()
-        {
-            GameBoardScreen board = StartBoard();
-            Win(board);
-            Press("Pad1.A");
-            Assert.NotNull(Screen<SingleplayerResultsScreen>());
-            Tick(2);
-            AssertDrawn("text \"Continue\"");
-            AssertDrawn("text \"Player1\\n\\nPoints: 100\"");
-
-            Press("Pad1.A");
-            Assert.True(TickUntil(() => Screen<GameBoardScreen>() != null, 120));
-            Assert.Equal(2, Screen<GameBoardScreen>().Level);
-            Assert.Equal(2, Manager.StarManager.Stars.Count(s => !s.PhysicsBody.Immovable));
-        }
-
-        [Fact]
-        public void Trophy_AfterFourthRoundInFullVersionThenTitle()
+        public void Results_AfterEachRoundNextBoardHasOneMoreStarTrophyAfterFourthInFullVersion()
         {
             Guide.SimulateTrialMode = false;
             GameBoardScreen board = StartBoard();
             for (int round = 1; round <= 4; round++)
             {
                 Assert.Equal(round, board.Level);
+                Assert.Equal(round, Manager.StarManager.Stars.Count(s => !s.PhysicsBody.Immovable));
                 Win(board);
                 Press("Pad1.A");
+                AssertDrawn("text \"Continue\"");
+                AssertDrawn("text \"Player1\\n\\nPoints: " + 100 * round + "\"");
                 Press("Pad1.A");
                 Assert.True(TickUntil(() => Screen<GameBoardScreen>() != null && Screen<GameBoardScreen>() != board || Screen<TrophyAwardScreen>() != null, 200));
                 board = Screen<GameBoardScreen>();

@@ -13,8 +13,6 @@ namespace Xbox360Game1 {
     /// </summary>
     public class AwardsComponent : GameComponent {
 
-        readonly ScreenManager screenManager;
-
         List<AwardProgress> progress = new List<AwardProgress>();
 
         public List<Award> Awards { get; private set; }
@@ -23,7 +21,6 @@ namespace Xbox360Game1 {
 
         public AwardsComponent(ScreenManager screenManager)
             : base(screenManager.Game) {
-            this.screenManager = screenManager;
             Awards = new List<Award>();
         }
 

@@ -54,7 +54,6 @@ namespace Xbox360Game1
         public float TransitionPosition
         {
             get { return transitionPosition; }
-            protected set { transitionPosition = value; }
         }
 
         float transitionPosition = 1;
@@ -74,7 +73,6 @@ namespace Xbox360Game1
         public ScreenState ScreenState
         {
             get { return screenState; }
-            protected set { screenState = value; }
         }
 
         ScreenState screenState = ScreenState.TransitionOn;

@@ -7,8 +7,8 @@ using Microsoft.Xna.Framework.Graphics;
 namespace Xbox360Game1
 {
     /// <summary>
-    /// A popup message box, used to ask the user to confirm something. Select raises Accepted,
-    /// cancel raises Cancelled; either way the box closes.
+    /// A popup message box, used to ask the user to confirm something. Select raises Accepted;
+    /// select or cancel closes the box.
     /// </summary>
     class MessageBoxScreen : GameScreen
     {
@@ -21,25 +21,18 @@ namespace Xbox360Game1
         #region Events
 
         public event EventHandler<PlayerIndexEventArgs> Accepted;
-        public event EventHandler<PlayerIndexEventArgs> Cancelled;
 
         #endregion
 
         #region Initialization
 
         /// <summary>
-        /// Constructor lets the caller specify whether to include the standard "A=ok, B=cancel"
-        /// usage text prompt.
+        /// The only caller (MainMenuScreen's exit box) passes false for includeUsageText, so the
+        /// message is shown as it is.
         /// </summary>
         public MessageBoxScreen(string message, bool includeUsageText)
         {
-            const string usageText = "\nA button, Space, Enter = ok" +
-                                     "\nB button, Esc = cancel";
-
-            if (includeUsageText)
-                this.message = message + usageText;
-            else
-                this.message = message;
+            this.message = message;
 
             IsPopup = true;
 
@@ -71,10 +64,6 @@ namespace Xbox360Game1
             }
             else if (input.IsMenuCancel(ControllingPlayer, out playerIndex))
             {
-                // Raise the cancelled event, then exit the message box.
-                if (Cancelled != null)
-                    Cancelled(this, new PlayerIndexEventArgs(playerIndex));
-
                 ExitScreen();
             }
         }
