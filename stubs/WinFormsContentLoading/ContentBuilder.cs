@@ -20,7 +20,7 @@ namespace WinFormsContentLoading
         private readonly string buildDirectory;
 
         /// <summary>
-        /// A temporary folder of its own, as the sample makes one per builder.
+        /// A temporary folder of its own (BuildDirectory), as the sample makes one per builder.
         /// </summary>
         public ContentBuilder()
         {
@@ -28,10 +28,19 @@ namespace WinFormsContentLoading
             // referenced its pipeline assemblies.
             PipelineBuilder.AddAssembly(typeof(XMasContent.CCald3DImporter).Assembly);
             buildDirectory = Path.Combine(Path.Combine(Path.GetTempPath(), "WinFormsContentBuilder"), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(buildDirectory);
         }
 
-        public string BuildDirectory { get { return buildDirectory; } }
+        /// <summary>
+        /// Made when first asked for, so a builder that never builds leaves no folder behind.
+        /// </summary>
+        public string BuildDirectory
+        {
+            get
+            {
+                Directory.CreateDirectory(buildDirectory);
+                return buildDirectory;
+            }
+        }
 
         public string OutputDirectory { get { return Path.Combine(Path.Combine(buildDirectory, "bin"), "Content"); } }
 

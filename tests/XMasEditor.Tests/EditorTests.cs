@@ -296,6 +296,30 @@ namespace XMasEditor.Tests
             });
         }
 
+        // Rule: a model that fails to build shows the ContentBuilder's error and loads nothing
+        // (FBX needs the Autodesk FBX SDK, which the pipeline stand-in says it lacks).
+        [Fact]
+        public void AModelThatFailsToBuildShowsTheBuildError()
+        {
+            string fbx = Path.Combine(Editor.NewFolder(), "hero.fbx");
+            File.WriteAllText(fbx, "; FBX 6.1.0 project file");
+            Editor.Run(ed =>
+            {
+                string shown = null;
+                Editor.WhenDialog(d =>
+                {
+                    // Mono's message box draws its text itself and keeps it in msgbox_text
+                    shown = d.Text + ": " + Editor.Get<string>(d, "msgbox_text");
+                    Editor.ButtonOf(d, "OK").PerformClick();
+                });
+                ed.System.ImportModel(fbx);
+                Assert.StartsWith("Error: ", shown);
+                Assert.Contains("FBX SDK", shown);
+                Assert.Null(ed.Form.CurrentModel);
+                Assert.Null(ed.Graph.SkiningData);
+            });
+        }
+
         // Job 9: Help, About.
         [Fact]
         public void HelpAboutShowsTheAboutBox()
