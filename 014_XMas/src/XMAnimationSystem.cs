@@ -213,6 +213,7 @@ namespace XMas
                 {
                     // Clip node end events are sent on through this system's OnAnimEndEvent.
                     AnimNode.OnAnimEndEvent += OnAnimEnd;
+                    AnimNode.SkeletonData = _skinningDataValue;
                     _animationNodesList.Add(AnimNode);
                 }
 

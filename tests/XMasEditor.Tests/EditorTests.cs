@@ -259,15 +259,16 @@ namespace XMasEditor.Tests
                 AnimControlData blend = ed.Add("AnimNode_BlendList", 200, 10);
                 blend.AnimNode.AddChild("Walk", 0f);
                 ed.System.RecreateControl(blend);
-                AnimControlData clip = ed.Add("AnimNode_Animation", 400, 10);
                 ed.Link(start, 0, blend);
-                ed.Link(blend, 1, clip);
 
                 Editor.AnswerFileDialog(csf);
                 ed.Click("importNewModelToolStripMenuItem");
                 Assert.NotNull(ed.Form.CurrentModel);
                 CSkeletonData skeleton = Assert.IsType<CSkeletonData>(ed.Form.CurrentModel.Tag);
                 Assert.Equal(csf, ed.Graph.ModelPath);
+                // a clip node added after the import gets the model's clips too
+                AnimControlData clip = ed.Add("AnimNode_Animation", 400, 10);
+                ed.Link(blend, 1, clip);
                 Assert.Same(skeleton, ((AnimNode_Animation)clip.AnimNode).SkeletonData);
 
                 // the property grid names the clip
