@@ -8,8 +8,6 @@ namespace Microsoft.Xna.Framework
     public enum TargetPlatform
     {
         Windows,
-        Xbox360,
-        Zune,
     }
 }
 
@@ -32,16 +30,12 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
 
         public string SourceFilename { get; set; }
         public string SourceTool { get; set; }
-        public string FragmentIdentifier { get; set; }
     }
 
     public class ContentItem
     {
-        private readonly OpaqueDataDictionary opaqueData = new OpaqueDataDictionary();
-
         public string Name { get; set; }
         public ContentIdentity Identity { get; set; }
-        public OpaqueDataDictionary OpaqueData { get { return opaqueData; } }
     }
 
     /// <summary>
@@ -72,19 +66,12 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
     {
         public InvalidContentException() { }
         public InvalidContentException(string message) : base(message) { }
-        public InvalidContentException(string message, Exception innerException) : base(message, innerException) { }
         public InvalidContentException(string message, ContentIdentity contentIdentity) : base(message)
         {
             ContentIdentity = contentIdentity;
         }
 
         public ContentIdentity ContentIdentity { get; set; }
-    }
-
-    public class PipelineException : Exception
-    {
-        public PipelineException(string message) : base(message) { }
-        public PipelineException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class NamedValueDictionary<T> : Dictionary<string, T>

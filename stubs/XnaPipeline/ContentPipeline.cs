@@ -23,7 +23,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
     public interface IContentProcessor
     {
         Type InputType { get; }
-        Type OutputType { get; }
         object Process(object input, ContentProcessorContext context);
     }
 
@@ -32,7 +31,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
         public abstract TOutput Process(TInput input, ContentProcessorContext context);
 
         Type IContentProcessor.InputType { get { return typeof(TInput); } }
-        Type IContentProcessor.OutputType { get { return typeof(TOutput); } }
 
         object IContentProcessor.Process(object input, ContentProcessorContext context)
         {
@@ -47,14 +45,7 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
     {
         private readonly List<string> messages = new List<string>();
 
-        public List<string> Messages { get { return messages; } }
-
         public virtual void LogMessage(string message, params object[] messageArgs)
-        {
-            messages.Add(Format(message, messageArgs));
-        }
-
-        public virtual void LogImportantMessage(string message, params object[] messageArgs)
         {
             messages.Add(Format(message, messageArgs));
         }
@@ -75,21 +66,12 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
     public abstract class ContentImporterContext
     {
         public abstract ContentBuildLogger Logger { get; }
-        public abstract string IntermediateDirectory { get; }
-        public abstract string OutputDirectory { get; }
         public abstract void AddDependency(string filename);
     }
 
     public abstract class ContentProcessorContext
     {
         public abstract ContentBuildLogger Logger { get; }
-        public abstract string IntermediateDirectory { get; }
-        public abstract string OutputDirectory { get; }
-        public abstract string OutputFilename { get; }
-        public abstract TargetPlatform TargetPlatform { get; }
-        public abstract OpaqueDataDictionary Parameters { get; }
-        public abstract void AddDependency(string filename);
-        public abstract void AddOutputFile(string filename);
 
         public TOutput Convert<TInput, TOutput>(TInput input, string processorName)
         {
@@ -105,11 +87,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
 
         public abstract ExternalReference<TOutput> BuildAsset<TInput, TOutput>(ExternalReference<TInput> sourceAsset, string processorName,
             OpaqueDataDictionary processorParameters, string importerName, string assetName);
-
-        public TOutput BuildAndLoadAsset<TInput, TOutput>(ExternalReference<TInput> sourceAsset, string processorName)
-        {
-            return BuildAndLoadAsset<TInput, TOutput>(sourceAsset, processorName, null, null);
-        }
 
         public abstract TOutput BuildAndLoadAsset<TInput, TOutput>(ExternalReference<TInput> sourceAsset, string processorName,
             OpaqueDataDictionary processorParameters, string importerName);

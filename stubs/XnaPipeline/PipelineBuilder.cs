@@ -53,12 +53,12 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
                 processorName = attribute != null ? attribute.DefaultProcessor : null;
 
             IContentImporter importer = (IContentImporter)Activator.CreateInstance(importerType);
-            object content = importer.Import(sourceFile, new ImporterContext(logger, outputDirectory));
+            object content = importer.Import(sourceFile, new ImporterContext(logger));
 
             object result = content;
             if (!string.IsNullOrEmpty(processorName))
                 result = Process(content, processorName, processorParameters,
-                    new ProcessorContext(logger, outputDirectory, outputFile, processorParameters));
+                    new ProcessorContext(logger, outputDirectory));
 
             ContentWriter.WriteAsset(result, outputFile, TargetPlatform.Windows);
             return outputFile;
@@ -77,7 +77,7 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
             Directory.CreateDirectory(outputDirectory);
             string outputFile = Path.Combine(outputDirectory, assetName + ".xnb");
             object result = Process(content, processorName, processorParameters,
-                new ProcessorContext(logger, outputDirectory, outputFile, processorParameters));
+                new ProcessorContext(logger, outputDirectory));
             ContentWriter.WriteAsset(result, outputFile, TargetPlatform.Windows);
             return result;
         }
@@ -218,17 +218,13 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
         private sealed class ImporterContext : ContentImporterContext
         {
             private readonly ContentBuildLogger logger;
-            private readonly string outputDirectory;
 
-            public ImporterContext(ContentBuildLogger logger, string outputDirectory)
+            public ImporterContext(ContentBuildLogger logger)
             {
                 this.logger = logger;
-                this.outputDirectory = outputDirectory;
             }
 
             public override ContentBuildLogger Logger { get { return logger; } }
-            public override string IntermediateDirectory { get { return outputDirectory; } }
-            public override string OutputDirectory { get { return outputDirectory; } }
             public override void AddDependency(string filename) { }
         }
 
@@ -236,30 +232,19 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
         {
             private readonly ContentBuildLogger logger;
             private readonly string outputDirectory;
-            private readonly string outputFilename;
-            private readonly OpaqueDataDictionary parameters;
 
-            public ProcessorContext(ContentBuildLogger logger, string outputDirectory, string outputFilename, OpaqueDataDictionary parameters)
+            public ProcessorContext(ContentBuildLogger logger, string outputDirectory)
             {
                 this.logger = logger;
                 this.outputDirectory = outputDirectory;
-                this.outputFilename = outputFilename;
-                this.parameters = parameters ?? new OpaqueDataDictionary();
             }
 
             public override ContentBuildLogger Logger { get { return logger; } }
-            public override string IntermediateDirectory { get { return outputDirectory; } }
-            public override string OutputDirectory { get { return outputDirectory; } }
-            public override string OutputFilename { get { return outputFilename; } }
-            public override TargetPlatform TargetPlatform { get { return TargetPlatform.Windows; } }
-            public override OpaqueDataDictionary Parameters { get { return parameters; } }
-            public override void AddDependency(string filename) { }
-            public override void AddOutputFile(string filename) { }
 
             public override TOutput Convert<TInput, TOutput>(TInput input, string processorName, OpaqueDataDictionary processorParameters)
             {
                 return (TOutput)Process(input, processorName, processorParameters,
-                    new ProcessorContext(logger, outputDirectory, outputFilename, processorParameters));
+                    new ProcessorContext(logger, outputDirectory));
             }
 
             /// <summary>
@@ -280,9 +265,9 @@ namespace Microsoft.Xna.Framework.Content.Pipeline
             {
                 Type importerType = importerName != null ? FindImporter(importerName) : FindImporterByExtension(Path.GetExtension(sourceAsset.Filename));
                 IContentImporter importer = (IContentImporter)Activator.CreateInstance(importerType);
-                object content = importer.Import(sourceAsset.Filename, new ImporterContext(logger, outputDirectory));
+                object content = importer.Import(sourceAsset.Filename, new ImporterContext(logger));
                 return (TOutput)Process(content, processorName, processorParameters,
-                    new ProcessorContext(logger, outputDirectory, outputFilename, processorParameters));
+                    new ProcessorContext(logger, outputDirectory));
             }
         }
     }

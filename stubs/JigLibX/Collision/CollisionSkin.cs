@@ -73,11 +73,6 @@ namespace JigLibX.Collision
             return primitivesLocal[prim];
         }
 
-        internal Primitive GetPrimitiveNewWorld(int prim)
-        {
-            return WorldPrimitives()[prim];
-        }
-
         internal MaterialProperties GetMaterialProperties(int prim)
         {
             return materials[prim];

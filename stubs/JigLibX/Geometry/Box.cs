@@ -19,18 +19,6 @@ namespace JigLibX.Geometry
             this.sideLengths = sideLengths;
         }
 
-        internal Vector3 Position
-        {
-            get { return transform.Position; }
-            set { transform.Position = value; }
-        }
-
-        internal Matrix Orientation
-        {
-            get { return transform.Orientation; }
-            set { transform.Orientation = value; }
-        }
-
         internal Vector3 SideLengths
         {
             get { return sideLengths; }

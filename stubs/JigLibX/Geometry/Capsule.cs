@@ -21,18 +21,6 @@ namespace JigLibX.Geometry
             this.length = length;
         }
 
-        internal Vector3 Position
-        {
-            get { return transform.Position; }
-            set { transform.Position = value; }
-        }
-
-        internal Matrix Orientation
-        {
-            get { return transform.Orientation; }
-            set { transform.Orientation = value; }
-        }
-
         public float Radius
         {
             get { return radius; }

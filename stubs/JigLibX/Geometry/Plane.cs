@@ -20,12 +20,6 @@ namespace JigLibX.Geometry
             this.d = d;
         }
 
-        public Plane(Vector3 n, Vector3 pos)
-        {
-            normal = Sphere.SafeNormal(n);
-            d = -Vector3.Dot(normal, pos);
-        }
-
         /// <summary>The normal in the plane's parent space (its transform applied).</summary>
         internal Vector3 Normal
         {

@@ -6,12 +6,5 @@ namespace JigLibX.Geometry
         public int I0;
         public int I1;
         public int I2;
-
-        public TriangleVertexIndices(int i0, int i1, int i2)
-        {
-            I0 = i0;
-            I1 = i1;
-            I2 = i2;
-        }
     }
 }

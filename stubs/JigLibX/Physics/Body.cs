@@ -131,11 +131,6 @@ namespace JigLibX.Physics
             }
         }
 
-        internal Matrix BodyInvInertia
-        {
-            get { return bodyInvInertia; }
-        }
-
         /// <summary>
         /// Sets the inverse inertia about the body's own axes; a zero stops turning about that axis.
         /// </summary>

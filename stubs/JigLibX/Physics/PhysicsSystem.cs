@@ -16,7 +16,7 @@ namespace JigLibX.Physics
     public class PhysicsSystem
     {
         /// <summary>The solver kinds; the stand-in runs the same impulse solver for all.</summary>
-        public enum Solver { Fast, Normal, Combined, Accumulated }
+        public enum Solver { Normal }
 
         private static PhysicsSystem currentPhysicsSystem;
 

@@ -8,6 +8,5 @@ namespace Microsoft.Xna.Framework.Content
     {
         public ContentLoadException() { }
         public ContentLoadException(string message) : base(message) { }
-        public ContentLoadException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -82,16 +82,6 @@ namespace Microsoft.Xna.Framework.Content
             return (T)readers[index - 1].Read(this, existingInstance);
         }
 
-        public T ReadObject<T>(ContentTypeReader typeReader)
-        {
-            return ReadObject(typeReader, default(T));
-        }
-
-        public T ReadObject<T>(ContentTypeReader typeReader, T existingInstance)
-        {
-            return ReadObject(existingInstance);
-        }
-
         public T ReadRawObject<T>()
         {
             return ReadRawObject(default(T));
@@ -103,16 +93,6 @@ namespace Microsoft.Xna.Framework.Content
             if (manager == null || !manager.TryGetTypeReader(typeof(T), out reader))
                 throw new ContentLoadException("No ContentTypeReader for type " + typeof(T).FullName + " in asset " + assetName + ".");
             return (T)reader.Read(this, existingInstance);
-        }
-
-        public T ReadRawObject<T>(ContentTypeReader typeReader)
-        {
-            return (T)typeReader.Read(this, default(T));
-        }
-
-        public T ReadRawObject<T>(ContentTypeReader typeReader, T existingInstance)
-        {
-            return (T)typeReader.Read(this, existingInstance);
         }
 
         public void ReadSharedResource<T>(Action<T> fixup)
@@ -176,12 +156,6 @@ namespace Microsoft.Xna.Framework.Content
         {
             Vector3 center = ReadVector3();
             return new BoundingSphere(center, ReadSingle());
-        }
-
-        public BoundingBox ReadBoundingBox()
-        {
-            Vector3 min = ReadVector3();
-            return new BoundingBox(min, ReadVector3());
         }
     }
 }

@@ -12,8 +12,6 @@ namespace Microsoft.Xna.Framework.Content
 
         public Type TargetType { get; private set; }
 
-        public virtual int TypeVersion { get { return 0; } }
-
         protected internal virtual void Initialize(ContentTypeReaderManager manager) { }
 
         protected internal abstract object Read(ContentReader input, object existingInstance);

@@ -11,15 +11,6 @@ namespace Microsoft.Xna.Framework.Content
 
         internal ContentTypeReaderManager() { }
 
-        public ContentTypeReader GetTypeReader(Type targetType)
-        {
-            ContentTypeReader reader;
-            if (byTarget.TryGetValue(targetType, out reader)) return reader;
-            foreach (KeyValuePair<Type, ContentTypeReader> pair in byTarget)
-                if (targetType.IsAssignableFrom(pair.Key)) return pair.Value;
-            throw new ContentLoadException("No ContentTypeReader for type " + targetType.FullName + ".");
-        }
-
         internal bool TryGetTypeReader(Type targetType, out ContentTypeReader reader)
         {
             if (byTarget.TryGetValue(targetType, out reader)) return true;

@@ -60,33 +60,6 @@ namespace Microsoft.Xna.Framework
         public Plane Top { get { return planes[4]; } }
         public Plane Bottom { get { return planes[5]; } }
 
-        /// <summary>Near face top-left, top-right, bottom-right, bottom-left, then the far face the same way.</summary>
-        public Vector3[] GetCorners() { return (Vector3[])corners.Clone(); }
-        public void GetCorners(Vector3[] corners) { this.corners.CopyTo(corners, 0); }
-
-        public ContainmentType Contains(Vector3 point)
-        {
-            foreach (Plane p in planes)
-                if (p.DotCoordinate(point) > 1e-5f) return ContainmentType.Disjoint;
-            return ContainmentType.Contains;
-        }
-
-        public void Contains(ref Vector3 point, out ContainmentType result) { result = Contains(point); }
-
-        public ContainmentType Contains(BoundingBox box)
-        {
-            bool inside = true;
-            foreach (Plane p in planes)
-            {
-                PlaneIntersectionType t = box.Intersects(p);
-                if (t == PlaneIntersectionType.Front) return ContainmentType.Disjoint;
-                if (t == PlaneIntersectionType.Intersecting) inside = false;
-            }
-            return inside ? ContainmentType.Contains : ContainmentType.Intersects;
-        }
-
-        public void Contains(ref BoundingBox box, out ContainmentType result) { result = Contains(box); }
-
         public ContainmentType Contains(BoundingSphere sphere)
         {
             bool inside = true;
@@ -98,75 +71,6 @@ namespace Microsoft.Xna.Framework
             }
             return inside ? ContainmentType.Contains : ContainmentType.Intersects;
         }
-
-        public void Contains(ref BoundingSphere sphere, out ContainmentType result) { result = Contains(sphere); }
-
-        public ContainmentType Contains(BoundingFrustum frustum)
-        {
-            if (!Intersects(frustum)) return ContainmentType.Disjoint;
-            foreach (Vector3 c in frustum.corners)
-                if (Contains(c) == ContainmentType.Disjoint) return ContainmentType.Intersects;
-            return ContainmentType.Contains;
-        }
-
-        public bool Intersects(BoundingBox box) { return Contains(box) != ContainmentType.Disjoint; }
-        public void Intersects(ref BoundingBox box, out bool result) { result = Intersects(box); }
-        public bool Intersects(BoundingSphere sphere) { return Contains(sphere) != ContainmentType.Disjoint; }
-        public void Intersects(ref BoundingSphere sphere, out bool result) { result = Intersects(sphere); }
-
-        /// <summary>False when a plane of either frustum has all the other's corners outside it.</summary>
-        public bool Intersects(BoundingFrustum frustum)
-        {
-            return !Separated(planes, frustum.corners) && !Separated(frustum.planes, corners);
-        }
-
-        private static bool Separated(Plane[] planes, Vector3[] points)
-        {
-            foreach (Plane p in planes)
-            {
-                bool allOut = true;
-                foreach (Vector3 v in points)
-                    if (p.DotCoordinate(v) <= 0f) { allOut = false; break; }
-                if (allOut) return true;
-            }
-            return false;
-        }
-
-        public PlaneIntersectionType Intersects(Plane plane)
-        {
-            bool front = false, back = false;
-            foreach (Vector3 c in corners)
-            {
-                float d = plane.DotCoordinate(c);
-                if (d > 0f) front = true; else back = true;
-            }
-            if (front && back) return PlaneIntersectionType.Intersecting;
-            return front ? PlaneIntersectionType.Front : PlaneIntersectionType.Back;
-        }
-
-        public void Intersects(ref Plane plane, out PlaneIntersectionType result) { result = Intersects(plane); }
-
-        public float? Intersects(Ray ray)
-        {
-            float tNear = 0f, tFar = float.MaxValue;
-            foreach (Plane p in planes)
-            {
-                float den = Vector3.Dot(p.Normal, ray.Direction);
-                float dist = p.DotCoordinate(ray.Position);
-                if (Math.Abs(den) < 1e-10f)
-                {
-                    if (dist > 0f) return null;
-                    continue;
-                }
-                float t = -dist / den;
-                if (den < 0f) { if (t > tNear) tNear = t; }
-                else { if (t < tFar) tFar = t; }
-                if (tNear > tFar) return null;
-            }
-            return tNear;
-        }
-
-        public void Intersects(ref Ray ray, out float? result) { result = Intersects(ray); }
 
         public static bool operator ==(BoundingFrustum a, BoundingFrustum b)
         {

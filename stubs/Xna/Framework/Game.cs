@@ -52,7 +52,6 @@ namespace Microsoft.Xna.Framework
         public bool IsMouseVisible { get; set; }
         public bool IsFixedTimeStep { get; set; }
         public TimeSpan TargetElapsedTime { get; set; }
-        public TimeSpan InactiveSleepTime { get; set; }
         public bool IsActive { get; internal set; }
 
         /// <summary>Frames this game has run (stand-in only).</summary>
@@ -61,8 +60,6 @@ namespace Microsoft.Xna.Framework
         /// <summary>True once Exit() has been called (stand-in only).</summary>
         public bool IsExiting { get { return exitRequested; } }
 
-        public event EventHandler Activated;
-        public event EventHandler Deactivated;
         public event EventHandler Exiting;
         public event EventHandler Disposed;
 
@@ -102,7 +99,6 @@ namespace Microsoft.Xna.Framework
         }
 
         public void ResetElapsedTime() { }
-        public void SuppressDraw() { suppressDraw = true; }
         bool suppressDraw;
 
         void EnsureInitialized()
@@ -204,16 +200,6 @@ namespace Microsoft.Xna.Framework
         {
             IGraphicsDeviceManager manager = services.GetService(typeof(IGraphicsDeviceManager)) as IGraphicsDeviceManager;
             if (manager != null) manager.EndDraw();
-        }
-
-        protected virtual void OnActivated(object sender, EventArgs args)
-        {
-            if (Activated != null) Activated(this, args);
-        }
-
-        protected virtual void OnDeactivated(object sender, EventArgs args)
-        {
-            if (Deactivated != null) Deactivated(this, args);
         }
 
         protected virtual void OnExiting(object sender, EventArgs args)

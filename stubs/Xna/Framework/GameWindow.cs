@@ -11,13 +11,8 @@ namespace Microsoft.Xna.Framework
         public Rectangle ClientBounds { get { return bounds; } }
         public string Title { get; set; }
         public IntPtr Handle { get { return IntPtr.Zero; } }
-        public bool AllowUserResizing { get; set; }
-        public string ScreenDeviceName { get { return "Stand-in"; } }
 
         public event EventHandler ClientSizeChanged;
-        public event EventHandler ScreenDeviceNameChanged;
-        public event EventHandler Activated;
-        public event EventHandler Deactivated;
 
         internal void SetBounds(GraphicsDevice device)
         {

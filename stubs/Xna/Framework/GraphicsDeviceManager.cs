@@ -23,15 +23,6 @@ namespace Microsoft.Xna.Framework
         public GraphicsAdapter Adapter { get; set; }
         public DeviceType DeviceType { get; set; }
         public PresentationParameters PresentationParameters { get; set; }
-
-        public GraphicsDeviceInformation Clone()
-        {
-            GraphicsDeviceInformation c = new GraphicsDeviceInformation();
-            c.Adapter = Adapter;
-            c.DeviceType = DeviceType;
-            c.PresentationParameters = PresentationParameters.Clone();
-            return c;
-        }
     }
 
     public class PreparingDeviceSettingsEventArgs : EventArgs

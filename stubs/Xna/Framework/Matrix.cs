@@ -29,42 +29,6 @@ namespace Microsoft.Xna.Framework
             get { return new Matrix(1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f); }
         }
 
-        public Vector3 Right
-        {
-            get { return new Vector3(M11, M12, M13); }
-            set { M11 = value.X; M12 = value.Y; M13 = value.Z; }
-        }
-
-        public Vector3 Left
-        {
-            get { return new Vector3(-M11, -M12, -M13); }
-            set { M11 = -value.X; M12 = -value.Y; M13 = -value.Z; }
-        }
-
-        public Vector3 Up
-        {
-            get { return new Vector3(M21, M22, M23); }
-            set { M21 = value.X; M22 = value.Y; M23 = value.Z; }
-        }
-
-        public Vector3 Down
-        {
-            get { return new Vector3(-M21, -M22, -M23); }
-            set { M21 = -value.X; M22 = -value.Y; M23 = -value.Z; }
-        }
-
-        public Vector3 Backward
-        {
-            get { return new Vector3(M31, M32, M33); }
-            set { M31 = value.X; M32 = value.Y; M33 = value.Z; }
-        }
-
-        public Vector3 Forward
-        {
-            get { return new Vector3(-M31, -M32, -M33); }
-            set { M31 = -value.X; M32 = -value.Y; M33 = -value.Z; }
-        }
-
         public Vector3 Translation
         {
             get { return new Vector3(M41, M42, M43); }
@@ -74,8 +38,6 @@ namespace Microsoft.Xna.Framework
         // ---- creation ----
 
         public static Matrix CreateTranslation(Vector3 position) { return CreateTranslation(position.X, position.Y, position.Z); }
-        public static void CreateTranslation(ref Vector3 position, out Matrix result) { result = CreateTranslation(position.X, position.Y, position.Z); }
-        public static void CreateTranslation(float xPosition, float yPosition, float zPosition, out Matrix result) { result = CreateTranslation(xPosition, yPosition, zPosition); }
 
         public static Matrix CreateTranslation(float xPosition, float yPosition, float zPosition)
         {
@@ -85,10 +47,7 @@ namespace Microsoft.Xna.Framework
         }
 
         public static Matrix CreateScale(float scale) { return CreateScale(scale, scale, scale); }
-        public static void CreateScale(float scale, out Matrix result) { result = CreateScale(scale, scale, scale); }
         public static Matrix CreateScale(Vector3 scales) { return CreateScale(scales.X, scales.Y, scales.Z); }
-        public static void CreateScale(ref Vector3 scales, out Matrix result) { result = CreateScale(scales.X, scales.Y, scales.Z); }
-        public static void CreateScale(float xScale, float yScale, float zScale, out Matrix result) { result = CreateScale(xScale, yScale, zScale); }
 
         public static Matrix CreateScale(float xScale, float yScale, float zScale)
         {
@@ -106,8 +65,6 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        public static void CreateRotationX(float radians, out Matrix result) { result = CreateRotationX(radians); }
-
         public static Matrix CreateRotationY(float radians)
         {
             float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
@@ -117,8 +74,6 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        public static void CreateRotationY(float radians, out Matrix result) { result = CreateRotationY(radians); }
-
         public static Matrix CreateRotationZ(float radians)
         {
             float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
@@ -127,20 +82,6 @@ namespace Microsoft.Xna.Framework
             m.M21 = -s; m.M22 = c;
             return m;
         }
-
-        public static void CreateRotationZ(float radians, out Matrix result) { result = CreateRotationZ(radians); }
-
-        public static Matrix CreateFromAxisAngle(Vector3 axis, float angle)
-        {
-            float x = axis.X, y = axis.Y, z = axis.Z;
-            float c = (float)Math.Cos(angle), s = (float)Math.Sin(angle), t = 1f - c;
-            return new Matrix(t * x * x + c, t * x * y + s * z, t * x * z - s * y, 0f,
-                              t * x * y - s * z, t * y * y + c, t * y * z + s * x, 0f,
-                              t * x * z + s * y, t * y * z - s * x, t * z * z + c, 0f,
-                              0f, 0f, 0f, 1f);
-        }
-
-        public static void CreateFromAxisAngle(ref Vector3 axis, float angle, out Matrix result) { result = CreateFromAxisAngle(axis, angle); }
 
         public static Matrix CreateFromQuaternion(Quaternion quaternion)
         {
@@ -152,15 +93,11 @@ namespace Microsoft.Xna.Framework
                               0f, 0f, 0f, 1f);
         }
 
-        public static void CreateFromQuaternion(ref Quaternion quaternion, out Matrix result) { result = CreateFromQuaternion(quaternion); }
-
         /// <summary>Roll (about Z) first, then pitch (about X), then yaw (about Y).</summary>
         public static Matrix CreateFromYawPitchRoll(float yaw, float pitch, float roll)
         {
             return CreateFromQuaternion(Quaternion.CreateFromYawPitchRoll(yaw, pitch, roll));
         }
-
-        public static void CreateFromYawPitchRoll(float yaw, float pitch, float roll, out Matrix result) { result = CreateFromYawPitchRoll(yaw, pitch, roll); }
 
         public static Matrix CreateLookAt(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
         {
@@ -173,25 +110,6 @@ namespace Microsoft.Xna.Framework
                               -Vector3.Dot(x, cameraPosition), -Vector3.Dot(y, cameraPosition), -Vector3.Dot(z, cameraPosition), 1f);
         }
 
-        public static void CreateLookAt(ref Vector3 cameraPosition, ref Vector3 cameraTarget, ref Vector3 cameraUpVector, out Matrix result)
-        {
-            result = CreateLookAt(cameraPosition, cameraTarget, cameraUpVector);
-        }
-
-        /// <summary>The world matrix of an object at position facing forward: Forward = forward, Up ~ up.</summary>
-        public static Matrix CreateWorld(Vector3 position, Vector3 forward, Vector3 up)
-        {
-            Vector3 z = Vector3.Normalize(-forward);
-            Vector3 x = Vector3.Normalize(Vector3.Cross(up, z));
-            Vector3 y = Vector3.Cross(z, x);
-            return new Matrix(x.X, x.Y, x.Z, 0f,
-                              y.X, y.Y, y.Z, 0f,
-                              z.X, z.Y, z.Z, 0f,
-                              position.X, position.Y, position.Z, 1f);
-        }
-
-        public static void CreateWorld(ref Vector3 position, ref Vector3 forward, ref Vector3 up, out Matrix result) { result = CreateWorld(position, forward, up); }
-
         public static Matrix CreateBillboard(Vector3 objectPosition, Vector3 cameraPosition, Vector3 cameraUpVector, Vector3? cameraForwardVector)
         {
             Vector3 z = objectPosition - cameraPosition;
@@ -202,40 +120,6 @@ namespace Microsoft.Xna.Framework
                 z *= 1f / (float)Math.Sqrt(len);
             Vector3 x = Vector3.Normalize(Vector3.Cross(cameraUpVector, z));
             Vector3 y = Vector3.Cross(z, x);
-            return new Matrix(x.X, x.Y, x.Z, 0f,
-                              y.X, y.Y, y.Z, 0f,
-                              z.X, z.Y, z.Z, 0f,
-                              objectPosition.X, objectPosition.Y, objectPosition.Z, 1f);
-        }
-
-        public static void CreateBillboard(ref Vector3 objectPosition, ref Vector3 cameraPosition, ref Vector3 cameraUpVector, Vector3? cameraForwardVector, out Matrix result)
-        {
-            result = CreateBillboard(objectPosition, cameraPosition, cameraUpVector, cameraForwardVector);
-        }
-
-        public static Matrix CreateConstrainedBillboard(Vector3 objectPosition, Vector3 cameraPosition, Vector3 rotateAxis, Vector3? cameraForwardVector, Vector3? objectForwardVector)
-        {
-            Vector3 toCam = objectPosition - cameraPosition;
-            float len = toCam.LengthSquared();
-            if (len < 0.0001f)
-                toCam = cameraForwardVector.HasValue ? -cameraForwardVector.Value : Vector3.Forward;
-            else
-                toCam *= 1f / (float)Math.Sqrt(len);
-            Vector3 y = rotateAxis;
-            Vector3 z, x;
-            if (Math.Abs(Vector3.Dot(rotateAxis, toCam)) > 0.9982547f)
-            {
-                z = objectForwardVector.HasValue ? objectForwardVector.Value : Vector3.Forward;
-                if (Math.Abs(Vector3.Dot(rotateAxis, z)) > 0.9982547f)
-                    z = Math.Abs(rotateAxis.Z) > 0.9982547f ? Vector3.Right : Vector3.Forward;
-                x = Vector3.Normalize(Vector3.Cross(rotateAxis, z));
-                z = Vector3.Normalize(Vector3.Cross(x, rotateAxis));
-            }
-            else
-            {
-                x = Vector3.Normalize(Vector3.Cross(rotateAxis, toCam));
-                z = Vector3.Normalize(Vector3.Cross(x, y));
-            }
             return new Matrix(x.X, x.Y, x.Z, 0f,
                               y.X, y.Y, y.Z, 0f,
                               z.X, z.Y, z.Z, 0f,
@@ -259,101 +143,7 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        public static void CreatePerspectiveFieldOfView(float fieldOfView, float aspectRatio, float nearPlaneDistance, float farPlaneDistance, out Matrix result)
-        {
-            result = CreatePerspectiveFieldOfView(fieldOfView, aspectRatio, nearPlaneDistance, farPlaneDistance);
-        }
-
-        public static Matrix CreatePerspective(float width, float height, float nearPlaneDistance, float farPlaneDistance)
-        {
-            return CreatePerspectiveOffCenter(-width * 0.5f, width * 0.5f, -height * 0.5f, height * 0.5f, nearPlaneDistance, farPlaneDistance);
-        }
-
-        public static void CreatePerspective(float width, float height, float nearPlaneDistance, float farPlaneDistance, out Matrix result)
-        {
-            result = CreatePerspective(width, height, nearPlaneDistance, farPlaneDistance);
-        }
-
-        public static Matrix CreatePerspectiveOffCenter(float left, float right, float bottom, float top, float nearPlaneDistance, float farPlaneDistance)
-        {
-            if (nearPlaneDistance <= 0f) throw new ArgumentOutOfRangeException("nearPlaneDistance");
-            if (farPlaneDistance <= 0f) throw new ArgumentOutOfRangeException("farPlaneDistance");
-            if (nearPlaneDistance >= farPlaneDistance) throw new ArgumentOutOfRangeException("nearPlaneDistance");
-            Matrix m = new Matrix();
-            m.M11 = 2f * nearPlaneDistance / (right - left);
-            m.M22 = 2f * nearPlaneDistance / (top - bottom);
-            m.M31 = (left + right) / (right - left);
-            m.M32 = (top + bottom) / (top - bottom);
-            m.M33 = farPlaneDistance / (nearPlaneDistance - farPlaneDistance);
-            m.M34 = -1f;
-            m.M43 = nearPlaneDistance * farPlaneDistance / (nearPlaneDistance - farPlaneDistance);
-            return m;
-        }
-
-        public static void CreatePerspectiveOffCenter(float left, float right, float bottom, float top, float nearPlaneDistance, float farPlaneDistance, out Matrix result)
-        {
-            result = CreatePerspectiveOffCenter(left, right, bottom, top, nearPlaneDistance, farPlaneDistance);
-        }
-
-        public static Matrix CreateOrthographic(float width, float height, float zNearPlane, float zFarPlane)
-        {
-            return CreateOrthographicOffCenter(-width * 0.5f, width * 0.5f, -height * 0.5f, height * 0.5f, zNearPlane, zFarPlane);
-        }
-
-        public static void CreateOrthographic(float width, float height, float zNearPlane, float zFarPlane, out Matrix result)
-        {
-            result = CreateOrthographic(width, height, zNearPlane, zFarPlane);
-        }
-
-        public static Matrix CreateOrthographicOffCenter(float left, float right, float bottom, float top, float zNearPlane, float zFarPlane)
-        {
-            Matrix m = Identity;
-            m.M11 = 2f / (right - left);
-            m.M22 = 2f / (top - bottom);
-            m.M33 = 1f / (zNearPlane - zFarPlane);
-            m.M41 = (left + right) / (left - right);
-            m.M42 = (top + bottom) / (bottom - top);
-            m.M43 = zNearPlane / (zNearPlane - zFarPlane);
-            return m;
-        }
-
-        public static void CreateOrthographicOffCenter(float left, float right, float bottom, float top, float zNearPlane, float zFarPlane, out Matrix result)
-        {
-            result = CreateOrthographicOffCenter(left, right, bottom, top, zNearPlane, zFarPlane);
-        }
-
-        /// <summary>Reflects through the plane (normalized first).</summary>
-        public static Matrix CreateReflection(Plane value)
-        {
-            value.Normalize();
-            float a = value.Normal.X, b = value.Normal.Y, c = value.Normal.Z, d = value.D;
-            return new Matrix(1f - 2f * a * a, -2f * a * b, -2f * a * c, 0f,
-                              -2f * b * a, 1f - 2f * b * b, -2f * b * c, 0f,
-                              -2f * c * a, -2f * c * b, 1f - 2f * c * c, 0f,
-                              -2f * d * a, -2f * d * b, -2f * d * c, 1f);
-        }
-
-        public static void CreateReflection(ref Plane value, out Matrix result) { result = CreateReflection(value); }
-
-        /// <summary>Flattens geometry onto the plane along lightDirection (the direction toward the light).</summary>
-        public static Matrix CreateShadow(Vector3 lightDirection, Plane plane)
-        {
-            plane.Normalize();
-            Vector3 n = plane.Normal;
-            Vector3 l = lightDirection;
-            float dot = Vector3.Dot(n, l);
-            return new Matrix(dot - n.X * l.X, -n.X * l.Y, -n.X * l.Z, 0f,
-                              -n.Y * l.X, dot - n.Y * l.Y, -n.Y * l.Z, 0f,
-                              -n.Z * l.X, -n.Z * l.Y, dot - n.Z * l.Z, 0f,
-                              -plane.D * l.X, -plane.D * l.Y, -plane.D * l.Z, dot);
-        }
-
-        public static void CreateShadow(ref Vector3 lightDirection, ref Plane plane, out Matrix result) { result = CreateShadow(lightDirection, plane); }
-
         // ---- operations ----
-
-        public static Matrix Transform(Matrix value, Quaternion rotation) { return value * CreateFromQuaternion(rotation); }
-        public static void Transform(ref Matrix value, ref Quaternion rotation, out Matrix result) { result = value * CreateFromQuaternion(rotation); }
 
         public static Matrix Transpose(Matrix matrix)
         {
@@ -361,18 +151,6 @@ namespace Microsoft.Xna.Framework
                               matrix.M12, matrix.M22, matrix.M32, matrix.M42,
                               matrix.M13, matrix.M23, matrix.M33, matrix.M43,
                               matrix.M14, matrix.M24, matrix.M34, matrix.M44);
-        }
-
-        public static void Transpose(ref Matrix matrix, out Matrix result) { result = Transpose(matrix); }
-
-        public float Determinant()
-        {
-            float s0 = M33 * M44 - M34 * M43, s1 = M32 * M44 - M34 * M42, s2 = M32 * M43 - M33 * M42;
-            float s3 = M31 * M44 - M34 * M41, s4 = M31 * M43 - M33 * M41, s5 = M31 * M42 - M32 * M41;
-            return M11 * (M22 * s0 - M23 * s1 + M24 * s2)
-                 - M12 * (M21 * s0 - M23 * s3 + M24 * s4)
-                 + M13 * (M21 * s1 - M22 * s3 + M24 * s5)
-                 - M14 * (M21 * s2 - M22 * s4 + M23 * s5);
         }
 
         public static Matrix Invert(Matrix matrix)
@@ -411,8 +189,6 @@ namespace Microsoft.Xna.Framework
             return r;
         }
 
-        public static void Invert(ref Matrix matrix, out Matrix result) { result = Invert(matrix); }
-
         /// <summary>Splits into scale, rotation and translation; false when a scale is zero.</summary>
         public bool Decompose(out Vector3 scale, out Quaternion rotation, out Vector3 translation)
         {
@@ -437,27 +213,7 @@ namespace Microsoft.Xna.Framework
             return true;
         }
 
-        public static Matrix Lerp(Matrix matrix1, Matrix matrix2, float amount)
-        {
-            return matrix1 + (matrix2 - matrix1) * amount;
-        }
-
-        public static void Lerp(ref Matrix matrix1, ref Matrix matrix2, float amount, out Matrix result) { result = Lerp(matrix1, matrix2, amount); }
-
-        public static Matrix Add(Matrix matrix1, Matrix matrix2) { return matrix1 + matrix2; }
-        public static void Add(ref Matrix matrix1, ref Matrix matrix2, out Matrix result) { result = matrix1 + matrix2; }
-        public static Matrix Subtract(Matrix matrix1, Matrix matrix2) { return matrix1 - matrix2; }
-        public static void Subtract(ref Matrix matrix1, ref Matrix matrix2, out Matrix result) { result = matrix1 - matrix2; }
         public static Matrix Multiply(Matrix matrix1, Matrix matrix2) { return matrix1 * matrix2; }
-        public static void Multiply(ref Matrix matrix1, ref Matrix matrix2, out Matrix result) { result = matrix1 * matrix2; }
-        public static Matrix Multiply(Matrix matrix1, float scaleFactor) { return matrix1 * scaleFactor; }
-        public static void Multiply(ref Matrix matrix1, float scaleFactor, out Matrix result) { result = matrix1 * scaleFactor; }
-        public static Matrix Divide(Matrix matrix1, Matrix matrix2) { return matrix1 / matrix2; }
-        public static void Divide(ref Matrix matrix1, ref Matrix matrix2, out Matrix result) { result = matrix1 / matrix2; }
-        public static Matrix Divide(Matrix matrix1, float divider) { return matrix1 / divider; }
-        public static void Divide(ref Matrix matrix1, float divider, out Matrix result) { result = matrix1 / divider; }
-        public static Matrix Negate(Matrix matrix) { return -matrix; }
-        public static void Negate(ref Matrix matrix, out Matrix result) { result = -matrix; }
 
         public static Matrix operator *(Matrix a, Matrix b)
         {

@@ -20,14 +20,6 @@ namespace Microsoft.Xna.Framework
             W = w;
         }
 
-        public Quaternion(Vector3 vectorPart, float scalarPart)
-        {
-            X = vectorPart.X;
-            Y = vectorPart.Y;
-            Z = vectorPart.Z;
-            W = scalarPart;
-        }
-
         public static Quaternion Identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
         public float LengthSquared() { return X * X + Y * Y + Z * Z + W * W; }
@@ -40,11 +32,6 @@ namespace Microsoft.Xna.Framework
         }
 
         public static Quaternion Normalize(Quaternion quaternion) { quaternion.Normalize(); return quaternion; }
-        public static void Normalize(ref Quaternion quaternion, out Quaternion result) { result = quaternion; result.Normalize(); }
-
-        public void Conjugate() { X = -X; Y = -Y; Z = -Z; }
-        public static Quaternion Conjugate(Quaternion value) { return new Quaternion(-value.X, -value.Y, -value.Z, value.W); }
-        public static void Conjugate(ref Quaternion value, out Quaternion result) { result = Conjugate(value); }
 
         public static Quaternion Inverse(Quaternion quaternion)
         {
@@ -52,14 +39,10 @@ namespace Microsoft.Xna.Framework
             return new Quaternion(-quaternion.X * inv, -quaternion.Y * inv, -quaternion.Z * inv, quaternion.W * inv);
         }
 
-        public static void Inverse(ref Quaternion quaternion, out Quaternion result) { result = Inverse(quaternion); }
-
         public static float Dot(Quaternion quaternion1, Quaternion quaternion2)
         {
             return quaternion1.X * quaternion2.X + quaternion1.Y * quaternion2.Y + quaternion1.Z * quaternion2.Z + quaternion1.W * quaternion2.W;
         }
-
-        public static void Dot(ref Quaternion quaternion1, ref Quaternion quaternion2, out float result) { result = Dot(quaternion1, quaternion2); }
 
         public static Quaternion CreateFromAxisAngle(Vector3 axis, float angle)
         {
@@ -67,8 +50,6 @@ namespace Microsoft.Xna.Framework
             float s = (float)Math.Sin(half);
             return new Quaternion(axis.X * s, axis.Y * s, axis.Z * s, (float)Math.Cos(half));
         }
-
-        public static void CreateFromAxisAngle(ref Vector3 axis, float angle, out Quaternion result) { result = CreateFromAxisAngle(axis, angle); }
 
         /// <summary>Roll (about Z) first, then pitch (about X), then yaw (about Y).</summary>
         public static Quaternion CreateFromYawPitchRoll(float yaw, float pitch, float roll)
@@ -82,8 +63,6 @@ namespace Microsoft.Xna.Framework
                                   cy * cp * sr - sy * sp * cr,
                                   cy * cp * cr + sy * sp * sr);
         }
-
-        public static void CreateFromYawPitchRoll(float yaw, float pitch, float roll, out Quaternion result) { result = CreateFromYawPitchRoll(yaw, pitch, roll); }
 
         public static Quaternion CreateFromRotationMatrix(Matrix matrix)
         {
@@ -128,8 +107,6 @@ namespace Microsoft.Xna.Framework
             return q;
         }
 
-        public static void CreateFromRotationMatrix(ref Matrix matrix, out Quaternion result) { result = CreateFromRotationMatrix(matrix); }
-
         public static Quaternion Slerp(Quaternion quaternion1, Quaternion quaternion2, float amount)
         {
             float cos = Dot(quaternion1, quaternion2);
@@ -156,8 +133,6 @@ namespace Microsoft.Xna.Framework
                                   s1 * quaternion1.Z + s2 * quaternion2.Z, s1 * quaternion1.W + s2 * quaternion2.W);
         }
 
-        public static void Slerp(ref Quaternion quaternion1, ref Quaternion quaternion2, float amount, out Quaternion result) { result = Slerp(quaternion1, quaternion2, amount); }
-
         /// <summary>Blends along the shorter way and normalizes the result.</summary>
         public static Quaternion Lerp(Quaternion quaternion1, Quaternion quaternion2, float amount)
         {
@@ -171,22 +146,7 @@ namespace Microsoft.Xna.Framework
 
         public static void Lerp(ref Quaternion quaternion1, ref Quaternion quaternion2, float amount, out Quaternion result) { result = Lerp(quaternion1, quaternion2, amount); }
 
-        /// <summary>The rotation value1 followed by the rotation value2.</summary>
-        public static Quaternion Concatenate(Quaternion value1, Quaternion value2) { return value2 * value1; }
-        public static void Concatenate(ref Quaternion value1, ref Quaternion value2, out Quaternion result) { result = value2 * value1; }
-
-        public static Quaternion Add(Quaternion quaternion1, Quaternion quaternion2) { return quaternion1 + quaternion2; }
-        public static void Add(ref Quaternion quaternion1, ref Quaternion quaternion2, out Quaternion result) { result = quaternion1 + quaternion2; }
-        public static Quaternion Subtract(Quaternion quaternion1, Quaternion quaternion2) { return quaternion1 - quaternion2; }
-        public static void Subtract(ref Quaternion quaternion1, ref Quaternion quaternion2, out Quaternion result) { result = quaternion1 - quaternion2; }
-        public static Quaternion Multiply(Quaternion quaternion1, Quaternion quaternion2) { return quaternion1 * quaternion2; }
-        public static void Multiply(ref Quaternion quaternion1, ref Quaternion quaternion2, out Quaternion result) { result = quaternion1 * quaternion2; }
-        public static Quaternion Multiply(Quaternion quaternion1, float scaleFactor) { return quaternion1 * scaleFactor; }
-        public static void Multiply(ref Quaternion quaternion1, float scaleFactor, out Quaternion result) { result = quaternion1 * scaleFactor; }
-        public static Quaternion Divide(Quaternion quaternion1, Quaternion quaternion2) { return quaternion1 / quaternion2; }
-        public static void Divide(ref Quaternion quaternion1, ref Quaternion quaternion2, out Quaternion result) { result = quaternion1 / quaternion2; }
         public static Quaternion Negate(Quaternion quaternion) { return -quaternion; }
-        public static void Negate(ref Quaternion quaternion, out Quaternion result) { result = -quaternion; }
 
         public static Quaternion operator +(Quaternion a, Quaternion b) { return new Quaternion(a.X + b.X, a.Y + b.Y, a.Z + b.Z, a.W + b.W); }
         public static Quaternion operator -(Quaternion a, Quaternion b) { return new Quaternion(a.X - b.X, a.Y - b.Y, a.Z - b.Z, a.W - b.W); }

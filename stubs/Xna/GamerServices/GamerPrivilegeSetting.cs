@@ -3,8 +3,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public enum GamerPrivilegeSetting
     {
-        Blocked,
-        Everyone,
-        FriendsOnly
+        Blocked
     }
 }

@@ -3,9 +3,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public enum MessageBoxIcon
     {
-        None,
-        Error,
-        Warning,
-        Alert
+        Warning
     }
 }

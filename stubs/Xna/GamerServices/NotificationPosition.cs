@@ -5,12 +5,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         TopLeft,
         TopCenter,
-        TopRight,
-        CenterLeft,
-        Center,
-        CenterRight,
-        BottomLeft,
-        BottomCenter,
-        BottomRight
+        BottomCenter
     }
 }

@@ -4,8 +4,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public class BlendState
     {
         public static readonly BlendState Additive = new BlendState("BlendState.Additive");
-        public static readonly BlendState AlphaBlend = new BlendState("BlendState.AlphaBlend");
-        public static readonly BlendState NonPremultiplied = new BlendState("BlendState.NonPremultiplied");
         public static readonly BlendState Opaque = new BlendState("BlendState.Opaque");
 
         public BlendState() { }

@@ -17,8 +17,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public SurfaceFormat Format { get; private set; }
         public float AspectRatio { get { return Height == 0 ? 0 : (float)Width / Height; } }
 
-        public Rectangle TitleSafeArea { get { return new Rectangle(0, 0, Width, Height); } }
-
         public override string ToString()
         {
             return "{Width:" + Width + " Height:" + Height + " Format:" + Format + " RefreshRate:" + RefreshRate + "}";

@@ -76,9 +76,7 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         public void Begin() { }
-        public void Begin(SaveStateMode saveStateMode) { }
         public void End() { }
-        public void CommitChanges() { }
 
         public virtual Effect Clone(GraphicsDevice device)
         {
@@ -94,18 +92,6 @@ namespace Microsoft.Xna.Framework.Graphics
     [Flags]
     public enum CompilerOptions
     {
-        None = 0,
-        Debug = 1,
-        SkipValidation = 2,
-        SkipOptimization = 4,
-        PackMatrixRowMajor = 8,
-        PackMatrixColumnMajor = 16,
-        PartialPrecision = 32,
-        ForceVertexShaderSoftwareNoOptimizations = 64,
-        ForcePixelShaderSoftwareNoOptimizations = 128,
-        NoPreShader = 256,
-        AvoidFlowControl = 512,
-        PreferFlowControl = 1024,
-        NotCloneable = 2048
+        None = 0
     }
 }

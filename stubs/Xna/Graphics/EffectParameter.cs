@@ -34,34 +34,20 @@ namespace Microsoft.Xna.Framework.Graphics
         public void SetValue(Matrix value) { this.value = value; }
         public void SetValue(Matrix[] value) { this.value = value; }
         public void SetValue(Quaternion value) { this.value = value; }
-        public void SetValue(Quaternion[] value) { this.value = value; }
         public void SetValue(Texture value) { this.value = value; }
         public void SetValue(string value) { this.value = value; }
-        public void SetValueTranspose(Matrix value) { this.value = Matrix.Transpose(value); }
 
         T Get<T>()
         {
             return value is T ? (T)value : default(T);
         }
 
-        public bool GetValueBoolean() { return Get<bool>(); }
         public int GetValueInt32() { return Get<int>(); }
         public float GetValueSingle() { return value is int ? (int)value : Get<float>(); }
-        public Vector2 GetValueVector2() { return Get<Vector2>(); }
         public Vector3 GetValueVector3() { return Get<Vector3>(); }
-        public Vector4 GetValueVector4() { return Get<Vector4>(); }
         public Matrix GetValueMatrix() { return value is Matrix ? (Matrix)value : Matrix.Identity; }
-        public Quaternion GetValueQuaternion() { return Get<Quaternion>(); }
-        public string GetValueString() { return value as string; }
-        public Texture2D GetValueTexture2D() { return value as Texture2D; }
 
-        public bool[] GetValueBooleanArray(int count) { return Array<bool>(count); }
-        public int[] GetValueInt32Array(int count) { return Array<int>(count); }
         public float[] GetValueSingleArray(int count) { return Array<float>(count); }
-        public Vector2[] GetValueVector2Array(int count) { return Array<Vector2>(count); }
-        public Vector3[] GetValueVector3Array(int count) { return Array<Vector3>(count); }
-        public Vector4[] GetValueVector4Array(int count) { return Array<Vector4>(count); }
-        public Matrix[] GetValueMatrixArray(int count) { return Array<Matrix>(count); }
 
         T[] Array<T>(int count)
         {

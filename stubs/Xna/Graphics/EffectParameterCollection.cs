@@ -10,10 +10,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal EffectParameterCollection() { }
 
-        public int Count { get { return list.Count; } }
-
-        public EffectParameter this[int index] { get { return list[index]; } }
-
         public EffectParameter this[string name]
         {
             get
@@ -24,16 +20,6 @@ namespace Microsoft.Xna.Framework.Graphics
                 list.Add(made);
                 return made;
             }
-        }
-
-        public EffectParameter GetParameterBySemantic(string semantic)
-        {
-            foreach (EffectParameter p in list)
-                if (string.Equals(p.Semantic, semantic, System.StringComparison.OrdinalIgnoreCase)) return p;
-            EffectParameter made = new EffectParameter(semantic);
-            made.Semantic = semantic;
-            list.Add(made);
-            return made;
         }
 
         public IEnumerator<EffectParameter> GetEnumerator() { return list.GetEnumerator(); }

@@ -16,8 +16,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public string Name { get; private set; }
         public EffectPassCollection Passes { get; private set; }
         public EffectParameterCollection Annotations { get; private set; }
-
-        public bool Validate() { return true; }
     }
 
     public sealed class EffectTechniqueCollection : IEnumerable<EffectTechnique>
@@ -28,8 +26,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             list.Add(new EffectTechnique(firstName));
         }
-
-        public int Count { get { return list.Count; } }
 
         public EffectTechnique this[int index] { get { return list[index]; } }
 
@@ -74,21 +70,7 @@ namespace Microsoft.Xna.Framework.Graphics
             list.Add(new EffectPass("P0"));
         }
 
-        public int Count { get { return list.Count; } }
-
         public EffectPass this[int index] { get { return list[index]; } }
-
-        public EffectPass this[string name]
-        {
-            get
-            {
-                foreach (EffectPass p in list)
-                    if (p.Name == name) return p;
-                EffectPass made = new EffectPass(name);
-                list.Add(made);
-                return made;
-            }
-        }
 
         public IEnumerator<EffectPass> GetEnumerator() { return list.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }

@@ -8,7 +8,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public sealed class GraphicsAdapter
     {
         static readonly GraphicsAdapter defaultAdapter = new GraphicsAdapter();
-        static readonly ReadOnlyCollection<GraphicsAdapter> adapters = new ReadOnlyCollection<GraphicsAdapter>(new[] { defaultAdapter });
 
         readonly DisplayModeCollection modes;
 
@@ -22,23 +21,10 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         public static GraphicsAdapter DefaultAdapter { get { return defaultAdapter; } }
-        public static ReadOnlyCollection<GraphicsAdapter> Adapters { get { return adapters; } }
 
         public DisplayModeCollection SupportedDisplayModes { get { return modes; } }
         public DisplayMode CurrentDisplayMode { get { return modes.Last; } }
         public string Description { get { return "XNA stand-in adapter"; } }
-        public string DeviceName { get { return @"\\.\DISPLAY1"; } }
-        public string DriverDll { get { return "none"; } }
-        public int DeviceId { get { return 0; } }
-        public int VendorId { get { return 0; } }
-        public int Revision { get { return 0; } }
-        public int SubSystemId { get { return 0; } }
-        public bool IsDefaultAdapter { get { return this == defaultAdapter; } }
-
-        public bool IsDeviceTypeAvailable(DeviceType deviceType)
-        {
-            return true;
-        }
 
         // Every format and multisample type is taken, as nothing is rasterized.
         public bool CheckDeviceFormat(DeviceType deviceType, SurfaceFormat adapterFormat, TextureUsage usage, QueryUsages queryUsages, ResourceType resourceType, SurfaceFormat checkFormat)
@@ -62,11 +48,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         internal DisplayMode Last { get { return modes[modes.Count - 1]; } }
-
-        public IEnumerable<DisplayMode> this[SurfaceFormat format]
-        {
-            get { return modes.FindAll(m => m.Format == format); }
-        }
 
         public IEnumerator<DisplayMode> GetEnumerator()
         {

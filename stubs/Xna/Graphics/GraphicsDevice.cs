@@ -48,12 +48,10 @@ namespace Microsoft.Xna.Framework.Graphics
         public IndexBuffer Indices { get; set; }
         public DepthStencilBuffer DepthStencilBuffer { get; set; }
         public bool IsDisposed { get; private set; }
-        public GraphicsDeviceStatus GraphicsDeviceStatus { get { return GraphicsDeviceStatus.Normal; } }
 
         /// <summary>The color of the last Clear (stand-in only).</summary>
         public Color LastClearColor { get; private set; }
 
-        public event EventHandler DeviceLost;
         public event EventHandler DeviceReset;
         public event EventHandler DeviceResetting;
         public event EventHandler Disposing;
@@ -68,11 +66,6 @@ namespace Microsoft.Xna.Framework.Graphics
             if ((options & ClearOptions.Target) != 0) LastClearColor = color;
         }
 
-        public void Clear(ClearOptions options, Vector4 color, float depth, int stencil)
-        {
-            if ((options & ClearOptions.Target) != 0) LastClearColor = new Color(color);
-        }
-
         public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount) { }
 
         public void DrawIndexedPrimitives(PrimitiveType primitiveType, int baseVertex, int minVertexIndex, int numVertices, int startIndex, int primitiveCount) { }
@@ -80,8 +73,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void DrawUserPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int primitiveCount) where T : struct { }
 
         public void DrawUserIndexedPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int numVertices, short[] indexData, int indexOffset, int primitiveCount) where T : struct { }
-
-        public void DrawUserIndexedPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int numVertices, int[] indexData, int indexOffset, int primitiveCount) where T : struct { }
 
         public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
         {
@@ -91,14 +82,7 @@ namespace Microsoft.Xna.Framework.Graphics
             Viewport = new Viewport { X = 0, Y = 0, Width = w, Height = h, MinDepth = 0f, MaxDepth = 1f };
         }
 
-        public RenderTarget GetRenderTarget(int renderTargetIndex)
-        {
-            return renderTargets[renderTargetIndex];
-        }
-
         public void ResolveBackBuffer(ResolveTexture2D resolveTarget) { }
-
-        public void Present() { }
 
         long presentedFrames;
 
@@ -109,11 +93,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void Present(Rectangle? sourceRectangle, Rectangle? destinationRectangle, IntPtr overrideWindowHandle)
         {
             ScreenRecord.EndFrame(++presentedFrames);
-        }
-
-        public void Reset()
-        {
-            Reset(presentationParameters);
         }
 
         public void Reset(PresentationParameters presentationParameters)
@@ -129,12 +108,5 @@ namespace Microsoft.Xna.Framework.Graphics
             if (Disposing != null) Disposing(this, EventArgs.Empty);
             IsDisposed = true;
         }
-    }
-
-    public enum GraphicsDeviceStatus
-    {
-        Normal = 0,
-        Lost = 1,
-        NotReset = 2
     }
 }

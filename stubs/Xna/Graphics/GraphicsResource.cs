@@ -7,7 +7,6 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public GraphicsDevice GraphicsDevice { get; internal set; }
         public string Name { get; set; }
-        public object Tag { get; set; }
         public bool IsDisposed { get; private set; }
 
         public event EventHandler Disposing;

@@ -28,21 +28,6 @@ namespace Microsoft.Xna.Framework.Graphics
             this.data.Set(0, data, 0, data.Length);
         }
 
-        public void SetData<T>(T[] data, int startIndex, int elementCount) where T : struct
-        {
-            this.data.Set(0, data, startIndex, elementCount);
-        }
-
-        public void SetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount) where T : struct
-        {
-            this.data.Set(offsetInBytes, data, startIndex, elementCount);
-        }
-
-        public void GetData<T>(T[] data) where T : struct
-        {
-            this.data.Get(0, data, 0, data.Length);
-        }
-
         public void GetData<T>(T[] data, int startIndex, int elementCount) where T : struct
         {
             this.data.Get(0, data, startIndex, elementCount);

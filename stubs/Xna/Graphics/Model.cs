@@ -31,16 +31,6 @@ namespace Microsoft.Xna.Framework.Graphics
             }
         }
 
-        public void CopyBoneTransformsTo(Matrix[] destinationBoneTransforms)
-        {
-            for (int i = 0; i < Bones.Count; i++) destinationBoneTransforms[i] = Bones[i].Transform;
-        }
-
-        public void CopyBoneTransformsFrom(Matrix[] sourceBoneTransforms)
-        {
-            for (int i = 0; i < Bones.Count; i++) Bones[i].Transform = sourceBoneTransforms[i];
-        }
-
         /// <summary>The content placeholder: one bone, one mesh with one part holding a unit cube (16-bit indices) and a BasicEffect.</summary>
         internal static Model CreatePlaceholder(GraphicsDevice device, string name)
         {

@@ -34,16 +34,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal new IList<ModelBone> Items { get { return base.Items; } }
 
-        public ModelBone this[string boneName]
-        {
-            get
-            {
-                ModelBone bone;
-                if (TryGetValue(boneName, out bone)) return bone;
-                throw new KeyNotFoundException(boneName);
-            }
-        }
-
         public bool TryGetValue(string boneName, out ModelBone value)
         {
             foreach (ModelBone b in this)

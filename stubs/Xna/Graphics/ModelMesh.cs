@@ -30,7 +30,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public IndexBuffer IndexBuffer { get; private set; }
         public ModelMeshPartCollection MeshParts { get; private set; }
         public ModelEffectCollection Effects { get; private set; }
-        public object Tag { get; set; }
 
         internal void RefreshEffects()
         {
@@ -54,24 +53,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public sealed class ModelMeshCollection : ReadOnlyCollection<ModelMesh>
     {
         public ModelMeshCollection(IList<ModelMesh> list) : base(list) { }
-
-        public ModelMesh this[string meshName]
-        {
-            get
-            {
-                ModelMesh mesh;
-                if (TryGetValue(meshName, out mesh)) return mesh;
-                throw new KeyNotFoundException(meshName);
-            }
-        }
-
-        public bool TryGetValue(string meshName, out ModelMesh value)
-        {
-            foreach (ModelMesh m in this)
-                if (m.Name == meshName) { value = m; return true; }
-            value = null;
-            return false;
-        }
     }
 
     public sealed class ModelEffectCollection : ReadOnlyCollection<Effect>

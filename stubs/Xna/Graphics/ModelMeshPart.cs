@@ -29,7 +29,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int PrimitiveCount { get; private set; }
         public int VertexStride { get; private set; }
         public VertexDeclaration VertexDeclaration { get; private set; }
-        public object Tag { get; set; }
 
         public Effect Effect
         {

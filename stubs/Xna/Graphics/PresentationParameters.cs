@@ -28,7 +28,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int MultiSampleQuality { get; set; }
         public PresentInterval PresentationInterval { get; set; }
         public SwapEffect SwapEffect { get; set; }
-        public int FullScreenRefreshRateInHz { get; set; }
 
         public PresentationParameters Clone()
         {

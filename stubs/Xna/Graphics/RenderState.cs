@@ -27,27 +27,20 @@ namespace Microsoft.Xna.Framework.Graphics
         public Blend SourceBlend { get; set; }
         public Blend DestinationBlend { get; set; }
         public BlendFunction BlendFunction { get; set; }
-        public bool SeparateAlphaBlendEnabled { get; set; }
         public Blend AlphaSourceBlend { get; set; }
         public Blend AlphaDestinationBlend { get; set; }
         public BlendFunction AlphaBlendOperation { get; set; }
         public Color BlendFactor { get; set; }
         public bool AlphaTestEnable { get; set; }
         public CompareFunction AlphaFunction { get; set; }
-        public int ReferenceAlpha { get; set; }
         public bool DepthBufferEnable { get; set; }
         public bool DepthBufferWriteEnable { get; set; }
         public CompareFunction DepthBufferFunction { get; set; }
-        public float DepthBias { get; set; }
         public CullMode CullMode { get; set; }
         public FillMode FillMode { get; set; }
         public bool MultiSampleAntiAlias { get; set; }
-        public bool ScissorTestEnable { get; set; }
-        public bool StencilEnable { get; set; }
         public bool PointSpriteEnable { get; set; }
         public float PointSize { get; set; }
-        public float PointSizeMin { get; set; }
         public float PointSizeMax { get; set; }
-        public bool FogEnable { get; set; }
     }
 }

@@ -8,15 +8,13 @@ namespace Microsoft.Xna.Framework.Graphics
         public SurfaceFormat Format { get; protected set; }
         public MultiSampleType MultiSampleType { get; protected set; }
         public int MultiSampleQuality { get; protected set; }
-        public bool IsContentLost { get { return false; } }
         public RenderTargetUsage RenderTargetUsage { get; protected set; }
     }
 
     public enum RenderTargetUsage
     {
         DiscardContents = 0,
-        PreserveContents = 1,
-        PlatformContents = 2
+        PreserveContents = 1
     }
 
     public class RenderTarget2D : RenderTarget
@@ -76,6 +74,5 @@ namespace Microsoft.Xna.Framework.Graphics
         public DepthFormat Format { get; private set; }
         public MultiSampleType MultiSampleType { get; private set; }
         public int MultiSampleQuality { get; private set; }
-        public bool IsContentLost { get { return false; } }
     }
 }

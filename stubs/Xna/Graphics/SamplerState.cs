@@ -21,9 +21,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public TextureFilter MinFilter { get; set; }
         public TextureFilter MipFilter { get; set; }
         public int MaxAnisotropy { get; set; }
-        public int MaxMipLevel { get; set; }
-        public float MipMapLevelOfDetailBias { get; set; }
-        public Color BorderColor { get; set; }
     }
 
     public sealed class SamplerStateCollection

@@ -115,25 +115,5 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             RecordText(spriteFont, text, position);
         }
-
-        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordText(spriteFont, text, position);
-        }
-
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color)
-        {
-            RecordText(spriteFont, text == null ? null : text.ToString(), position);
-        }
-
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordText(spriteFont, text == null ? null : text.ToString(), position);
-        }
-
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordText(spriteFont, text == null ? null : text.ToString(), position);
-        }
     }
 }

@@ -14,8 +14,6 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         Deferred = 0,
         Immediate = 1,
-        Texture = 2,
-        BackToFront = 3,
         FrontToBack = 4
     }
 

@@ -20,14 +20,6 @@ namespace Microsoft.Xna.Framework.Graphics
             DefaultCharacter = '?';
         }
 
-        internal SpriteFont(int lineSpacing, float spacing, IList<char> characters, char? defaultCharacter)
-        {
-            LineSpacing = lineSpacing;
-            Spacing = spacing;
-            Characters = characters == null ? printable : new ReadOnlyCollection<char>(characters);
-            DefaultCharacter = defaultCharacter;
-        }
-
         static ReadOnlyCollection<char> MakeCharacters()
         {
             List<char> list = new List<char>();
@@ -61,12 +53,6 @@ namespace Microsoft.Xna.Framework.Graphics
             if (text.Length == 0) return Vector2.Zero;
             float width = longest * GlyphWidth + (longest > 1 ? (longest - 1) * Spacing : 0f);
             return new Vector2(width, lines * LineSpacing);
-        }
-
-        public Vector2 MeasureString(StringBuilder text)
-        {
-            if (text == null) throw new ArgumentNullException("text");
-            return MeasureString(text.ToString());
         }
     }
 }

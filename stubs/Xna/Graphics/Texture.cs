@@ -6,8 +6,5 @@ namespace Microsoft.Xna.Framework.Graphics
         public int LevelCount { get; protected set; }
         public TextureUsage TextureUsage { get; protected set; }
         public int LevelOfDetail { get; set; }
-        public TextureFilter AutoGenerateMipMapFilter { get; set; }
-
-        public void GenerateMipMaps() { }
     }
 }

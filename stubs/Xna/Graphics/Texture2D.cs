@@ -23,31 +23,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int Width { get; private set; }
         public int Height { get; private set; }
         public SurfaceFormat Format { get; private set; }
-        public Rectangle Bounds { get { return new Rectangle(0, 0, Width, Height); } }
-
-        public void SetData<T>(T[] data) where T : struct
-        {
-            SetData(0, null, data, 0, data.Length, SetDataOptions.None);
-        }
-
-        public void SetData<T>(T[] data, int startIndex, int elementCount, SetDataOptions options) where T : struct
-        {
-            SetData(0, null, data, startIndex, elementCount, options);
-        }
-
-        public void SetData<T>(int level, Rectangle? rect, T[] data, int startIndex, int elementCount, SetDataOptions options) where T : struct
-        {
-            if (level != 0) return;
-            int size = ResourceData.SizeOf<T>();
-            if (rect == null)
-            {
-                this.data.Set(0, data, startIndex, elementCount);
-                return;
-            }
-            Rectangle r = rect.Value;
-            for (int row = 0; row < r.Height && (row * r.Width) < elementCount; row++)
-                this.data.Set(((r.Y + row) * Width + r.X) * size, data, startIndex + row * r.Width, Math.Min(r.Width, elementCount - row * r.Width));
-        }
 
         /// <summary>Writes the pixels kept (blank when nothing was set) as a PNG file; Png only.</summary>
         public void Save(string filename, ImageFileFormat format)
@@ -61,11 +36,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void GetData<T>(T[] data) where T : struct
         {
             GetData(0, null, data, 0, data.Length);
-        }
-
-        public void GetData<T>(T[] data, int startIndex, int elementCount) where T : struct
-        {
-            GetData(0, null, data, startIndex, elementCount);
         }
 
         public void GetData<T>(int level, Rectangle? rect, T[] data, int startIndex, int elementCount) where T : struct

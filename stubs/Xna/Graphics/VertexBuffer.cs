@@ -14,20 +14,12 @@ namespace Microsoft.Xna.Framework.Graphics
             BufferUsage = usage;
         }
 
-        public VertexBuffer(GraphicsDevice graphicsDevice, Type vertexType, int elementCount, BufferUsage usage)
-            : this(graphicsDevice, System.Runtime.InteropServices.Marshal.SizeOf(vertexType) * elementCount, usage) { }
-
         public int SizeInBytes { get; private set; }
         public BufferUsage BufferUsage { get; private set; }
 
         public void SetData<T>(T[] data) where T : struct
         {
             this.data.Set(0, data, 0, data.Length);
-        }
-
-        public void SetData<T>(T[] data, int startIndex, int elementCount) where T : struct
-        {
-            this.data.Set(0, data, startIndex, elementCount);
         }
 
         public void SetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount, int vertexStride) where T : struct
@@ -40,11 +32,6 @@ namespace Microsoft.Xna.Framework.Graphics
             this.data.Get(0, data, 0, data.Length);
         }
 
-        public void GetData<T>(T[] data, int startIndex, int elementCount) where T : struct
-        {
-            this.data.Get(0, data, startIndex, elementCount);
-        }
-
         public void GetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount, int vertexStride) where T : struct
         {
             this.data.Get(offsetInBytes, data, startIndex, elementCount, vertexStride);
@@ -55,17 +42,6 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public DynamicVertexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage)
             : base(graphicsDevice, sizeInBytes, usage) { }
-
-        public DynamicVertexBuffer(GraphicsDevice graphicsDevice, Type vertexType, int elementCount, BufferUsage usage)
-            : base(graphicsDevice, vertexType, elementCount, usage) { }
-
-        public bool IsContentLost { get { return false; } }
-        public event EventHandler ContentLost;
-
-        public void SetData<T>(T[] data, int startIndex, int elementCount, SetDataOptions options) where T : struct
-        {
-            SetData(data, startIndex, elementCount);
-        }
 
         public void SetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount, int vertexStride, SetDataOptions options) where T : struct
         {

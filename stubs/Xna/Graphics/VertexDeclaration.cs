@@ -15,14 +15,5 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             return (VertexElement[])elements.Clone();
         }
-
-        public static int GetVertexStrideSize(VertexElement[] elements, int stream)
-        {
-            int size = 0;
-            foreach (VertexElement e in elements)
-                if (e.Stream == stream)
-                    size = System.Math.Max(size, e.Offset + VertexElement.SizeOf(e.VertexElementFormat));
-            return size;
-        }
     }
 }

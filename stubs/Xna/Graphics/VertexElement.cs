@@ -20,22 +20,5 @@ namespace Microsoft.Xna.Framework.Graphics
         public VertexElementMethod VertexElementMethod { get; set; }
         public VertexElementUsage VertexElementUsage { get; set; }
         public byte UsageIndex { get; set; }
-
-        internal static int SizeOf(VertexElementFormat format)
-        {
-            switch (format)
-            {
-                case VertexElementFormat.Single: return 4;
-                case VertexElementFormat.Vector2: return 8;
-                case VertexElementFormat.Vector3: return 12;
-                case VertexElementFormat.Vector4: return 16;
-                case VertexElementFormat.Rgba64: return 8;
-                case VertexElementFormat.Short4: return 8;
-                case VertexElementFormat.NormalizedShort4: return 8;
-                case VertexElementFormat.HalfVector4: return 8;
-                case VertexElementFormat.Unused: return 0;
-                default: return 4;
-            }
-        }
     }
 }

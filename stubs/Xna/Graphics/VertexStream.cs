@@ -15,10 +15,6 @@ namespace Microsoft.Xna.Framework.Graphics
             OffsetInBytes = offsetInBytes;
             VertexStride = vertexStride;
         }
-
-        public void SetFrequency(int frequency) { }
-        public void SetFrequencyOfIndexData(int frequency) { }
-        public void SetFrequencyOfInstanceData(int frequency) { }
     }
 
     public sealed class VertexStreamCollection

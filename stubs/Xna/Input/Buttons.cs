@@ -32,11 +32,4 @@ namespace Microsoft.Xna.Framework.Input
         LeftThumbstickDown = 536870912,
         LeftThumbstickRight = 1073741824
     }
-
-    public enum GamePadDeadZone
-    {
-        None = 0,
-        IndependentAxes = 1,
-        Circular = 2
-    }
 }

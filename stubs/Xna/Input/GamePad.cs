@@ -8,11 +8,6 @@ namespace Microsoft.Xna.Framework.Input
             return ScriptedInput.GetGamePad(playerIndex);
         }
 
-        public static GamePadState GetState(PlayerIndex playerIndex, GamePadDeadZone deadZoneMode)
-        {
-            return ScriptedInput.GetGamePad(playerIndex);
-        }
-
         public static bool SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
             return ScriptedInput.GetGamePad(playerIndex).IsConnected;

@@ -20,11 +20,8 @@ namespace Microsoft.Xna.Framework.Input
         public ButtonState Y { get { return Get(Buttons.Y); } }
         public ButtonState Back { get { return Get(Buttons.Back); } }
         public ButtonState Start { get { return Get(Buttons.Start); } }
-        public ButtonState BigButton { get { return Get(Buttons.BigButton); } }
         public ButtonState LeftShoulder { get { return Get(Buttons.LeftShoulder); } }
         public ButtonState RightShoulder { get { return Get(Buttons.RightShoulder); } }
-        public ButtonState LeftStick { get { return Get(Buttons.LeftStick); } }
-        public ButtonState RightStick { get { return Get(Buttons.RightStick); } }
 
         public static bool operator ==(GamePadButtons a, GamePadButtons b) { return a.buttons == b.buttons; }
         public static bool operator !=(GamePadButtons a, GamePadButtons b) { return a.buttons != b.buttons; }

@@ -5,16 +5,6 @@ namespace Microsoft.Xna.Framework.Input
     {
         const float Threshold = 0.5f;
 
-        public GamePadState(GamePadThumbSticks thumbSticks, GamePadTriggers triggers, GamePadButtons buttons, GamePadDPad dPad)
-            : this()
-        {
-            ThumbSticks = thumbSticks;
-            Triggers = triggers;
-            Buttons = buttons;
-            DPad = dPad;
-            IsConnected = true;
-        }
-
         public GamePadState(Vector2 leftThumbStick, Vector2 rightThumbStick, float leftTrigger, float rightTrigger, params Buttons[] buttons)
             : this()
         {

@@ -45,11 +45,6 @@ namespace Microsoft.Xna.Framework.Input
             return !IsKeyDown(key);
         }
 
-        public KeyState this[Keys key]
-        {
-            get { return IsKeyDown(key) ? KeyState.Down : KeyState.Up; }
-        }
-
         public Keys[] GetPressedKeys()
         {
             List<Keys> list = new List<Keys>();

@@ -5,8 +5,6 @@ namespace Microsoft.Xna.Framework.Input
 {
     public static class Mouse
     {
-        public static IntPtr WindowHandle { get; set; }
-
         public static MouseState GetState()
         {
             return ScriptedInput.MouseState;

@@ -15,8 +15,6 @@ namespace Microsoft.Xna.Framework.Media
 
         public static bool IsRepeating { get; set; }
 
-        public static bool IsMuted { get; set; }
-
         /// <summary>Volume from 0 to 1, kept as set.</summary>
         public static float Volume { get; set; } = 1f;
 

@@ -3,11 +3,6 @@ namespace Microsoft.Xna.Framework.Net
 {
     public sealed class AvailableNetworkSession
     {
-        internal AvailableNetworkSession(string hostGamertag)
-        {
-            HostGamertag = hostGamertag;
-        }
-
         public string HostGamertag { get; private set; }
     }
 }

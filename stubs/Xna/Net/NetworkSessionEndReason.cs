@@ -3,9 +3,5 @@ namespace Microsoft.Xna.Framework.Net
 {
     public enum NetworkSessionEndReason
     {
-        ClientSignedOut,
-        HostEndedSession,
-        RemovedByHost,
-        Disconnected
     }
 }

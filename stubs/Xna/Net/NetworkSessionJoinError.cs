@@ -3,8 +3,6 @@ namespace Microsoft.Xna.Framework.Net
 {
     public enum NetworkSessionJoinError
     {
-        SessionNotFound,
-        SessionNotJoinable,
-        SessionFull
+        SessionNotFound
     }
 }

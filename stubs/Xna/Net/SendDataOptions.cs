@@ -6,9 +6,7 @@ namespace Microsoft.Xna.Framework.Net
     [Flags]
     public enum SendDataOptions
     {
-        None = 0,
         Reliable = 1,
-        InOrder = 2,
-        ReliableInOrder = Reliable | InOrder
+        InOrder = 2
     }
 }

@@ -13,9 +13,6 @@ namespace Microsoft.Xna.Framework.Graphics
             this.errorsAndWarnings = errorsAndWarnings;
         }
 
-        public string ErrorsAndWarnings { get { return errorsAndWarnings; } }
-        public bool Success { get { return compiledCode != null && compiledCode.Length > 0; } }
-
         public byte[] GetEffectCode()
         {
             return compiledCode;

@@ -39,13 +39,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Graphics
             get { return GetTexture("Texture"); }
             set { SetTexture("Texture", value); }
         }
-
-        public Vector3? DiffuseColor { get; set; }
-        public Vector3? EmissiveColor { get; set; }
-        public Vector3? SpecularColor { get; set; }
-        public float? SpecularPower { get; set; }
-        public float? Alpha { get; set; }
-        public bool? VertexColorEnabled { get; set; }
     }
 
     public class EffectMaterialContent : MaterialContent

@@ -20,7 +20,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Graphics
         public abstract int Count { get; }
         public abstract object this[int index] { get; set; }
         internal abstract void AddDefault();
-        internal abstract void AddObject(object value);
         internal abstract void Truncate(int count);
         public abstract IEnumerator GetEnumerator();
     }
@@ -51,7 +50,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Graphics
         }
 
         internal override void AddDefault() { items.Add(default(T)); }
-        internal override void AddObject(object value) { items.Add((T)value); }
         internal override void Truncate(int count) { items.RemoveRange(count, items.Count - count); }
         public override IEnumerator GetEnumerator() { return items.GetEnumerator(); }
         IEnumerator<T> IEnumerable<T>.GetEnumerator() { return items.GetEnumerator(); }
@@ -76,8 +74,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Graphics
             this.vertices = vertices;
         }
 
-        public int Count { get { return channels.Count; } }
-        public VertexChannel this[int index] { get { return channels[index]; } }
         public VertexChannel this[string name] { get { return channels[IndexOf(name)]; } }
 
         public int IndexOf(string name)
@@ -112,20 +108,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Graphics
             return channel;
         }
 
-        public VertexChannel<T> Get<T>(string name)
-        {
-            return (VertexChannel<T>)this[name];
-        }
-
-        public bool Remove(string name)
-        {
-            int index = IndexOf(name);
-            if (index < 0)
-                return false;
-            channels.RemoveAt(index);
-            return true;
-        }
-
         public IEnumerator<VertexChannel> GetEnumerator() { return channels.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return channels.GetEnumerator(); }
     }
@@ -136,14 +118,12 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Graphics
     public static class VertexChannelNames
     {
         public static string Binormal(int usageIndex) { return "Binormal" + usageIndex; }
-        public static string Color(int usageIndex) { return "Color" + usageIndex; }
         public static string Normal() { return Normal(0); }
         public static string Normal(int usageIndex) { return "Normal" + usageIndex; }
         public static string Tangent(int usageIndex) { return "Tangent" + usageIndex; }
         public static string TextureCoordinate(int usageIndex) { return "TextureCoordinate" + usageIndex; }
         public static string Weights() { return Weights(0); }
         public static string Weights(int usageIndex) { return "Weights" + usageIndex; }
-        public static string EncodeName(string baseName, int usageIndex) { return baseName + usageIndex; }
 
         public static string DecodeBaseName(string encodedName)
         {
@@ -174,11 +154,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Graphics
 
     public sealed class BoneWeightCollection : Collection<BoneWeight>
     {
-        public void NormalizeWeights()
-        {
-            NormalizeWeights(int.MaxValue);
-        }
-
         /// <summary>
         /// Keeps the maxWeights largest weights, largest first, and scales them to sum to one.
         /// </summary>

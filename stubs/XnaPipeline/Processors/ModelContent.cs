@@ -49,7 +49,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Processors
         public int NumVertices { get; set; }
         public int PrimitiveCount { get; set; }
         public MaterialContent Material { get; set; }
-        public object Tag { get; set; }
     }
 
     public sealed class ModelMeshContent
@@ -62,7 +61,6 @@ namespace Microsoft.Xna.Framework.Content.Pipeline.Processors
         public Vector3 BoundingSphereCenter { get; set; }
         public float BoundingSphereRadius { get; set; }
         public List<ModelMeshPartContent> MeshParts { get { return meshParts; } }
-        public object Tag { get; set; }
     }
 
     public sealed class ModelContent
