@@ -252,7 +252,7 @@ namespace XMasEditor.Tests
         [Fact]
         public void ImportedCal3DModelAnimatesTheGraph()
         {
-            string csf = Cal3DFiles.Write(Editor.NewFolder());
+            string csf = XMas.Tests.TestData.WriteCal3DModel(Editor.NewFolder());
             Editor.Run(ed =>
             {
                 AnimControlData start = ed.Add("AnimNode_Start", 10, 10);
