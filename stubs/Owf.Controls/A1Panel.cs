@@ -1,4 +1,4 @@
-// Stand-in for Owf.Controls.A1Panel (see shared/STANDIN.md): a WinForms Panel that paints its
+// Stand-in for Owf.Controls.A1Panel (see README.md, "The stand-ins (stubs/)"): a WinForms Panel that paints its
 // gradient, border, rounded corners, shadow and image with the members AnimNodeControl sets.
 using System.Drawing;
 using System.Drawing.Drawing2D;

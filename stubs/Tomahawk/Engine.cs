@@ -1,4 +1,4 @@
-// Stand-in for the Tomahawk XNA engine's Tomahawk.Runtime.Engine (see shared/STANDIN.md): runs as a Game on
+// Stand-in for the Tomahawk XNA engine's Tomahawk.Runtime.Engine (see README.md, "The stand-ins (stubs/)"): runs as a Game on
 // the XNA stand-in's loop, raising OnBeforeInitialize and OnAfterInitialize around its initialization.
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;

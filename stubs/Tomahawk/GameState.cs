@@ -1,4 +1,4 @@
-// Stand-in for the Tomahawk engine's Tomahawk.Runtime.Utilities.GameState (see shared/STANDIN.md): a state
+// Stand-in for the Tomahawk engine's Tomahawk.Runtime.Utilities.GameState (see README.md, "The stand-ins (stubs/)"): a state
 // with its own content manager, loaded and unloaded by the program, telling its listeners by notification.
 using Microsoft.Xna.Framework.Content;
 

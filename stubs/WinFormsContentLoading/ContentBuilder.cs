@@ -1,4 +1,4 @@
-// Stand-in for the ContentBuilder of the XNA "WinForms Content Loading" sample (see shared/STANDIN.md):
+// Stand-in for the ContentBuilder of the XNA "WinForms Content Loading" sample (see README.md, "The stand-ins (stubs/)"):
 // instead of an MSBuild project of the content pipeline it runs the named importer and processor of
 // the pipeline stand-in in this process and writes <name>.xnb to OutputDirectory, for ContentManager
 // to read back.

@@ -1,4 +1,4 @@
-// Stand-in for xWinFormsLib's Button (see shared/STANDIN.md): its text, sized to fit, clickable.
+// Stand-in for xWinFormsLib's Button (see README.md, "The stand-ins (stubs/)"): its text, sized to fit, clickable.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

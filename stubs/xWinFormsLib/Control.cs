@@ -1,4 +1,4 @@
-// Stand-in for xWinFormsLib's Control (see shared/STANDIN.md): a named control at a place in its form,
+// Stand-in for xWinFormsLib's Control (see README.md, "The stand-ins (stubs/)"): a named control at a place in its form,
 // raising OnPress and OnRelease when clicked.
 using System;
 using Microsoft.Xna.Framework;

@@ -1,4 +1,4 @@
-// Stand-in for xWinFormsLib's Form (see shared/STANDIN.md): a titled window holding controls placed
+// Stand-in for xWinFormsLib's Form (see README.md, "The stand-ins (stubs/)"): a titled window holding controls placed
 // relative to its top-left corner; the "X" at the right of its title bar closes it.
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;

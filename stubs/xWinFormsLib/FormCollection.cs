@@ -1,4 +1,4 @@
-// Stand-in for xWinFormsLib's FormCollection (see shared/STANDIN.md): keeps the open forms, hands the
+// Stand-in for xWinFormsLib's FormCollection (see README.md, "The stand-ins (stubs/)"): keeps the open forms, hands the
 // scripted mouse's clicks to the topmost form under the cursor, and draws the forms' text through
 // SpriteBatch so it reaches the screen record.
 using System;

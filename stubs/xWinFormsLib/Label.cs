@@ -1,4 +1,4 @@
-// Stand-in for xWinFormsLib's Label (see shared/STANDIN.md): a line of text; MessageBox shows its
+// Stand-in for xWinFormsLib's Label (see README.md, "The stand-ins (stubs/)"): a line of text; MessageBox shows its
 // message with it.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

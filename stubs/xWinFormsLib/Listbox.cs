@@ -1,4 +1,4 @@
-// Stand-in for xWinFormsLib's Listbox (see shared/STANDIN.md): a list of text lines, one per font
+// Stand-in for xWinFormsLib's Listbox (see README.md, "The stand-ins (stubs/)"): a list of text lines, one per font
 // line; clicking a line selects it.
 using System;
 using System.Collections.Generic;

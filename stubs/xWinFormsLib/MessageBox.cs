@@ -1,4 +1,4 @@
-// Stand-in for xWinFormsLib's MessageBox (see shared/STANDIN.md): a form with a message and an OK
+// Stand-in for xWinFormsLib's MessageBox (see README.md, "The stand-ins (stubs/)"): a form with a message and an OK
 // button that closes it.
 using System;
 using Microsoft.Xna.Framework;

@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): a blank placeholder texture whose size a
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): a blank placeholder texture whose size a
 // part ships as data, name.xml = <Texture2D Width="400" Height="550" />, for code whose layout rests on
 // the size of art that is missing.
 using System.Xml;

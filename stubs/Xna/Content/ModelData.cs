@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): a model shipped as data, name.xml, for a
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): a model shipped as data, name.xml, for a
 // level whose floor a blank placeholder can't give. Its plainest form is a few triangles:
 // <Model><Vertices>x y z  x y z ...</Vertices><Indices>0 1 2 ...</Indices></Model>, the triangles
 // wound clockwise seen from their front, as XNA models are.

@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): Microsoft.Xna.Framework.BoundingBox (axis-aligned).
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): Microsoft.Xna.Framework.BoundingBox (axis-aligned).
 using System;
 using System.Collections.Generic;
 

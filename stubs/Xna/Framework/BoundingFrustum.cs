@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): Microsoft.Xna.Framework.BoundingFrustum
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): Microsoft.Xna.Framework.BoundingFrustum
 // (the volume a View * Projection matrix sees; its planes' normals point outward).
 using System;
 using System.Globalization;

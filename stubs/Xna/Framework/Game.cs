@@ -1,4 +1,4 @@
-// Stand-in for the XNA Framework 3.1 Game class (see shared/STANDIN.md): runs frames with no window.
+// Stand-in for the XNA Framework 3.1 Game class (see README.md, "The stand-ins (stubs/)"): runs frames with no window.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): Microsoft.Xna.Framework.Matrix
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): Microsoft.Xna.Framework.Matrix
 // (row vectors, v * M; right-handed; translation in M41..M43).
 using System;
 using System.Globalization;

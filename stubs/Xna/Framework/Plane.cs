@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): Microsoft.Xna.Framework.Plane
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): Microsoft.Xna.Framework.Plane
 // (points p with Dot(Normal, p) + D = 0; Front is the side the normal points to).
 using System;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): Microsoft.Xna.Framework.Graphics.Color
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): Microsoft.Xna.Framework.Graphics.Color
 // (3.1 form, packed A R G B from the high byte down; a few 4.0 members that SpacePC calls stand beside).
 using System;
 using System.Globalization;

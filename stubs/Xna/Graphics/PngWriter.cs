@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): writes a texture's kept pixels as a
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): writes a texture's kept pixels as a
 // PNG file for Texture2D.Save (8-bit RGB, zlib stream made with DeflateStream).
 using System;
 using System.IO;

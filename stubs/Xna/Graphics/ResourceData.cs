@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): the bytes kept by textures and buffers (SetData/GetData).
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): the bytes kept by textures and buffers (SetData/GetData).
 using System;
 using System.Runtime.InteropServices;
 

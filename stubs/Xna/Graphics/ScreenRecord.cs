@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): the renderer's text record of what each frame draws.
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): the renderer's text record of what each frame draws.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Part of the XNA Framework stand-in (see shared/STANDIN.md): the scripted input device behind Keyboard, GamePad and Mouse.
+// Part of the XNA Framework stand-in (see README.md, "The stand-ins (stubs/)"): the scripted input device behind Keyboard, GamePad and Mouse.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
