@@ -12,12 +12,14 @@ namespace XMasEditor
         {
             AnimNodeControl vControl = new AnimNodeControl();
             vControl.Tag = AnimNode.ID;
-            vControl.Location = vPosition;
 
             AnimControlData vData = new AnimControlData();
             vData.AnimNode = AnimNode;
             vData.AnimControl = vControl;
             RecreateControl(vData);
+            vControl.Scale(CalcScale(0, _XMAnimationSystem.ScaleFactor));
+            vControl.Location = vPosition;
+            vControl.SliderValue = AnimNode.GetEditorValue();
 
             // los clones se cuelgan del panel al final (CloneBranch)
             if (bSetParent)

@@ -247,6 +247,26 @@ namespace XMasEditor.Tests
             });
         }
 
+        // Rule: a box added or opened while zoomed takes the zoom of the boxes already there.
+        [Fact]
+        public void BoxesAddedOrOpenedWhileZoomedTakeTheZoom()
+        {
+            string file = Path.Combine(Editor.NewFolder(), "Zoomed.xmas");
+            Editor.Run(ed =>
+            {
+                AnimControlData first = ed.Add("AnimNode_CrossFade", 10, 10);
+                ed.Click("toolStripButtonScaleMinus");
+                ed.Click("toolStripButtonScaleMinus");
+                System.Drawing.Size size = first.AnimControl.Size;
+                AnimControlData added = ed.Add("AnimNode_CrossFade", 200, 10);
+                Assert.Equal(size, added.AnimControl.Size);
+
+                ed.System.SaveToFile(file);
+                ed.System.LoadFromFile(file);
+                Assert.Equal(new[] { size, size }, ed.Boxes.Select(b => b.Size));
+            });
+        }
+
         // Job 8: Model, Import New Model: a Cal3D .csf builds through the ContentBuilder stand-in and
         // loads; its clips reach the animation nodes; slider and property grid drive the skin transforms.
         [Fact]
@@ -389,7 +409,7 @@ namespace XMasEditor.Tests
             });
         }
 
-        // Rule: a graph saved and opened again is the same (nodes, names, positions, children, links).
+        // Rule: a graph saved and opened again is the same (nodes, names, positions, children, links, sliders).
         [Fact]
         public void AGraphSavedAndOpenedAgainIsTheSame()
         {
@@ -403,6 +423,7 @@ namespace XMasEditor.Tests
                 ed.Link(start, 0, fade);
                 ed.Link(fade, 1, clip);
                 fade.AnimNode.Name = "Fade";
+                fade.AnimControl.SliderValue = 52;
                 ed.System.SaveToFile(first);
 
                 ed.System.LoadFromFile(first);
@@ -412,6 +433,7 @@ namespace XMasEditor.Tests
                 Assert.Equal(fade.AnimNode.ID, loaded.ID);
                 Assert.Equal(clip.AnimNode.ID, loaded.ItemList[1].AnimNodeDestination.ID);
                 Assert.Equal(new Point(200, 40), ed.System.GetAnimDataFromNode(loaded).AnimControl.Location);
+                Assert.Equal(52, ed.System.GetAnimDataFromNode(loaded).AnimControl.SliderValue);
 
                 ed.System.SaveToFile(second);
             });
