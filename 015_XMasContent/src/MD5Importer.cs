@@ -227,44 +227,6 @@ namespace XMasContent
             return returnValue;
         }
 
-        private void pushChildSkeleton(NodeContent parent)
-        {
-            // When no bones are recorded for the part, no skeleton node is added.
-            if (list_bones_mesh.Count > 0)
-            {
-                BoneContent bone4parent = new BoneContent();
-                bone4parent.Name = list_bones_mesh[0];//-- asi no se tiene el esqueleto de la mesh, porque los huesos...
-
-                // Substring(4) drops the "Bone" prefix and the number is one-based. For example
-                // "Bone07" gives 7, which maps to joints[6].
-                int idx_joint = int.Parse(bone4parent.Name.Substring(4)) - 1;
-
-                SJointInfo joint_info = joints[idx_joint];
-                bone4parent.Transform =
-                    Matrix.CreateFromQuaternion(joint_info.orientation)
-                    * Matrix.CreateTranslation(joint_info.position);
-
-                // Every other bone of the part becomes a direct child of the first one, giving a
-                // flat list and not the joint hierarchy.
-                for (int i = 1; i < list_bones_mesh.Count; i++)
-                {
-                    BoneContent bone_child = new BoneContent();
-                    bone_child.Name = list_bones_mesh[i];//-- asi no se tiene el esqueleto de la mesh, porque los huesos...
-
-                    idx_joint = int.Parse(bone_child.Name.Substring(4)) - 1;
-
-                    joint_info = joints[idx_joint];
-                    bone_child.Transform =
-                        Matrix.CreateFromQuaternion(joint_info.orientation)
-                        * Matrix.CreateTranslation(joint_info.position);
-
-                    bone4parent.Children.Add(bone_child);
-                }
-
-                parent.Children.Add(bone4parent);
-            }
-        }
-
         private void pushBindSkeleton(NodeContent parent, int index_joint)
         {
             // Out-of-range indices add nothing, which ends the recursion.
@@ -283,6 +245,12 @@ namespace XMasContent
                 bone.Transform =
                     Matrix.CreateFromQuaternion(joint_info.orientation)
                     * Matrix.CreateTranslation(joint_info.position);
+
+                // MD5 joints are in object space, and a bone's Transform is relative to its parent:
+                // a child joint is taken into its parent joint's space.
+                if (joint_info.parent >= 0)
+                    bone.Transform *= Matrix.Invert(Matrix.CreateFromQuaternion(joints[joint_info.parent].orientation)
+                        * Matrix.CreateTranslation(joints[joint_info.parent].position));
 
                 // recurse into children
                 for (int subIndex2 = index_joint + 1; subIndex2 < joints.Count; subIndex2++)
@@ -695,8 +663,6 @@ namespace XMasContent
             #endregion
 
             MeshContent mesh_content = mesh_builder.FinishMesh();
-
-            pushChildSkeleton(mesh_content);
 
             // A part with no geometry is replaced by an empty NodeContent with the same name.
             if (mesh_content.Geometry.Count > 0)

@@ -1,7 +1,8 @@
 // Stand-in for fxc.exe, the DirectX effect compiler that EffectProcessor's MyEffectProcessor runs
 // beside its assembly: "fxc /T <profile> /Fo <output> <source>". Shaders can't be compiled here:
-// it checks the effect file exists and writes its bytes as the compiled code. Errors go to
-// standard error with the word "error" and a non-zero exit code, as fxc does.
+// it checks the effect file exists, that its braces balance and that it has a technique, and
+// writes its bytes as the compiled code. Errors go to standard error with the word "error" and a
+// non-zero exit code, as fxc does.
 using System;
 using System.IO;
 
@@ -34,6 +35,17 @@ namespace Fxc
             if (!File.Exists(source))
             {
                 Console.Error.WriteLine(source + ": error X3501: effect file not found");
+                return 1;
+            }
+            string text = File.ReadAllText(source);
+            if (text.Split('{').Length != text.Split('}').Length)
+            {
+                Console.Error.WriteLine(source + ": error: the braces do not balance");
+                return 1;
+            }
+            if (text.IndexOf("technique", StringComparison.OrdinalIgnoreCase) < 0)
+            {
+                Console.Error.WriteLine(source + ": error: no technique in the effect");
                 return 1;
             }
             File.WriteAllBytes(output, File.ReadAllBytes(source));

@@ -63,7 +63,7 @@ namespace XMas.Tests
             CSkeletonData data = (CSkeletonData)model.Tag;
             Assert.Equal(2, data.bind_skeleton.Count);
             Assert.Equal(2, data.inverse_bind_skeleton.Count);
-            Assert.Equal(new Vector3(-1, 0, 0), data.inverse_bind_skeleton[1].Translation);
+            Assert.Equal(new Vector3(-1, 0, -1), data.inverse_bind_skeleton[1].Translation);
             CSkeletonData.CAnimationData wave = data.list_animations["wave"];
             Assert.Equal(0.25f, wave.frame_rate, 5);
             Assert.Equal(4, wave.list_frames.Count);
@@ -72,6 +72,12 @@ namespace XMas.Tests
             Assert.True(model.Bones.TryGetValue("Bone02", out ModelBone arm));
             Assert.Equal("Bone01", arm.Parent.Name);
             Assert.Equal(2, model.Meshes[0].MeshParts[0].PrimitiveCount);
+            // the first vertex (vert 1, weighted to the arm only) holds the arm's place in the skeleton
+            ModelMesh body = model.Meshes[0];
+            float[] vertices = new float[body.VertexBuffer.SizeInBytes / 4];
+            body.VertexBuffer.GetData(vertices);
+            VertexElement blend = body.MeshParts[0].VertexDeclaration.GetVertexElements().First(e => e.VertexElementUsage == VertexElementUsage.BlendIndices);
+            Assert.Equal(1f, vertices[blend.Offset / 4]);
 
             // animated through the system: the arm turns about X by 90 degrees at frame 2
             XMAnimationSystem system = new XMAnimationSystem();
@@ -83,7 +89,12 @@ namespace XMas.Tests
             system.SkiningData = data;
             system.Update(TimeSpan.FromSeconds(0.5));
             Assert.Equal(2, clip.CurrentKeyframe);
-            Assert.Equal(2, system.GetSkinTransforms().Length);
+            Matrix[] skin = system.GetSkinTransforms();
+            Assert.Equal(2, skin.Length);
+            // off the origin, the arm turns about its own joint: the joint stays where the root's
+            // skin transform (the axis correction alone) puts it
+            Vector3 joint = new Vector3(1, 0, 1);
+            Assert.Equal(0, Vector3.Distance(Vector3.Transform(joint, skin[0]), Vector3.Transform(joint, skin[1])), 4);
         }
 
         // Job 3: the FBX processor on a skeleton with animations.
@@ -183,6 +194,18 @@ namespace XMas.Tests
 
             Effect effect = TestData.Content(dir).Load<Effect>("Skinned");
             Assert.Equal(Encoding.UTF8.GetBytes(File.ReadAllText(fx)), effect.EffectCode);
+        }
+
+        // An effect whose braces don't balance is refused by fxc, and MyEffectProcessor fails.
+        [Fact]
+        public void BrokenEffectIsRefusedThroughFxc()
+        {
+            string dir = TestData.NewFolder();
+            string fx = Path.Combine(dir, "Broken.fx");
+            File.WriteAllText(fx, "float4x4 World\ntechnique T\n{\n    pass P\n    {\n    }\n");
+            InvalidContentException e = Assert.Throws<InvalidContentException>(() =>
+                PipelineBuilder.Build(fx, "Broken", "EffectImporter", "MyEffectProcessor", dir, null, null));
+            Assert.Contains("error", e.Message);
         }
 
         [Fact]
