@@ -51,6 +51,14 @@ namespace ModShooter.Tests
         }
 
         [Fact]
+        public void EmptyLineJustPromptsAgain()
+        {
+            Run(ToLevel, 100);
+            Console("", "1+2");
+            Assert.True(Seen("text \">>> \" (10,10) | text \">>> 1+2\" (10,30) | text \"3\" (10,50)"), Record);
+        }
+
+        [Fact]
         public void SaveAndLoadLevels()
         {
             Run(ToLevel, 100);
@@ -65,6 +73,15 @@ namespace ModShooter.Tests
             Assert.Equal(4, Manager.SceneManager.GetEntities().OfType<Enemy>().Count());
             Assert.True(OnScreen("text \"Error loading missing.xml\""), Record);
             File.Delete(file);
+        }
+
+        [Fact]
+        public void EachLoadLeavesTheLoadedWeaponOnceInTheInventory()
+        {
+            Run(ToLevel, 100);
+            Console("load room.xml", "load room.xml");
+            var player = Manager.SceneManager.Player;
+            Assert.Equal(new[] { player.CurrentWeapon }, player.Inventory.OfType<Weapon>());
         }
 
         [Fact]

@@ -129,6 +129,12 @@ namespace XnaConsole
                     Console.Prompt(Prompt, new InputHandler(this.Execute));
                     return;
                 }
+                else if (input == "")
+                {
+                    // A blank line with no block open runs nothing.
+                    Console.Prompt(Prompt, new InputHandler(this.Execute));
+                    return;
+                }
                 else
                 {
                     PythonEngine.CreateScriptSourceFromString(input, SourceCodeKind.InteractiveCode).Execute(PythonScope);

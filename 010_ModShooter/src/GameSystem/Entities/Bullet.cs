@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Xml;
 using JigLibX.Collision;
 using ModShooter.GameSystem.SceneNodes;
@@ -22,6 +24,13 @@ namespace ModShooter.GameSystem.Entities
             base.LoadFromXml(node);
             damageAmount = int.Parse(node.SelectSingleNode("damage").InnerText);
             ((PhysicalNode)SceneNode).Body.CollisionSkin.callbackFn += new CollisionCallbackFn(CollisionSkin_callbackFn);
+        }
+
+        /// <summary>
+        /// A shot is no level object, so nothing of it is written.
+        /// </summary>
+        public override void WriteXml(TextWriter tw, IList<Entity> writtenEntities)
+        {
         }
 
         private bool CollisionSkin_callbackFn(CollisionSkin skin0, CollisionSkin skin1)

@@ -90,6 +90,8 @@ namespace ModShooter.GameSystem.Entities
         }
 
         private Weapon equippedWeapon;
+        // The weapon the last load put in the inventory.
+        private Weapon loadedWeapon;
         public Weapon CurrentWeapon
         {
             get
@@ -283,8 +285,14 @@ namespace ModShooter.GameSystem.Entities
             _life = int.Parse(lifeNode.InnerText);
             Dead = false;
             XmlNode weaponNode = node.SelectSingleNode("weapon");
+            // The weapon the previous load put in the inventory goes, unless it is carried on.
+            if (loadedWeapon != GameManager.LevelManager.ToBeLoadedWeapon)
+            {
+                itemInventory.Remove(loadedWeapon);
+            }
             // A level saved with no weapon equipped loads with none.
             equippedWeapon = weaponNode == null ? null : new Weapon(GameManager);
+            loadedWeapon = equippedWeapon;
             if (weaponNode == null)
                 return;
             equippedWeapon.LoadFromXml(weaponNode);
