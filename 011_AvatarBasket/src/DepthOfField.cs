@@ -51,7 +51,7 @@ namespace AvatarBasket
         }
 
         /// <summary>
-        /// Deja el mapa de profundidad como destino del pintado y le pasa al efecto la camara
+        /// Pinta las entidades de la escena en el mapa de profundidad con la camara del avatar
         /// </summary>
         public void GetDepthMap(List<Entity> scene, cAvatar avatar)
         {
@@ -61,6 +61,8 @@ namespace AvatarBasket
             efecto.Parameters["View"].SetValue(avatar.CameraView);
             efecto.Parameters["Projection"].SetValue(avatar.CameraProjection);
             efecto.Parameters["DistanciaFoco"].SetValue(distanciaFoco);
+            foreach (Entity entidad in scene)
+                entidad.DrawDepth(efecto);
         }
 
         /// <summary>

@@ -108,5 +108,31 @@ namespace AvatarBasket
                 mesh.Draw();
             }
         }
+
+        /// <summary>
+        /// Pinta el modelo con el efecto dado (el del mapa de profundidad) y le devuelve sus efectos
+        /// </summary>
+        public void DrawDepth(Effect efecto)
+        {
+            if (autoLocalWorld)
+                localWorld = Matrix.CreateScale(scale) * Matrix.CreateTranslation(position);
+
+            if (fading <= 0)
+                return;
+
+            foreach (ModelMesh mesh in model.Meshes)
+            {
+                efecto.Parameters["World"].SetValue(transformaciones[mesh.ParentBone.Index] * localWorld);
+                List<Effect> propios = new List<Effect>();
+                foreach (ModelMeshPart part in mesh.MeshParts)
+                {
+                    propios.Add(part.Effect);
+                    part.Effect = efecto;
+                }
+                mesh.Draw();
+                for (int i = 0; i < propios.Count; i++)
+                    mesh.MeshParts[i].Effect = propios[i];
+            }
+        }
     }
 }

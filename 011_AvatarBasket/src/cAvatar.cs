@@ -23,8 +23,9 @@ namespace AvatarBasket
         private const float GIRO_RATON = 0.005f;
         // el avatar se pinta a la escala de la cancha
         private const float ESCALA = 5f;
-        // segundos que dura el gesto de lanzar
-        private const float TIEMPO_LANZAMIENTO = 0.5f;
+        // segundos que dura el gesto de lanzar: acaba antes que la espera entre tiros del juego
+        // (0.5 s), para que en muy facil un tiro durante la espera se rechace
+        private const float TIEMPO_LANZAMIENTO = 0.25f;
 
         private AvatarRenderer avatarRenderer;
         private AvatarAnimation animacion;

@@ -55,5 +55,15 @@ namespace AvatarBasket.Tests
             Tick(240);
             Assert.Equal("e_resumen", State("estadosJuego"));
         }
+
+        [Fact]
+        public void VeryEasy_XDuringTheWaitAfterAThrowIsRefused()
+        {
+            Run("90 Enter\n200 Left\n220 Enter\n270-281 Pad1.X\n284-315 Pad1.X\n", 282);
+            Assert.Equal("dif_muyFacil", State("dificultad"));
+            Assert.True(Drawn("sound lanzamientoBola"));
+            Tick(30);
+            Assert.True(Recorded("sound error") && Recorded("tex fondoEspera"));
+        }
     }
 }

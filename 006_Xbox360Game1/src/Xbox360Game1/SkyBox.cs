@@ -59,6 +59,13 @@ namespace Xbox360Game1
             skyEffect.Parameters["Projection"].SetValue(screenManager.projectionMatrix);
             skyEffect.Parameters["CubeMap"].SetValue(skyTexture);
 
+            foreach (ModelMesh mesh in skyModel.Meshes)
+            {
+                foreach (ModelMeshPart part in mesh.MeshParts)
+                    part.Effect = skyEffect;
+                mesh.Draw();
+            }
+
             base.Draw(gameTime);
         }
     }
