@@ -230,7 +230,6 @@ namespace AnimationControls
             panDest.MouseDown += new MouseEventHandler(onClickDrag);
             panDest.Click += new EventHandler(onClick);
             panDest.DragLeave += new EventHandler(onDragLeave);
-            panDest.MouseDown += new MouseEventHandler(onItemMouseDown);
         }
 
         // Calculate the positions of the elements, with this we rebuild the new UI
