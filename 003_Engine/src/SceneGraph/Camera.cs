@@ -178,9 +178,8 @@ namespace Engine.SceneGraph
     protected override void UpdateWorldBound()
     {
       Frustum = new BoundingFrustum(View*Projection);
-      // The bound is a zero-radius sphere at the view matrix's translation, which is not the eye
-      // position in world space.
-      WorldBound = new BoundingSphere(View.Translation, 0.0f);
+      // The bound is a zero-radius sphere at the eye position, the inverse view's translation.
+      WorldBound = new BoundingSphere(Matrix.Invert(View).Translation, 0.0f);
     }
     #endregion
 

@@ -44,9 +44,8 @@ namespace Engine.Graphics.Effects {
                 itmatrix = Matrix.Transpose(itmatrix);
                 _effect.Parameters["WorldIT"].SetValue(itmatrix);
                 _effect.Parameters["LightVec"].SetValue(entity.First.LightVec);
-                // The negated view translation equals the eye position only when the view has no
-                // rotation.
-                _effect.Parameters["EyePos"].SetValue(-cam.View.Translation);
+                // The eye position is the translation of the inverse view matrix.
+                _effect.Parameters["EyePos"].SetValue(Matrix.Invert(cam.View).Translation);
 
                 _effect.Parameters["tLookup"].SetValue(entity.First.Texture);
 
