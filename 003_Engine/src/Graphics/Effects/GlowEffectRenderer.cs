@@ -64,7 +64,7 @@ namespace Engine.Graphics.Effects {
             _alpha.SetValue(GlowEffect.Alpha);
             // SaveState lets SpriteBatch put back device states it changes, so the bloom pass
             // leaves them as they were.
-            _spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            _spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             _bloomEffect.Begin();
             foreach (var p in _bloomEffect.CurrentTechnique.Passes) {
                 p.Begin();
