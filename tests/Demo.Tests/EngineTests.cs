@@ -115,6 +115,12 @@ namespace Demo.Tests
                 Assert.Equal(new Vector3(5, 6, 7), phongParams["LightPosition"].GetValueVector3());
                 Assert.Equal(camera.Position, phongParams["CameraPosition"].GetValueVector3());
                 Assert.Equal(new Vector3(0, 50, 50), Harness.RendererEffect("SoftShadowRenderer").Parameters["LightPosition"].GetValueVector3());
+
+                // the shadows' offset copies leave the entity's own matrix as it was
+                Renderer.Singleton.BeginRendering();
+                new HardShadowEffect(shadowMap).Register(probe);
+                Renderer.Singleton.EndRendering();
+                Assert.Equal(Matrix.CreateTranslation(1, 2, 3), probe.WorldMatrix);
             }
         }
 

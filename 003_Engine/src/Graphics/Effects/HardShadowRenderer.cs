@@ -85,8 +85,8 @@ namespace Engine.Graphics.Effects
 				
 				// Billboards are lifted by 0.1 on Y and other types are scaled by 1.01, so the
 				// shadow copy sits slightly off the original surface and does not fight it in the
-				// depth test. The change is written back into WorldMatrix, so it builds up each
-				// frame on an entity whose matrix is not reset.
+				// depth test. The original WorldMatrix is restored after the entity is drawn.
+				Matrix originalWorld = entity.Second.WorldMatrix;
 				if (entity.Second.GetType().ToString().Contains("Billboard"))
 				{
 					entity.Second.WorldMatrix = entity.Second.WorldMatrix * Matrix.CreateTranslation(0, 0.1f, 0);
@@ -116,6 +116,7 @@ namespace Engine.Graphics.Effects
 				this._effect.End();
 				
 				entity.Second.Unbind(RenderPass.AlphaPass);
+				entity.Second.WorldMatrix = originalWorld;
 			}
 			
 

@@ -96,10 +96,11 @@ namespace Engine.Graphics.Effects
                 //when we translate we lose a lot of detail on certain faces
                 //when shadows are applied. So we translate to fix this issue
 
+                Matrix originalWorld = entity.Second.WorldMatrix;
                 if (entity.Second.GetType().ToString().Contains("Billboard"))
                 {
-                    // This multiplies into the stored world matrix, so the offset adds up every
-                    // frame unless the renderable rebuilds WorldMatrix before each draw.
+                    // This multiplies into the stored world matrix, which is restored after the
+                    // entity is drawn.
                     entity.Second.WorldMatrix *= Matrix.CreateTranslation(0.0f, 0.1f, 0.0f);
                 }
                 //Otherwise we've found that a scale slightly above one was far more helpfull.
@@ -107,8 +108,6 @@ namespace Engine.Graphics.Effects
                 //between the scaled object and the light source.
                 else
                 {
-                    // The scale also compounds: after 10 frames without a reset the factor is
-                    // 1.01^10, about 1.105.
                     entity.Second.WorldMatrix *= Matrix.CreateScale(1.01f);
                 }
 
@@ -135,6 +134,7 @@ namespace Engine.Graphics.Effects
                 _effect.End();
 
                 entity.Second.Unbind(RenderPass.AlphaPass);
+                entity.Second.WorldMatrix = originalWorld;
             }
 
             // These restore the render state the rest of the frame expects, since the shader

@@ -88,8 +88,9 @@ namespace Engine.Graphics.Effects {
             foreach (Pair<SoftShadowEffect, IRenderable> pair in _entities) {
                 _effect.CurrentTechnique = _effect.Techniques["SoftShadowPCF3x3"];
 
-                // Shifts the entity's world matrix in place before drawing. A GeometryNode
-                // rewrites the matrix each frame, so the offset does not build up across frames.
+                // Shifts the entity's world matrix in place before drawing; the original is
+                // restored after the entity is drawn.
+                Matrix originalWorld = pair.Second.WorldMatrix;
                 pair.Second.WorldMatrix *= Matrix.CreateTranslation(0, 0.1f, 0.1f);
                 pair.Second.Bind(RenderPass.AlphaPass);
                 _lightPositionParam.SetValue(
@@ -113,6 +114,7 @@ namespace Engine.Graphics.Effects {
                 }
                 _effect.End();
                 pair.Second.Unbind(RenderPass.AlphaPass);
+                pair.Second.WorldMatrix = originalWorld;
 
             }
 
