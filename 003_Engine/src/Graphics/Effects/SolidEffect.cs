@@ -83,6 +83,7 @@ namespace Engine.Graphics.Effects
   {
     public SolidVertexColorLightEffect()
     {
+      _effect.VertexColorEnabled = true;
       _effect.LightingEnabled = true;
       // Default lighting supplies three preset directional lights.
       _effect.EnableDefaultLighting();
