@@ -30,18 +30,18 @@ namespace Engine.Graphics.Effects2D {
             Effect.Begin();
             // No blending, so the output replaces the target. SaveState restores device state
             // after End.
-            _spriteBatch.Begin(SpriteBlendMode.None,
-                SpriteSortMode.Deferred,
-                SaveStateMode.SaveState);
             foreach (EffectPass pass in Effect.CurrentTechnique.Passes) {
+                _spriteBatch.Begin(SpriteBlendMode.None,
+                    SpriteSortMode.Immediate,
+                    SaveStateMode.SaveState);
                 pass.Begin();
                 _spriteBatch.Draw(texture,
                     new Rectangle(0, 0, 
                         Renderer.Singleton.Device.Viewport.Width, Renderer.Singleton.Device.Viewport.Height),
                     Color.White);
+                _spriteBatch.End();
                 pass.End();
             }
-            _spriteBatch.End();
             Effect.End();
             OnEnd();
         }
