@@ -54,8 +54,8 @@ namespace Engine.Graphics.Effects2D {
 
         public virtual void Dispose() {
             Prelude.Dispose(ref _spriteBatch);
-            Effect effect = Effect;
-            Prelude.Dispose(ref effect);
+            // The effect belongs to the content manager and is only dropped here.
+            Effect = null;
         }
     }
 }

@@ -28,11 +28,11 @@ namespace Engine.Graphics.Effects2D
         }
 
         /// <summary>
-        /// The noise texture is released here; the base releases the effect.
+        /// The noise texture belongs to the content manager and is only dropped here, as the base drops the effect.
         /// </summary>
         public override void Dispose()
         {
-            Prelude.Dispose(ref noiseTexture);
+            noiseTexture = null;
             base.Dispose();
         }
     }
