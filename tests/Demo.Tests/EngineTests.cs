@@ -264,11 +264,17 @@ namespace Demo.Tests
         {
             using (var host = new Host())
             {
-                TestScene first = new TestScene(10), second = new TestScene(5);
+                TestScene first = new TestScene(10), second = new TestScene(5, new ChalkEffect());
                 var manager = new SceneManager().AddScene(first).AddTransition(new CrossfadeTransition(2)).AddScene(second);
                 Assert.True(manager.Update(9));
                 Assert.Equal(9f, first.LastUpdate);
                 Assert.Equal(1f, second.LastUpdate);
+                // drawn in the overlap, the incoming scene's post effects apply to its image
+                var camera = new Camera { FieldOfView = 1, AspectRatio = 1, NearPlane = 1, FarPlane = 100, Position = Vector3.UnitZ };
+                camera.Update(0);
+                Renderer.Singleton.ActiveCamera = camera;
+                manager.Render();
+                Assert.Equal(0, second.Pending);
                 Assert.True(manager.Update(10.5f));
                 Assert.Equal(2.5f, second.LastUpdate);
                 Assert.True(manager.Update(13));

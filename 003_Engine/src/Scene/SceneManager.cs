@@ -142,6 +142,7 @@ namespace Engine.Scene
                     Renderer.Singleton.BeginRendering();
                     _nextScene.Render();
                     Renderer.Singleton.EndRendering();
+                    _nextScene.ApplyEffects();
                     Renderer.Singleton.Present(target2);
                 }
 
@@ -166,7 +167,7 @@ namespace Engine.Scene
                 // passed.
                 _startTransition.Render
                 (
-                    _startTransition.PreviousSceneDuration + _timeTillStart,
+                    _startTransition.PreviousSceneDuration + _timeTillStart - _startTransition.NextSceneStart,
                     null, target1.GetTexture()
                 );
                 Renderer.Singleton.EndRendering();
