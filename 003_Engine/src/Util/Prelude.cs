@@ -3,8 +3,8 @@ namespace Engine.Util {
     public static void Dispose<T>(params System.Collections.Generic.IEnumerable<T>[] disposables) where T : class, System.IDisposable {
       foreach(var e in disposables){
         foreach(var d in e){
-          // A null ends the whole call, so later items and later groups are left undisposed.
-          if(d == null) return;
+          // A null is skipped, so later items and later groups are still disposed.
+          if(d == null) continue;
           d.Dispose();
         }
       }
