@@ -29,19 +29,25 @@ namespace Engine.Util
             Int32 h = device.PresentationParameters.BackBufferHeight;
             // A new resolve texture is made per shot, since the save thread disposes the previous
             // one.
-            screenshotRT = new ResolveTexture2D(device, w, h, 1, SurfaceFormat.Bgr32);
+            ResolveTexture2D rt = new ResolveTexture2D(device, w, h, 1, SurfaceFormat.Bgr32);
+            screenshotRT = rt;
 
-            device.ResolveBackBuffer(screenshotRT);
+            device.ResolveBackBuffer(rt);
 
             // Encoding and writing the PNG run on a background thread to keep the frame loop
             // going.
-            Thread thread = new Thread(ScreenshotThread);
+            Thread thread = new Thread(() => SaveScreenshot(rt));
             thread.Start();
         }
 
         void ScreenshotThread()
         {
-            if (!screenshotRT.IsDisposed)
+            SaveScreenshot(screenshotRT);
+        }
+
+        private void SaveScreenshot(ResolveTexture2D rt)
+        {
+            if (!rt.IsDisposed)
             {
                 String name = DateTime.Now.ToString("yyyyMMdd_HHmmss");
                 String baseName = name;
@@ -54,8 +60,8 @@ namespace Engine.Util
                     i++;
                 }
                 string fileName = Path.Combine(_screenshotPath, name + ".png");
-                screenshotRT.Save(fileName, ImageFileFormat.Png);
-                screenshotRT.Dispose();
+                rt.Save(fileName, ImageFileFormat.Png);
+                rt.Dispose();
             }
         }
     }
