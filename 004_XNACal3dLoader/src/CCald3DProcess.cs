@@ -108,9 +108,9 @@ namespace XNACal3dLoader
 
 					foreach (GeometryContent geom in mesh.Geometry)
 					{
-						// Adding a second "Texture" key to the same material would throw, so this
-						// relies on each geometry's material not already holding one.
-						geom.Material.Textures.Add("Texture", new ExternalReference<TextureContent>(texture_filename));
+						// Setting the "Texture" key replaces any texture the material already holds,
+						// so materials shared by several geometries are handled too.
+						geom.Material.Textures["Texture"] = new ExternalReference<TextureContent>(texture_filename);
 					}
 				}
 
