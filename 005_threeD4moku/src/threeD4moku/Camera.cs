@@ -7,7 +7,7 @@ namespace threeD4moku
     {
         private const float fieldOfView = MathHelper.PiOver4;
 
-        private const float nearPlaneDistance = 10f;
+        private const float nearPlaneDistance = 1f;
 
         private const float farPlaneDistance = 10000f;
 
