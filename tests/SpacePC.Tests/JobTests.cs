@@ -209,6 +209,26 @@ namespace SpacePC.Tests
         }
 
         [Fact]
+        public void Job04_TheAiAttacksAPlayerPlanetItRanksSecond()
+        {
+            Guide.SimulateTrialMode = false;
+            Game1 game = Start(ToMenu + "30 Pad1.LeftY=-1\n45 Pad1.A\n");
+            Run(game, 45);
+            // Three destroyers lead; the titan's fleet, worth more than the frigates', takes priority2:
+            // SHROUD, after DRAKE, once it is the player's.
+            Campaign spawner = new Campaign();
+            for (int i = 0; i < 4; i++)
+                spawner.CreateShip(Items.enemy, i < 3 ? "medium" : "large", new Vector2(1500, 1000), Items.enemyShips[i]);
+            Planet shroud = (Planet)Items.objList[Items.Planets[9]];
+            shroud.controller = Items.player;
+            AI.inGameTime = 300;
+            AI.actionTimer = AI.actionTimerInterval - 1;
+            Run(game, 1);
+            Assert.True(AI.largeFleet.attacking);
+            Assert.Same(shroud, AI.largeFleet.target);
+        }
+
+        [Fact]
         public void Job05_BuildAShipAndUpgradeAPlanet()
         {
             Game1 game = Start(ToMenu + "30 Pad1.A\n");

@@ -745,7 +745,7 @@ namespace SpacePC
                                 MoveCommand(mediumFleet, new Vector2(priority1.position.X - 100, priority1.position.Y - 100));
                                 if (smallMoney >= largeMoney && priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(smallFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -764,7 +764,7 @@ namespace SpacePC
                                 }
                                 else if (priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -899,7 +899,7 @@ namespace SpacePC
                                     }
                                     else if (priority2 != null)
                                     {
-                                        if (priority2.controller == Items.player)
+                                        if (priority2.controller == Items.enemy)
                                         {
                                             MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                         }
@@ -1149,7 +1149,7 @@ namespace SpacePC
                                 MoveCommand(mediumFleet, new Vector2(priority1.position.X - 100, priority1.position.Y - 100));
                                 if (smallMoney >= largeMoney && priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(smallFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -1168,7 +1168,7 @@ namespace SpacePC
                                 }
                                 else if (priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -1301,7 +1301,7 @@ namespace SpacePC
                                     }
                                     else if (priority2 != null)
                                     {
-                                        if (priority2.controller == Items.player)
+                                        if (priority2.controller == Items.enemy)
                                         {
                                             MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                         }
@@ -1559,7 +1559,7 @@ namespace SpacePC
                                 MoveCommand(mediumFleet, new Vector2(priority1.position.X - 100, priority1.position.Y - 100));
                                 if (smallMoney >= largeMoney && priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(smallFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -1578,7 +1578,7 @@ namespace SpacePC
                                 }
                                 else if (priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -1711,7 +1711,7 @@ namespace SpacePC
                                     }
                                     else if (priority2 != null)
                                     {
-                                        if (priority2.controller == Items.player)
+                                        if (priority2.controller == Items.enemy)
                                         {
                                             MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                         }
@@ -1954,7 +1954,7 @@ namespace SpacePC
                                 MoveCommand(mediumFleet, new Vector2(priority1.position.X - 100, priority1.position.Y - 100));
                                 if (smallMoney >= largeMoney && priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(smallFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -1973,7 +1973,7 @@ namespace SpacePC
                                 }
                                 else if (priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -2105,7 +2105,7 @@ namespace SpacePC
                                     }
                                     else if (priority2 != null)
                                     {
-                                        if (priority2.controller == Items.player)
+                                        if (priority2.controller == Items.enemy)
                                         {
                                             MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                         }
@@ -2347,7 +2347,7 @@ namespace SpacePC
                                 MoveCommand(mediumFleet, new Vector2(priority1.position.X - 100, priority1.position.Y - 100));
                                 if (smallMoney >= largeMoney && priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(smallFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -2366,7 +2366,7 @@ namespace SpacePC
                                 }
                                 else if (priority2 != null)
                                 {
-                                    if (priority2.controller == Items.player)
+                                    if (priority2.controller == Items.enemy)
                                     {
                                         MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                     }
@@ -2499,7 +2499,7 @@ namespace SpacePC
                                     }
                                     else if (priority2 != null)
                                     {
-                                        if (priority2.controller == Items.player)
+                                        if (priority2.controller == Items.enemy)
                                         {
                                             MoveCommand(largeFleet, new Vector2(priority2.position.X - 100, priority2.position.Y - 100));
                                         }
