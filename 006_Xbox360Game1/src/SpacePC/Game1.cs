@@ -668,6 +668,7 @@ namespace SpacePC
             // empty until someone joins.
             gamertag[0] = Gamer.SignedInGamers[0].Gamertag;
             gamertag[1] = "";
+            start = false;
 
             rdyColor[0] = Color.Black;
             rdyColor[1] = Color.Black;
@@ -678,6 +679,7 @@ namespace SpacePC
         public void LobbyJoin()
         {
             gamestate = gameState.Lobby;
+            start = false;
             gamertag[0] = Gamer.SignedInGamers[0].Gamertag;
 
             rdyColor[0] = Color.Black;
@@ -823,7 +825,16 @@ namespace SpacePC
             // same order as availableSessions.
             AvailableNetworkSession availableSession = availableSessions[selected];
             this.availableSession = availableSession;
-            networkSession = NetworkSession.Join(this.availableSession);
+            try
+            {
+                networkSession = NetworkSession.Join(this.availableSession);
+            }
+            catch (Exception e)
+            {
+                errorMessage = e.Message;
+                return;
+            }
+            isHost = false;
             HookSessionEvents();
             gamertag[1] = availableSessions[selected].HostGamertag;
             LobbyJoin();
@@ -865,6 +876,7 @@ namespace SpacePC
                 HookSessionEvents();
 
                 LobbyStart();
+                isHost = true;
             }
             catch (Exception e)
             {
@@ -916,7 +928,7 @@ namespace SpacePC
 
             // Fills the opponent's slot only while it is empty. A later join cannot replace a name
             // already shown.
-            if (gamertag[1] == "")
+            if (!e.Gamer.IsLocal && gamertag[1] == "")
             {
                 gamertag[1] = e.Gamer.Gamertag ?? "";
             }
@@ -932,6 +944,10 @@ namespace SpacePC
             errorMessage = e.EndReason.ToString();
             networkSession.Dispose();
             networkSession = null;
+            if (gamestate == gameState.Lobby)
+            {
+                GoToMenu();
+            }
         }
 
         /// <summary>
@@ -1267,7 +1283,7 @@ namespace SpacePC
                                 break;
                             case MessageType.LeaveGame:
                                 LeaveGame();
-                                break;
+                                return;
                         }
                     }
 
@@ -1794,6 +1810,7 @@ namespace SpacePC
             {
                 // Release the old session.
                 networkSession.Dispose();
+                networkSession = null;
             }
             // Creating a session draws the "Creating session..." frame and enters the lobby only
             // on success.
