@@ -103,11 +103,11 @@ namespace SpacePC
             objList.Add(addGUI);
 
 
-            // This skirmish setup never stores the cursor in Items.cursor, so ResetItems relies on
-            // a value set elsewhere.
+            // Stored in Items.cursor because ResetItems moves it and would fail if this were null.
             addGUI = new Cursor(new Vector2(640, 360), "cursor");
             addGUI.alive = true;
             objList.Add(addGUI);
+            cursor = (Cursor)addGUI;
 
             addGUI = new Planet(new Vector2(300, 300), "Planet", "RYTHMAR");
             addGUI.alive = true;
