@@ -52,12 +52,18 @@ namespace SpacePC.Tests
             Run(game, 1);
             Assert.Null(acolyte.ShipCreating);
             Assert.True(Items.myShips[0].alive);
+            // A capture takes the upgrade away, so it cannot be stacked.
+            acolyte.Destroy(Items.enemy);
+            Assert.Equal(250, acolyte.shipCreationTimer);
 
             Planet silo = (Planet)Items.objList[Items.Planets[4]];
             silo.Upgrade(Planet.PlanetUpgrade.health);
             Assert.Equal(800, silo.maxHealth);
             Assert.Equal(800, silo.health);
             Assert.False(silo.CreationUpgradeAvailable || silo.IncomeUpgradeAvailable);
+            silo.Destroy(Items.enemy);
+            Assert.Equal(400, silo.maxHealth);
+            Assert.Equal(100, silo.income);
         }
 
         [Fact]

@@ -660,6 +660,22 @@ namespace SpacePC
 
             // Capture clears any chosen upgrade and makes all three available again, so the new
             // owner can pick any one of them.
+            if (!upgrading)
+            {
+                switch (upgrade)
+                {
+                    case PlanetUpgrade.creationTimer:
+                        shipCreationTimer += 240;
+                        break;
+                    case PlanetUpgrade.income:
+                        income -= 100;
+                        break;
+                    case PlanetUpgrade.health:
+                        maxHealth -= 400;
+                        healthOutlineRectangle = new Rectangle(0, 0, maxHealth / healthDivider, healthOutlineHeight);
+                        break;
+                }
+            }
             controller = newController;
             health = maxHealth;
             CreationUpgradeAvailable = true;
@@ -722,7 +738,7 @@ namespace SpacePC
 
                     break;
                 case PlanetUpgrade.health:
-                    upgrade = PlanetUpgrade.income;
+                    upgrade = PlanetUpgrade.health;
                     // Both current health and maximum health rise by 400, doubling the default of
                     // 400. The outline is resized so the health bar keeps using the same scale.
                     health += 400;
