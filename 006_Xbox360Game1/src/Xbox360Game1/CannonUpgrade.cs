@@ -134,9 +134,9 @@ namespace Xbox360Game1
                     if (myPlayer.itemcounter > 0)
                     {
                         myPlayer.itemcounter--;
-                        if (myPlayer.itemcounter == 0)
-                            myPlayer.myItem = ItemType.None;
                     }
+                    if (myPlayer.itemcounter <= 0)
+                        myPlayer.myItem = ItemType.None;
                         
                     break;
                 default:
