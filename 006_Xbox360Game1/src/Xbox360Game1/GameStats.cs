@@ -292,7 +292,7 @@ namespace Xbox360Game1
             meterEffect.Parameters["meterValue"].SetValue(1);
             meterEffect.Parameters["Color"].SetValue(new Vector3(255f, 0f, 0f));
 
-            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             
             meterEffect.Begin();
             meterEffect.CurrentTechnique.Passes[0].Begin();
@@ -307,7 +307,7 @@ namespace Xbox360Game1
             meterEffect.Parameters["meterValue"].SetValue(power);
             meterEffect.Parameters["Color"].SetValue(new Vector3(0f, 255f, 0f));
             
-            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             
             meterEffect.Begin();
             meterEffect.CurrentTechnique.Passes[0].Begin();
@@ -320,7 +320,7 @@ namespace Xbox360Game1
             meterEffect.Parameters["meterValue"].SetValue(power);
             meterEffect.Parameters["Color"].SetValue(new Vector3(0f, 255f, 0f));
             
-            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             
             meterEffect.Begin();
             meterEffect.CurrentTechnique.Passes[0].Begin();
@@ -333,7 +333,7 @@ namespace Xbox360Game1
             meterEffect.Parameters["meterValue"].SetValue(power);
             meterEffect.Parameters["Color"].SetValue(new Vector3(0f, 255f, 0f));
             
-            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
                         
             meterEffect.Begin();
             meterEffect.CurrentTechnique.Passes[0].Begin();
@@ -346,7 +346,7 @@ namespace Xbox360Game1
             meterEffect.Parameters["meterValue"].SetValue(power);
             meterEffect.Parameters["Color"].SetValue(new Vector3(0f, 255f, 0f));            
 
-            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             
             meterEffect.Begin();
             meterEffect.CurrentTechnique.Passes[0].Begin();
