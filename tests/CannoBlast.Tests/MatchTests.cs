@@ -102,6 +102,18 @@ namespace CannoBlast.Tests
         }
 
         [Fact]
+        public void Match_StickPulledTowardsOwnWallFiresAtTheCentre()
+        {
+            StartBoard();
+            Manager.BallManager.Reset();
+            Manager.BallManager.GameOn = true;
+
+            Press("Pad1.A Pad1.LeftY=-1");
+            SphereObject ball = Manager.BallManager.Balls.balls.Single(b => b.PhysicsBody.IsActive && b.GetColor() == Color.Lime.ToVector3());
+            Assert.True(ball.PhysicsBody.Velocity.Z < -50, "velocity " + ball.PhysicsBody.Velocity);
+        }
+
+        [Fact]
         public void Goals_OwnColourIsFreeShieldAbsorbsOneHit()
         {
             GameBoardScreen board = StartBoard(1, CannonType.Shield1);

@@ -299,6 +299,8 @@ namespace Xbox360Game1
 					}
 					break;
 			}
+			if (fireDirection == Vector3.Zero)
+				fireDirection = new Vector3(-MyPosition.X, 0, -MyPosition.Z);
 			fireDirection.Normalize();
 
 			// A fresh press fires once. Holding the button afterwards calls MultiFire.
