@@ -156,6 +156,20 @@ namespace CannoBlast.Tests
         }
 
         [Fact]
+        public void Stats_SignedOutWhileLoadingBackToTheMenus()
+        {
+            Guide.ShowSignIn(1, false);
+            Show(PlayerIndex.One, new BackgroundScreen(), new MainMenuScreen(), new ExtrasMenuScreen());
+            Tick(40);
+            Choose(1);
+            Assert.Null(Screen<PlayerStatsScreen>());
+            SignedInGamer.SignOutAll();
+
+            Assert.True(TickUntil(() => Screen<PlayerStatsScreen>() != null, 120));
+            Assert.True(TickUntil(() => Screen<PlayerStatsScreen>() == null && Screen<ExtrasMenuScreen>() != null, 120));
+        }
+
+        [Fact]
         public void Awards_FirstAndPerfectWinUnlockAfterTheGame()
         {
             var unlocked = new List<string>();

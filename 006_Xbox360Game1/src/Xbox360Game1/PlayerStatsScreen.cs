@@ -83,7 +83,15 @@ namespace Xbox360Game1 {
             }
 
             //Get the gamer tag from the controlling player
-            string gamertag = Gamer.SignedInGamers[(PlayerIndex)ControllingPlayer].Gamertag;
+            SignedInGamer gamer = Gamer.SignedInGamers[(PlayerIndex)ControllingPlayer];
+            if (gamer == null) {
+                // No profile at this index: show blank stats; HandleInput returns to the menu.
+                statStrings = new string[] { "Name", "Games Played", "Wins", "Perfect", "Blast Points" };
+                stats = Enumerable.Repeat(string.Empty, 5).ToArray();
+                ScreenManager.Game.ResetElapsedTime();
+                return;
+            }
+            string gamertag = gamer.Gamertag;
 
             //create the strings to display
             stats = new string[5];
