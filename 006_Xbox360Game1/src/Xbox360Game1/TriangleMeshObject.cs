@@ -116,7 +116,7 @@ namespace Xbox360Game1
 
                     // Retrieve the triangle index data
                     // Indices are also stored in a stream so again we need an offset.
-                    short[] indexElements = new short[meshPart.PrimitiveCount * 3];
+                    ushort[] indexElements = new ushort[meshPart.PrimitiveCount * 3];
                     // Byte offset is StartIndex * 2 because each index is two bytes; StartIndex
                     // 300 begins at byte 600.
                     mesh.IndexBuffer.GetData(meshPart.StartIndex * 2, indexElements, 0,

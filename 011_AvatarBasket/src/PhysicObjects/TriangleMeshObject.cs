@@ -65,7 +65,7 @@ namespace AvatarBasket.PhysicObjects
                         Vector3.Transform(ref vertexData[i], ref boneTransform, out vertexData[i]);
                     vertices.AddRange(vertexData);
 
-                    short[] indexElements = new short[meshPart.PrimitiveCount * 3];
+                    ushort[] indexElements = new ushort[meshPart.PrimitiveCount * 3];
                     mesh.IndexBuffer.GetData(meshPart.StartIndex * 2, indexElements, 0, meshPart.PrimitiveCount * 3);
 
                     // los triangulos de XNA van en el sentido de las agujas del reloj: se invierten
