@@ -32,7 +32,7 @@ namespace Xbox360Game1
                 this.content = new ContentManager(this.ScreenManager.Game.Services, "Content");
             } //if
             this.splashTexture = this.content.Load<Texture2D>("Images/MenuTextures/RHLogo");
-            this.s = this.content.Load<Song>("Audio/Music/cannoblast");
+            this.s = this.ScreenManager.Game.Content.Load<Song>("Audio/Music/cannoblast");
             // Set to repeat so the track loops instead of stopping at its end.
             MediaPlayer.Play(this.s);
             MediaPlayer.IsRepeating = true;

@@ -190,7 +190,7 @@ namespace Xbox360Game1
                 {
                     ScreenManager.BallManager.Reset();
                     ScreenManager.StarManager.Reset();
-                    MediaPlayer.Play(content.Load<Song>("Audio/Music/cannoblast"));
+                    MediaPlayer.Play(ScreenManager.Game.Content.Load<Song>("Audio/Music/cannoblast"));
                     MediaPlayer.IsRepeating = true;
                     LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(), new TitleScreen());
                 }
