@@ -28,6 +28,11 @@ namespace ModShooter.GameSystem
         BasicEffect basicEffect;
 
         /// <summary>
+        /// vertex declaration for the position-colour line vertices
+        /// </summary>
+        VertexDeclaration vertexDeclaration;
+
+        /// <summary>
         /// this holds the vertices of the shape to be stored
         /// </summary>
         List<VertexPositionColor> vertexData;
@@ -67,9 +72,9 @@ namespace ModShooter.GameSystem
             base.Initialize();
             // these lines are important! DON'T TOUCH THESE!
             basicEffect = new BasicEffect(this.GraphicsDevice, null);
-            // The vertex declaration is set once here and not again in Draw, so anything else that
-            // changes the device declaration leaves these line vertices described wrongly.
-            this.GraphicsDevice.VertexDeclaration = new VertexDeclaration(this.GraphicsDevice, VertexPositionColor.VertexElements);
+            // The vertex declaration is created once here and set on the device again in each Draw,
+            // so other drawing that changes the device declaration does not affect these line vertices.
+            vertexDeclaration = new VertexDeclaration(this.GraphicsDevice, VertexPositionColor.VertexElements);
         }
 
         #endregion
@@ -93,6 +98,7 @@ namespace ModShooter.GameSystem
             basicEffect.View = GameManager.SceneManager.Camera.ViewMatrix;
             basicEffect.Projection = GameManager.SceneManager.Camera.ProjectionMatrix;
             basicEffect.VertexColorEnabled = true;
+            GraphicsDevice.VertexDeclaration = vertexDeclaration;
             // Begin and End enclose all passes; each pass also needs its own Begin and End around
             // the draw call.
             basicEffect.Begin();
