@@ -4,6 +4,7 @@ using JigLibX.Collision;
 using System.IO;
 using Microsoft.Xna.Framework.Audio;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace ModShooter.GameSystem.Entities
 {
@@ -77,7 +78,7 @@ namespace ModShooter.GameSystem.Entities
             tw.WriteLine("<dropBox>");
             tw.WriteLine("<name>" + Name + "</name>");
             tw.WriteLine("<model>" + this.SceneNode.ModelPath + "</model>");
-            tw.WriteLine("<position>" + this.SceneNode.Position.X + "," + this.SceneNode.Position.Y + "," + this.SceneNode.Position.Z + "</position>");
+            tw.WriteLine("<position>" + this.SceneNode.Position.X.ToString(CultureInfo.InvariantCulture) + "," + this.SceneNode.Position.Y.ToString(CultureInfo.InvariantCulture) + "," + this.SceneNode.Position.Z.ToString(CultureInfo.InvariantCulture) + "</position>");
             tw.WriteLine("<scale>" + this.SceneNode.Scale + "</scale>");
             if (_actionOrBarrel != null && _actionOrBarrel.SceneNode != null)
             {
