@@ -17,6 +17,8 @@ namespace ModShooter
 
         public ModShooter()
         {
+            // Level files write and read numbers with '.' decimals and ',' between coordinates.
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             graphics = new GraphicsDeviceManager(this);
             graphics.PreferredBackBufferWidth = 800;
             graphics.PreferredBackBufferHeight = 600;

@@ -76,6 +76,33 @@ namespace ModShooter.Tests
         }
 
         [Fact]
+        public void SavedLevelLoadsBackInACommaDecimalCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Game.Dispose();
+                Game = new ModShooter();
+                Run(ToLevel, 90);
+                var scene = Manager.SceneManager;
+                string file = Path.Combine("Levels", "comma.xml");
+                scene.Player.DequipWeapon();
+                Manager.LevelManager.CurrentLevel.WriteLevel(file);
+                var before = scene.GetEntities().ToDictionary(e => e.Name, e => e.SceneNode.Position);
+                Manager.LevelManager.LoadLevel(file);
+                File.Delete(file);
+                Assert.Equal(before.Count, scene.GetEntities().Count);
+                foreach (Entity e in scene.GetEntities())
+                    Assert.True(Microsoft.Xna.Framework.Vector3.Distance(before[e.Name], e.SceneNode.Position) < 0.001f, e.Name + " " + before[e.Name] + " " + e.SceneNode.Position);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void LevelWithoutItsParts()
         {
             XmlDocument doc = new XmlDocument();

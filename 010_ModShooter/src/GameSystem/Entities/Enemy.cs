@@ -5,6 +5,7 @@ using System.IO;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using System.Xml;
+using System.Globalization;
 using ModShooter.GameSystem.SceneNodes;
 
 #endregion
@@ -257,11 +258,11 @@ namespace ModShooter.GameSystem.Entities
                 XmlNode positionNode = node.SelectSingleNode("position");
                 String[] tokens2 = positionNode.InnerText.Split(',');
 
-                // Coordinates are parsed with the current culture, the same one WriteXml uses when
+                // Coordinates are parsed with the invariant culture, the same one WriteXml uses when
                 // it writes them. Any missing token or unparsable number is reported as a
                 // FormatException.
-                this.enemyModel.Position = new Vector3(float.Parse(tokens2[0]),
-                    float.Parse(tokens2[1]), float.Parse(tokens2[2]));
+                this.enemyModel.Position = new Vector3(float.Parse(tokens2[0], CultureInfo.InvariantCulture),
+                    float.Parse(tokens2[1], CultureInfo.InvariantCulture), float.Parse(tokens2[2], CultureInfo.InvariantCulture));
             }
             catch
             {
@@ -321,9 +322,9 @@ namespace ModShooter.GameSystem.Entities
 
             tw.WriteLine("<model>" + this.SceneNode.ModelPath + "</model>");
 
-            tw.WriteLine("<position>" + this.SceneNode.Position.X + "," +
-                this.SceneNode.Position.Y + "," +
-                this.SceneNode.Position.Z + "</position>");
+            tw.WriteLine("<position>" + this.SceneNode.Position.X.ToString(CultureInfo.InvariantCulture) + "," +
+                this.SceneNode.Position.Y.ToString(CultureInfo.InvariantCulture) + "," +
+                this.SceneNode.Position.Z.ToString(CultureInfo.InvariantCulture) + "</position>");
 
             tw.WriteLine("<scale>" + this.SceneNode.Scale + "</scale>");
 

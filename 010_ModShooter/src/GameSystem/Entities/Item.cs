@@ -54,8 +54,8 @@ namespace ModShooter.GameSystem.Entities
                     try
                     {
                         positionNode = node.SelectSingleNode("position");
-                        // Position is "x,y,z". float.Parse uses the current culture, so a comma
-                        // decimal separator breaks this split.
+                        // Position is "x,y,z". float.Parse uses the current culture, which the
+                        // game sets to the invariant one.
                         positionCoords = positionNode.InnerText.Split(',');
                         itemNode.Position = new Vector3(float.Parse(positionCoords[0]), float.Parse(positionCoords[1]),
                             float.Parse(positionCoords[2]));
