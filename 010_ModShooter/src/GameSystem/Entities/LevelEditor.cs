@@ -46,6 +46,10 @@ namespace ModShooter.GameSystem.Entities {
         public override void Update(GameTime gameTime) {
             mState = Mouse.GetState();
             kState = Keyboard.GetState();
+            // E typed into the console is text, not the editor toggle.
+            if (GameManager.Console.Console.State == XnaConsole.ConsoleState.Closed) {
+                HandleToggle();
+            }
             if (Active) {
                 HandleLeftClick();
                 HandleScrollWheel();
