@@ -89,11 +89,12 @@ namespace ModShooter.Tests
         {
             Run(ToLevel, 100);
             var scene = Manager.SceneManager;
-            int count = scene.GetEntities().Count;
+            // The spawned bodies may push the player into the level's damage box, which is used up.
+            var before = scene.GetEntities().ToList();
             Console("spawn item model Cats scale 1", "spawn enemy model enemy scale 3 enemytype PATROL",
                 "spawn warpbox scale 1 level WIN", "spawn damagebox scale 1 damage 5",
                 "spawn healthbox model cross scale 1 health 10", "spawn dropbox model Cats scale 1");
-            var spawned = scene.GetEntities().Skip(count).Where(e => !(e is Bullet)).ToList();
+            var spawned = scene.GetEntities().Except(before).Where(e => !(e is Bullet)).ToList();
             Assert.Equal(new[] { "Item", "Enemy", "WarpBox", "DamageBox", "HealthBox", "DropBox" }, spawned.Select(e => e.GetType().Name));
             Assert.False(OnScreen("Unable to interpret spawn command"));
             Console("spawn thing", "spawn", "spawn enemy model enemy");

@@ -92,8 +92,10 @@ namespace ModShooter.Tests
             Run("1-30 Space", 30);
             Assert.True(camera.Position.Y > start.Y + 2, "jump " + camera.Position);
             Run("", 60);
+            float standing = camera.Position.Y;
             Run("1-10 LeftControl", 10);
             Assert.True(camera.IsCrouching, Record);
+            Assert.True(camera.Position.Y < standing - 0.5f, "crouch " + standing + " " + camera.Position.Y);
             Run("", 5);
             Assert.False(camera.IsCrouching);
         }

@@ -8,6 +8,7 @@ using JigLibX.Collision;
 using JigLibX.Geometry;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using JigLibX.Math;
 using Microsoft.Xna.Framework.Audio;
 using XnaConsole;
@@ -153,8 +154,8 @@ namespace ModShooter.GameSystem
             Mass = movementConstant;
             MaterialProperties = new MaterialProperties(0.1f, 0.7f, 0.8f);
             // Turned a quarter turn about X so the capsule's axis is vertical; radius 2, length
-            // 2.5.
-            BoundingVolumeShape = new Capsule(Vector3.Zero, Matrix.CreateRotationX((float)(Math.PI / 2.0)), 2f, 2.5f);
+            // playerHeight.
+            BoundingVolumeShape = new Capsule(Vector3.Zero, Matrix.CreateRotationX((float)(Math.PI / 2.0)), 2f, playerHeight);
 
             // Player shouldn't be able to roll/turn around weirdly
             Controller.ConstrainRotation(Vector3.Up);
@@ -451,11 +452,11 @@ namespace ModShooter.GameSystem
             try
             {
                 // Expects "x,y,z". A missing node or fewer than three parts becomes a
-                // FormatException, and extra parts are ignored. Parsing uses the current culture,
-                // so a comma decimal mark breaks the split.
+                // FormatException, and extra parts are ignored. Parsing uses the invariant culture,
+                // matching WriteXml.
                 XmlNode child = node.SelectSingleNode("position");
                 String[] arr = child.InnerText.Split(',');
-                Position = new Vector3(float.Parse(arr[0]), float.Parse(arr[1]), float.Parse(arr[2]));
+                Position = new Vector3(float.Parse(arr[0], CultureInfo.InvariantCulture), float.Parse(arr[1], CultureInfo.InvariantCulture), float.Parse(arr[2], CultureInfo.InvariantCulture));
             }
             catch
             {
@@ -467,7 +468,7 @@ namespace ModShooter.GameSystem
             {
                 XmlNode child = node.SelectSingleNode("target");
                 String[] arr = child.InnerText.Split(',');
-                CameraTarget = new Vector3(float.Parse(arr[0]), float.Parse(arr[1]), float.Parse(arr[2]));
+                CameraTarget = new Vector3(float.Parse(arr[0], CultureInfo.InvariantCulture), float.Parse(arr[1], CultureInfo.InvariantCulture), float.Parse(arr[2], CultureInfo.InvariantCulture));
             }
             catch
             {
@@ -488,13 +489,13 @@ namespace ModShooter.GameSystem
         }
 
         /// <summary>
-        /// Writes the layout LoadFromXml reads, numbers formatted in the current culture.
+        /// Writes the layout LoadFromXml reads; vectors use the invariant culture, rotations the current culture.
         /// </summary>
         public void WriteXml(TextWriter tw)
         {
             tw.WriteLine("<camera>");
-            tw.WriteLine("<position>" + this.Position.X + "," + this.Position.Y + "," + this.Position.Z + "</position>");
-            tw.WriteLine("<target>" + this.CameraTarget.X + "," + this.CameraTarget.Y + "," + this.CameraTarget.Z + "</target>");
+            tw.WriteLine("<position>" + this.Position.X.ToString(CultureInfo.InvariantCulture) + "," + this.Position.Y.ToString(CultureInfo.InvariantCulture) + "," + this.Position.Z.ToString(CultureInfo.InvariantCulture) + "</position>");
+            tw.WriteLine("<target>" + this.CameraTarget.X.ToString(CultureInfo.InvariantCulture) + "," + this.CameraTarget.Y.ToString(CultureInfo.InvariantCulture) + "," + this.CameraTarget.Z.ToString(CultureInfo.InvariantCulture) + "</target>");
             tw.WriteLine("<xRotation>" + Rotation.X + "</xRotation>");
             tw.WriteLine("<yRotation>" + Rotation.Y + "</yRotation>");
             tw.WriteLine("</camera>");
