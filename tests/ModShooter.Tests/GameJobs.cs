@@ -121,6 +121,10 @@ namespace ModShooter.Tests
             Assert.True(Seen("sound Content/Audio/gunClick"), Record);
             Run("1 R", 2);
             Assert.True(Seen("sound content/audio/reload") && OnScreen("text \"Pistol 6/6\""), Record);
+            // A shot at the open sky misses, and its bullet leaves the game.
+            Run("1 Mouse=400,0\n3 Mouse=400,300\n5 Mouse.Left", 6);
+            Assert.True(OnScreen("text \"Pistol 5/6\""), Record);
+            Assert.DoesNotContain(Game.Components, c => c is HitscanBullet);
         }
     
         /// <summary>Ticks until the condition holds; the enemies time their shots by the clock.</summary>

@@ -75,8 +75,8 @@ namespace ModShooter.GameSystem.PhysicsHelpers
             // the shooter first.
             collSystem.SegmentIntersect(out fraction, out skin, out pos, out normal, bulletSegment, new NotCameraPredicate());
 
-            // On a miss Fired stays false, so nothing is drawn and Update never removes the
-            // component.
+            // On a miss Fired stays false, so nothing is drawn and the component removes itself
+            // at once.
             if (skin != null)
             {
                 var entity = skin.Owner.ExternalData as Entity;
@@ -93,6 +93,10 @@ namespace ModShooter.GameSystem.PhysicsHelpers
                 Start = position;
                 End = pos;
                 Fired = true;
+            }
+            else
+            {
+                Game.Components.Remove(this);
             }
         }
 
