@@ -87,8 +87,8 @@ namespace ModShooter.GameSystem.SceneNodes
                 }
                 if (vertCount > 0 && indicesCount > 0)
                 {
-                    mm.IndexBuffer.GetData<ushort>(tempUshorts, mmp.StartIndex, indicesCount);
-                    mm.VertexBuffer.GetData<Vector3>(mmp.StreamOffset, tempVecs3, mmp.BaseVertex, vertCount, mmp.VertexStride);
+                    mm.IndexBuffer.GetData<ushort>(mmp.StartIndex * sizeof(ushort), tempUshorts, 0, indicesCount);
+                    mm.VertexBuffer.GetData<Vector3>(mmp.StreamOffset + mmp.BaseVertex * mmp.VertexStride, tempVecs3, 0, vertCount, mmp.VertexStride);
 
                     // Seeds min and max from a real vertex so the origin is not pulled in.
                     if (minMaxFirstTime == true)
@@ -255,7 +255,7 @@ namespace ModShooter.GameSystem.SceneNodes
 
                 // Reordered to (yaw, pitch, roll) to match the setter's CreateFromYawPitchRoll
                 // arguments.
-                return new Vector3(v.Y, v.X, v.Z);
+                return new Vector3(MathHelper.ToDegrees(v.Y), MathHelper.ToDegrees(v.X), MathHelper.ToDegrees(v.Z));
             }
             set
             {
