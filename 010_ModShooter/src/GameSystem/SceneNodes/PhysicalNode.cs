@@ -409,7 +409,7 @@ namespace ModShooter.GameSystem.SceneNodes
             get
             {
                 return Parent == null ? Body.Orientation :
-                                    Parent.RotationMatrix * Body.Orientation;
+                                    Body.Orientation * Parent.RotationMatrix;
             }
         }
 

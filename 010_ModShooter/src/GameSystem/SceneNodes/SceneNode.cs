@@ -73,10 +73,10 @@ namespace ModShooter.GameSystem.SceneNodes
                     (Matrix.CreateRotationX(MathHelper.ToRadians(Rotation.Z)) *
                      Matrix.CreateRotationY(MathHelper.ToRadians(Rotation.X)) *
                      Matrix.CreateRotationZ(MathHelper.ToRadians(Rotation.Y))) :
-                    Parent.RotationMatrix *
                     (Matrix.CreateRotationX(MathHelper.ToRadians(Rotation.Z)) *
                      Matrix.CreateRotationY(MathHelper.ToRadians(Rotation.X)) *
-                     Matrix.CreateRotationZ(MathHelper.ToRadians(Rotation.Y)));
+                     Matrix.CreateRotationZ(MathHelper.ToRadians(Rotation.Y))) *
+                    Parent.RotationMatrix;
             }
         }
 
