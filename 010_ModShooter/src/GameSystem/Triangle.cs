@@ -19,13 +19,13 @@ namespace ModShooter.GameSystem
     public Vector3 C;
 
     /// <summary>
-    /// Cross product of A and B taken as position vectors. It is not normalized.
+    /// Cross product of the edges B - A and C - A. It is not normalized.
     /// </summary>
     public Vector3 Normal
     {
       get
       {
-        return Vector3.Cross(A, B);
+        return Vector3.Cross(B - A, C - A);
       }
     }
   }
