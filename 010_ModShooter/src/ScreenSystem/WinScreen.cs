@@ -28,11 +28,11 @@ namespace ModShooter.ScreenSystem
             MouseState mouseState = input.CurrentMouseState;
             MouseState oldMouseState = input.LastMouseState;
 
-            // The keys need to be held in both frames, but the mouse buttons fire on the frame
+            // The keys and the mouse buttons fire on the frame
             // they go from released to pressed.
-            if ((keyState.IsKeyDown(Keys.Space) && oldKeyState.IsKeyDown(Keys.Space))
-                || (keyState.IsKeyDown(Keys.Enter) && oldKeyState.IsKeyDown(Keys.Enter))
-                || (keyState.IsKeyDown(Keys.Escape) && oldKeyState.IsKeyDown(Keys.Escape))
+            if ((keyState.IsKeyDown(Keys.Space) && oldKeyState.IsKeyUp(Keys.Space))
+                || (keyState.IsKeyDown(Keys.Enter) && oldKeyState.IsKeyUp(Keys.Enter))
+                || (keyState.IsKeyDown(Keys.Escape) && oldKeyState.IsKeyUp(Keys.Escape))
                 || (mouseState.LeftButton == ButtonState.Pressed && oldMouseState.LeftButton == ButtonState.Released)
                 || (mouseState.RightButton == ButtonState.Pressed && oldMouseState.RightButton == ButtonState.Released)
                 || (mouseState.MiddleButton == ButtonState.Pressed && oldMouseState.MiddleButton == ButtonState.Released))
