@@ -66,12 +66,13 @@ namespace ModShooter.Tests
             File.Delete(file);
             var levels = Manager.LevelManager;
             Level first = levels.CurrentLevel;
-            Console("save saved.xml", "load saved.xml", "load missing.xml");
+            Console("save saved.xml", "load saved.xml", "load missing.xml", "save nodir/saved.xml");
             Assert.Contains("<enemytype>PATROL_AND_CHASE</enemytype>", File.ReadAllText(file));
             Assert.NotSame(first, levels.CurrentLevel);
             // The file that is missing leaves the loaded level in place.
             Assert.Equal(4, Manager.SceneManager.GetEntities().OfType<Enemy>().Count());
             Assert.True(OnScreen("text \"Error loading missing.xml\""), Record);
+            Assert.True(OnScreen("text \"Error saving nodir/saved.xml\""), Record);
             File.Delete(file);
         }
 

@@ -154,8 +154,15 @@ namespace XnaConsole
         {
             if (inputSplit.Count == 2)
             {
-                // Paths are relative to Levels/; any failure here is not caught by this method.
-                gameManager.LevelManager.CurrentLevel.WriteLevel("Levels/" + inputSplit[1]);
+                // Paths are relative to Levels/; a failure here is reported on the console.
+                try
+                {
+                    gameManager.LevelManager.CurrentLevel.WriteLevel("Levels/" + inputSplit[1]);
+                }
+                catch
+                {
+                    Console.WriteLine("Error saving " + inputSplit[1]);
+                }
             }
             else
             {
