@@ -2078,6 +2078,7 @@ namespace AvatarBasket
                     else
                         sonidoCanastaB.RestartAndPlay();
 
+                    this.numTirosMaximoEnPartida++;
                     this.temporizadorFondoTirosExtra.ActualTime = 1;
                     break;
                 #endregion

@@ -57,6 +57,17 @@ namespace AvatarBasket.Tests
         }
 
         [Fact]
+        public void Master_BasketGivesAnExtraShot()
+        {
+            Guide.SimulateTrialMode = false;
+            Run("90 Enter\n200 Down\n220 Down\n240 Down\n260 Enter\n280-291 Pad1.RightY=1\n310-321 Pad1.X\n", 495);
+            Assert.Equal("t_master", State("tipoPartida"));
+            Assert.Equal(1, Field<int>("numCanastas"));
+            Assert.Equal(5, Field<int>("numTirosMaximoEnPartida"));
+            Assert.True(Drawn("tex fondoTirosExtra"));
+        }
+
+        [Fact]
         public void VeryEasy_XDuringTheWaitAfterAThrowIsRefused()
         {
             Run("90 Enter\n200 Left\n220 Enter\n270-281 Pad1.X\n284-315 Pad1.X\n", 282);
