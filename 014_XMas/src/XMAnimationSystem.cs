@@ -171,7 +171,7 @@ namespace XMas
             bool success = false;
             if ((srcNode != null) && (destNode != null))
             {
-                success = true;
+                success = (srcNode != destNode);
 
                 for (int i = 0; (i < destNode.ItemList.Count) && success; ++i)
                 {

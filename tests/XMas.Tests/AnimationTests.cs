@@ -91,6 +91,7 @@ namespace XMas.Tests
             Assert.True(system.LinkTwoNodes(fidget, 1, yawn));
             Assert.False(system.LinkTwoNodes(speed, 0, gait));
             Assert.False(system.CanLinkTwoNodes(lean, start));
+            Assert.False(system.CanLinkTwoNodes(lean, lean));
 
             system.SkiningData = TestData.Skeleton(TestData.Clip("idle", 0.1f, 1, 1), TestData.Clip("walk", 0.1f, 2, 2),
                 TestData.Clip("run", 0.1f, 4, 4), TestData.Clip("left", 0.1f, -1), TestData.Clip("up", 0.1f, 10),
