@@ -121,8 +121,8 @@ namespace XMasContent
             reader.Close();
         }
         /// <summary>
-        /// Track i is given the parent of bone id i, so tracks must be stored in bone-id order for
-        /// parents to line up.
+        /// Each track is placed at, and given the parent of, its own bone id, whatever order the tracks
+        /// are stored in.
         /// </summary>
         private CSkeletonData.CFramesData createSkeletonByFrame(int frame_index)
         {
@@ -132,18 +132,22 @@ namespace XMasContent
             {
                 XmasContent.GetInstance().warn("\n\nSkeleton frame info:",false);
             }
+            CSkeletonData.CSkeletonNode[] nodes = new CSkeletonData.CSkeletonNode[list_bones.Max(t => t.bone_id) + 1];
             //Update keys
             for (int i = 0; i < list_bones.Count; i++)
             {
                 TCalTrack track = list_bones[i];
-                // Every track needs at least frame_index+1 keys; a shorter track throws here.
-                TCalAnimationKey key_frame = track.keys[frame_index];
+                // Each track uses its last key whose time is not after the first track's key time.
+                float frame_time = list_bones[0].keys[frame_index].time;
+                int key_index = 0;
+                while (key_index + 1 < track.keys.Count && track.keys[key_index + 1].time <= frame_time) key_index++;
+                TCalAnimationKey key_frame = track.keys[key_index];
 
                 Vector3 pos = key_frame.pos;
                 Quaternion orientation = key_frame.rotation;
                 orientation.Normalize();
 
-                int parent_id = getParentID(i);
+                int parent_id = getParentID(track.bone_id);
                 
                 CSkeletonData.CSkeletonNode skeleton;
                 skeleton = new CSkeletonData.CSkeletonNode();
@@ -154,11 +158,14 @@ namespace XMasContent
                 skeleton.oriented.Normalize();
                 if (debug_print)
                 {
-                    XmasContent.GetInstance().warn("bone id: " + (frames.list_skeleton.Count).ToString() + " parent id: " + parent_id.ToString(),false);
+                    XmasContent.GetInstance().warn("bone id: " + track.bone_id.ToString() + " parent id: " + parent_id.ToString(),false);
                 }
 
-                frames.list_skeleton.Add(skeleton);
+                nodes[track.bone_id] = skeleton;
             }
+            // A bone without a track keeps the identity under its own parent.
+            for (int i = 0; i < nodes.Length; i++)
+                frames.list_skeleton.Add(nodes[i] ?? new CSkeletonData.CSkeletonNode { oriented = Quaternion.Identity, parent = getParentID(i) });
             // Parent info is logged for the first frame only.
             debug_print = false;
             return frames;

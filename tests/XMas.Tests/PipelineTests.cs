@@ -50,6 +50,34 @@ namespace XMas.Tests
             Assert.IsType<Texture2D>(part.Effect.Parameters["Texture"].Value);
         }
 
+        // A .caf whose tracks are not in bone order and whose later track has fewer keys than the first.
+        [Fact]
+        public void Cal3DClipTakesTracksInAnyOrderAndKeyCount()
+        {
+            string src = TestData.NewFolder(), outDir = TestData.NewFolder();
+            string csf = TestData.WriteCal3DModel(src);
+            using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(src, "walk.caf"))))
+            {
+                w.Write(Encoding.ASCII.GetBytes("CAF\0"));
+                w.Write(1000);
+                w.Write(1.0f);
+                w.Write(2);
+                // Bone1 with 4 keys at (0 0 1), then Bone0 with one key at the origin
+                w.Write(1); w.Write(4);
+                for (int k = 0; k < 4; k++)
+                    foreach (float f in new[] { k * 0.25f, 0, 0, 1, 0, 0, 0, 1 }) w.Write(f);
+                w.Write(0); w.Write(1);
+                foreach (float f in new[] { 0f, 0, 0, 0, 0, 0, 0, 1 }) w.Write(f);
+            }
+
+            PipelineBuilder.Build(csf, "Hero", "CCald3DImporter", "CCald3DProcess", outDir, null, null);
+
+            CSkeletonData.CAnimationData walk = ((CSkeletonData)TestData.Content(outDir).Load<Model>("Hero").Tag).list_animations["walk"];
+            Assert.Equal(4, walk.list_frames.Count);
+            Assert.Equal(new[] { -1, 0 }, walk.list_frames[3].list_skeleton.Select(n => n.parent));
+            Assert.Equal(new[] { Vector3.Zero, new Vector3(0, 0, 1) }, walk.list_frames[3].list_skeleton.Select(n => n.pos));
+        }
+
         // Job 2: an MD5 model and its .md5anim clips.
         [Fact]
         public void Md5ModelBuildsWithItsAnimation()
