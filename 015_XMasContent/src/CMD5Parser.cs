@@ -82,12 +82,12 @@ namespace XMasContent
         private void parserComment()
         {
             seek_buffer++;
-            // A comment ends at two consecutive empty tokens, which is what "\r\n" produces; on
+            // A comment ends at the first empty token, which is what "\r\n" produces; on
             // files with bare "\n" endings the comment runs on until a blank-looking gap.
-            while (seek_buffer < buffer.Length && (buffer[seek_buffer].Length != 0 || (seek_buffer + 1 < buffer.Length && buffer[seek_buffer + 1].Length != 0)))
+            while (seek_buffer < buffer.Length && buffer[seek_buffer].Length != 0)
                 seek_buffer++;
-            // Steps past both empty tokens that closed the comment.
-            seek_buffer += 2;
+            // Steps past the empty token that closed the comment.
+            seek_buffer += 1;
         }
 
         //Parsea vectores
@@ -196,9 +196,8 @@ namespace XMasContent
                     seek_buffer++;
                 }
                 int elem_len = buffer[seek_buffer].Length;
-                // Removes two characters from the last token, which assumes one character follows
-                // the closing quote.
-                texto = texto + " " + buffer[seek_buffer].Substring(0, elem_len - 2);
+                // Keeps the last token up to the closing quote.
+                texto = texto + " " + buffer[seek_buffer].Substring(0, buffer[seek_buffer].IndexOf('"'));
             }
             //Añadimos el elemento al final de la lista
             int elem = keys_list.Count - 1;
@@ -215,9 +214,9 @@ namespace XMasContent
         //Se sitúa al inicio del fichero
         public void seekToBegin()
         {
-            // Sets the cursor to the first key itself; use seekToNextKey after resetting, because
+            // Sets the cursor before the first key; use seekToNextKey after resetting, because
             // it increments first, starting from -1 and reaching index 0.
-            seek = 0;
+            seek = -1;
         }
 
         /**

@@ -125,6 +125,21 @@ namespace XMas.Tests
             Assert.Equal(0, Vector3.Distance(Vector3.Transform(joint, skin[0]), Vector3.Transform(joint, skin[1])), 4);
         }
 
+        // Joint lines ending in "// parent" comments, as exporters write them, with "\n" line ends.
+        [Fact]
+        public void Md5ModelWithJointCommentsBuilds()
+        {
+            string src = TestData.NewFolder(), outDir = TestData.NewFolder();
+            foreach (string file in Directory.GetFiles(Path.Combine(TestData.DataDir, "md5")))
+                File.Copy(file, Path.Combine(src, Path.GetFileName(file)));
+            string mesh = Path.Combine(src, "robot.md5mesh");
+            File.WriteAllText(mesh, File.ReadAllText(mesh).Replace("( 0 0 0 )\n\t\"arm\"", "( 0 0 0 )\t\t// \n\t\"arm\"").Replace("( 0 0 0 )\n}", "( 0 0 0 )\t\t// root\n}"));
+
+            PipelineBuilder.Build(mesh, "Robot", "MD5Importer", "MD5Process", outDir, null, null);
+
+            Assert.Equal(2, ((CSkeletonData)TestData.Content(outDir).Load<Model>("Robot").Tag).bind_skeleton.Count);
+        }
+
         // Job 3: the FBX processor on a skeleton with animations.
         [Fact]
         public void FbxProcessorTurnsAnimationsIntoClips()
