@@ -20,6 +20,7 @@ namespace XMasContent
         {
             List<BoneAuxStruct> AnimationBonesList = new List<BoneAuxStruct>();
             int maxAnimCount = 0;
+            int bone_count = 0;
             foreach (KeyValuePair<string, AnimationChannel> pair in animation.Channels)
             {
                 BoneMapClass BoneMapEntry;
@@ -45,6 +46,7 @@ namespace XMasContent
                     BoneAnim.BoneParent = BoneMapEntry.iBoneParentIdx;
                     BoneAnim.Transform = keyframe.Transform;
                     AnimationBonesList.Add(BoneAnim);
+                    bone_count = Math.Max(bone_count, BoneAnim.BoneIdx + 1);
                 }
             }
             //A explicação é simples, ordenando primeiro a animação por relogio(FramePct), depois por bone(BoneIdx) sera possivel criar o arquivo de animacao
@@ -64,7 +66,7 @@ namespace XMasContent
                 {
                     // The finished frame is appended only when a new frame index begins. The final
                     // frame is appended after the loop.
-                    if (old_frame_pct != -1) animation_data.list_frames.Add(frame_data);
+                    if (old_frame_pct != -1) { FillFrame(animation_data, frame_data, bone_count); animation_data.list_frames.Add(frame_data); }
                     frame_data = new CSkeletonData.CFramesData();
                     next_idx_bone = 0;
                     old_frame_pct = cur_frame_pct;
@@ -94,15 +96,14 @@ namespace XMasContent
                         for (int i = next_idx_bone; i < BoneAnim.BoneIdx; i++)
                         {
                             //nao tem entrada para este bone, caso seja o primeiro quadro, coloca a identidade no bone, caso seja nao primeiro, joga a posicao do ultimo bone
-                            if (cur_frame_pct > 0)
+                            if (animation_data.list_frames.Count > 0)
                             {
                                 CSkeletonData.CSkeletonNode ren_bone = new CSkeletonData.CSkeletonNode();
-                                // This reads the previous frame by using cur_frame_pct - 1 as a
-                                // position in list_frames. That assumes one stored frame for every
-                                // earlier index.
-                                ren_bone.oriented = animation_data.list_frames[cur_frame_pct - 1].list_skeleton[i].oriented;
-                                ren_bone.parent = animation_data.list_frames[cur_frame_pct - 1].list_skeleton[i].parent;
-                                ren_bone.pos = animation_data.list_frames[cur_frame_pct - 1].list_skeleton[i].pos;
+                                // This reads the last frame stored in list_frames, which holds
+                                // every bone.
+                                ren_bone.oriented = animation_data.list_frames[animation_data.list_frames.Count - 1].list_skeleton[i].oriented;
+                                ren_bone.parent = animation_data.list_frames[animation_data.list_frames.Count - 1].list_skeleton[i].parent;
+                                ren_bone.pos = animation_data.list_frames[animation_data.list_frames.Count - 1].list_skeleton[i].pos;
                                 frame_data.list_skeleton.Add(ren_bone);
                             }
                             else
@@ -126,13 +127,35 @@ namespace XMasContent
                 }
             }
             // frame_data stays null only when no channel had any keyframes.
-            if (frame_data != null) animation_data.list_frames.Add(frame_data);
+            if (frame_data != null) { FillFrame(animation_data, frame_data, bone_count); animation_data.list_frames.Add(frame_data); }
 
             // Despite its name, this stores seconds per frame, not frames per second. For example,
             // a 2 s clip with 40 keys gives 0.05.
             animation_data.frame_rate = (float)(animation.Duration.TotalSeconds / (double)maxAnimCount);
 
             return animation_data;
+        }
+
+        private static void FillFrame(CSkeletonData.CAnimationData animation_data, CSkeletonData.CFramesData frame_data, int bone_count)
+        {
+            for (int i = frame_data.list_skeleton.Count; i < bone_count; i++)
+            {
+                CSkeletonData.CSkeletonNode ren_bone = new CSkeletonData.CSkeletonNode();
+                if (animation_data.list_frames.Count > 0)
+                {
+                    CSkeletonData.CSkeletonNode prev = animation_data.list_frames[animation_data.list_frames.Count - 1].list_skeleton[i];
+                    ren_bone.oriented = prev.oriented;
+                    ren_bone.parent = prev.parent;
+                    ren_bone.pos = prev.pos;
+                }
+                else
+                {
+                    ren_bone.oriented = Quaternion.Identity;
+                    ren_bone.parent = 0;
+                    ren_bone.pos = Vector3.Zero;
+                }
+                frame_data.list_skeleton.Add(ren_bone);
+            }
         }
 
         /// <summary>
