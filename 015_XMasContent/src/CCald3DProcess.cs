@@ -153,9 +153,9 @@ namespace XMasContent
                 {
                     foreach (GeometryContent geometry in mesh.Geometry)
                     {
-                        // Adding "Texture" twice throws, which can happen if the material already
-                        // has that key.
-                        geometry.Material.Textures.Add("Texture", new ExternalReference<TextureContent>(current_file));
+                        // The indexer replaces any texture the material already holds under this
+                        // key.
+                        geometry.Material.Textures["Texture"] = new ExternalReference<TextureContent>(current_file);
                     }
                 }
                 

@@ -195,19 +195,19 @@ namespace XMasContent
                 {
                     if (bHaveNormalMap)
                     {
-                        // Textures.Add throws if the material already holds a texture under this
+                        // The indexer replaces any texture the material already holds under this
                         // key.
-                        geometry.Material.Textures.Add("NormalMap", new ExternalReference<TextureContent>(normalMapPath));
+                        geometry.Material.Textures["NormalMap"] = new ExternalReference<TextureContent>(normalMapPath);
                     }
 
                     if (bHaveHeightMap)
                     {
-                        geometry.Material.Textures.Add("HeightMap", new ExternalReference<TextureContent>(heightMapPath));
+                        geometry.Material.Textures["HeightMap"] = new ExternalReference<TextureContent>(heightMapPath);
                     }
 
                     if (bHaveSpecularMap)
                     {
-                        geometry.Material.Textures.Add("SpecularMap", new ExternalReference<TextureContent>(specularMapPath));
+                        geometry.Material.Textures["SpecularMap"] = new ExternalReference<TextureContent>(specularMapPath);
                     }
                 }
             }
