@@ -74,7 +74,7 @@ namespace XMasEditor
         public float GetAspectratio()
         {
             // A panel collapsed to zero height gives infinity or NaN here, not an exception.
-            return (float)splitContainer1.Panel2.Width / (float)splitContainer1.Panel2.Height;
+            return (float)splitContainer3.Panel1.Width / (float)splitContainer3.Panel1.Height;
         }
         /// <summary>
         /// Reading Handle would force the handle to be created, so Zero is returned until it
@@ -311,9 +311,11 @@ namespace XMasEditor
                 contextMenuAddNodes.Items.Add(item);
             }
             //And the uncategorized nodes last
-            for (int i = 0; i < NodesWithOutCategory.DropDownItems.Count; ++i)
+            ToolStripItem[] ItemsWithOutCategory = new ToolStripItem[NodesWithOutCategory.DropDownItems.Count];
+            NodesWithOutCategory.DropDownItems.CopyTo(ItemsWithOutCategory, 0);
+            foreach (ToolStripItem item in ItemsWithOutCategory)
             {
-                contextMenuAddNodes.Items.Add(NodesWithOutCategory.DropDownItems[i]);
+                contextMenuAddNodes.Items.Add(item);
             }
         }
 
@@ -759,6 +761,7 @@ namespace XMasEditor
                 propertyGrid1.SelectedObject = null;
                 _AnimationSystem.DeleteBranch(_MenuAnimDataSource);
                 _MenuAnimDataSource = null;
+                _bNeedToAskConfirmation = true;
             }
         }
 

@@ -176,9 +176,11 @@ namespace XMasEditor.Tests
                 Assert.Equal(new[] { new Point(290, 60), new Point(50, 60) }, ed.Selection.Select(d => d.AnimControl.Location));
                 Assert.DoesNotContain(blend, ed.Selection);
 
-                // right-click on the original blend's title, then "Delete Branch"
+                // right-click on the original blend's title, then "Delete Branch": an unsaved change
+                Editor.Set(ed.Form, "_bNeedToAskConfirmation", false);
                 ed.ClickTitle(blend, MouseButtons.Right);
                 ed.Click("deleteBranchToolStripMenuItem");
+                Assert.True(Editor.Get<bool>(ed.Form, "_bNeedToAskConfirmation"));
                 Assert.Equal(3, ed.Graph.AnimNodeList.Count);
                 Assert.DoesNotContain(blend.AnimNode, ed.Graph.AnimNodeList);
                 Assert.DoesNotContain(clip.AnimNode, ed.Graph.AnimNodeList);
