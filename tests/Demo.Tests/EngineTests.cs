@@ -246,8 +246,13 @@ namespace Demo.Tests
                     file = Directory.GetFiles(dir, "*.png").FirstOrDefault();
                 }
                 Assert.NotNull(file);
-                Thread.Sleep(100);
-                byte[] png = File.ReadAllBytes(file);
+                byte[] png = null;
+                // The save thread may still hold the file open.
+                for (int i = 0; i < 100 && png == null; i++)
+                {
+                    Thread.Sleep(50);
+                    try { png = File.ReadAllBytes(file); } catch (IOException) { }
+                }
                 Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png.Take(8));
                 Assert.Equal(new byte[] { 0, 0, 3, 32, 0, 0, 2, 88 }, png.Skip(16).Take(8));   // IHDR 800 x 600
                 Directory.Delete(dir, true);
