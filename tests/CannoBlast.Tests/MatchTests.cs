@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CannoBlast.Tests
 {
-    /// <summary>Issue 3: from the splash screen through single-player rounds to the trophy.</summary>
+    /// <summary>From the splash screen through single-player rounds to the trophy.</summary>
     [Collection("CannoBlast")]
     public class MatchTests : GameTest
     {

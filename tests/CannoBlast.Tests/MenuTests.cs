@@ -10,7 +10,7 @@ using Xunit;
 
 namespace CannoBlast.Tests
 {
-    /// <summary>Issue 4: menus, multiplayer, shop, stats, awards, saving and the trial.</summary>
+    /// <summary>Menus, multiplayer, shop, stats, awards, saving and the trial.</summary>
     [Collection("CannoBlast")]
     public class MenuTests : GameTest
     {

@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace ModShooter.Tests
 {
-    /// <summary>The jobs of issue 8: the Python console and the inventory, in a level.</summary>
+    /// <summary>The jobs of the Python console and the inventory, in a level.</summary>
     [Collection("ModShooter")]
     public class ConsoleJobs : Harness
     {

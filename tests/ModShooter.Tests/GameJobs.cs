@@ -9,7 +9,7 @@ using ModShooter.GameSystem.PhysicsHelpers;
 
 namespace ModShooter.Tests
 {
-    /// <summary>The jobs of issue 7, each from the program's start.</summary>
+    /// <summary>The game's jobs, each from the program's start.</summary>
     [Collection("ModShooter")]
     public class GameJobs : Harness
     {

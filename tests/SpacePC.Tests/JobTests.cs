@@ -12,7 +12,7 @@ using Xunit;
 namespace SpacePC.Tests
 {
     /// <summary>
-    /// The jobs of issue 2, each played from the game's start with an input script. Frames of a script
+    /// The game's jobs, each played from the game's start with an input script. Frames of a script
     /// count from its loading (1 = the next frame run).
     /// </summary>
     [Collection("SpacePC")]
