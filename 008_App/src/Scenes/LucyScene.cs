@@ -173,8 +173,8 @@ namespace App.Scenes
             kugelNode.OnUpdate += (sender, appTime) =>
             {
                 sender.Local.Rotation = boardRotation2.Update(appTime);
-                // Adds the offset to the current translation every frame, so the offsets build up
-                // over time instead of giving a fixed height.
+                // Local was reset to identity before this handler runs, so this sets the offset
+                // itself; the offsets do not build up over time.
                 sender.Local.Translation = sender.Local.Translation + boardRotation3.Update(appTime);
             };
 
