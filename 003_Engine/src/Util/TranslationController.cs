@@ -42,8 +42,8 @@ namespace Engine.Util
         // Event handler for updates on the (s).
         private void Spatial_OnUpdate(Spatial sender, float totalTime)
         {
-            // Between steps the stored translation is still written back, so other code cannot
-            // keep changing Local.Translation.
+            // Between steps the stored translation is still written back, since Local is reset
+            // to identity every frame.
             if (totalTime < _oldTime + Delay)
             {
                 sender.Local.Translation = _currentTrans;
