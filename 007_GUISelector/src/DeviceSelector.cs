@@ -14,6 +14,6 @@ namespace GUISelector {
             return con.EuphoriaInfo;
         }
 
-        static void Main(string[] foo) { }
+        static void Main(string[] args) { }
     }
 }
