@@ -5,9 +5,9 @@ namespace Start
   {
     static void Main(string[] args)
     {
-      using (Game1 f = new Game1())
+      using (Game1 game = new Game1())
       {
-        f.Run();
+        game.Run();
       }
     }
   }
