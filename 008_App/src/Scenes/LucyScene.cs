@@ -79,7 +79,7 @@ namespace App.Scenes
 
             // Oscillates between zero and 200 units on Y over 15 seconds, so the sphere bobs up
             // and down instead of jumping back to zero.
-            Interpolator<Vector3> boardRotation3 = Interpolators.CreateVector3Interpolator(
+            Interpolator<Vector3> bobOffset = Interpolators.CreateVector3Interpolator(
                Interpolation.PowerIn,
                Behaviour.Oscillate, Behaviour.Oscillate)
                    .Add(0, new Vector3(0))
@@ -175,7 +175,7 @@ namespace App.Scenes
                 sender.Local.Rotation = boardRotation2.Update(appTime);
                 // Local was reset to identity before this handler runs, so this sets the offset
                 // itself; the offsets do not build up over time.
-                sender.Local.Translation = sender.Local.Translation + boardRotation3.Update(appTime);
+                sender.Local.Translation = sender.Local.Translation + bobOffset.Update(appTime);
             };
 
             // The world translation mixes the parent's rotation and bob, so the light follows the
