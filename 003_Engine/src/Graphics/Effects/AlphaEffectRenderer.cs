@@ -19,10 +19,10 @@ namespace Engine.Graphics.Effects
         {
         }
 
-        internal void Register(AlphaEffect solidEffect, IRenderable renderable)
+        internal void Register(AlphaEffect alphaEffect, IRenderable renderable)
         {
             Renderer.Singleton.Register(this);
-            _entities.Add(Prelude.Pair(solidEffect, renderable));
+            _entities.Add(Prelude.Pair(alphaEffect, renderable));
         }
 
         /// <summary>

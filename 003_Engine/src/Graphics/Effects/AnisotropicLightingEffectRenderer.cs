@@ -24,10 +24,10 @@ namespace Engine.Graphics.Effects {
         /// When register is false the renderer is not queued for the solid pass, so the caller must
         /// call Render itself.
         /// </summary>
-        internal void Register(AnisotropicLightingEffect phongEffect, IRenderable renderable, bool register) {
+        internal void Register(AnisotropicLightingEffect anisotropicEffect, IRenderable renderable, bool register) {
             if(register)
                 Renderer.Singleton.Register(this);
-            _entities.Add(Prelude.Pair(phongEffect, renderable));
+            _entities.Add(Prelude.Pair(anisotropicEffect, renderable));
         }
 
         internal override void Render() {

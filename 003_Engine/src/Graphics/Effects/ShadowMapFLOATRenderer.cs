@@ -167,12 +167,12 @@ namespace Engine.Graphics.Effects
     /// Entities are queued per frame and cleared after every Render call, so callers must register
     /// again each frame.
     /// </summary>
-    internal void Register(ShadowMapFLOAT hardShadowEffect,
+    internal void Register(ShadowMapFLOAT shadowMapEffect,
                        IRenderable renderable)
     {
       Renderer.Singleton.Register(this);
       _entities.Add(
-        Prelude.Pair(hardShadowEffect, renderable)
+        Prelude.Pair(shadowMapEffect, renderable)
       );
     }
 

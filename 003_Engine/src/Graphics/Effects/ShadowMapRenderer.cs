@@ -74,9 +74,9 @@ namespace Engine.Graphics.Effects {
 
         public static ShadowMapRenderer Singleton { get { return _singleton; } }
 
-        internal void Register(ShadowMapEffect hardShadowEffect, IRenderable renderable) {
+        internal void Register(ShadowMapEffect shadowMapEffect, IRenderable renderable) {
             Renderer.Singleton.Register(this);
-            _entities.Add(Prelude.Pair(hardShadowEffect, renderable));
+            _entities.Add(Prelude.Pair(shadowMapEffect, renderable));
         }
 
         internal override void Render() {

@@ -20,11 +20,11 @@ namespace Engine.Graphics.Effects {
             _textureParameter = _effect.Parameters["tex0"];
         }
 
-        internal void Register(SimpleTunnelEffect phongEffect, IRenderable renderable) {
+        internal void Register(SimpleTunnelEffect tunnelEffect, IRenderable renderable) {
             // Registration happens on every Register call, so the renderer joins the frame only
             // when something is queued.
             Renderer.Singleton.Register(this);
-            _entities.Add(Prelude.Pair(phongEffect, renderable));
+            _entities.Add(Prelude.Pair(tunnelEffect, renderable));
         }
 
 
