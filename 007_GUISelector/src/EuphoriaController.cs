@@ -46,7 +46,6 @@ namespace GUISelector {
         }
 
         private void Form_HandleCreated(object sender, EventArgs e) {
-            System.Drawing.Point screenPos = _form.DesktopLocation;
             _form.SetDesktopLocation((int)_centerWidth, (int)_centerHeight);
         }
 

@@ -73,8 +73,7 @@ namespace Engine.Graphics.Effects2D
 			var state = Keyboard.GetState();
 			foreach (Keys key in state.GetPressedKeys())
 			{
-				var state2 = Keyboard.GetState();
-				if (state2.IsKeyDown(Keys.LeftShift) || Keyboard.GetState().IsKeyDown(Keys.RightShift))
+				if (Keyboard.GetState().IsKeyDown(Keys.LeftShift) || Keyboard.GetState().IsKeyDown(Keys.RightShift))
 					dir *= -1;
 
 				switch (key)
