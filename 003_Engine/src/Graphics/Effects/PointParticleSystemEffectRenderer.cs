@@ -24,7 +24,7 @@ namespace Engine.Graphics.Effects {
             ActiveCamera activeCamera = Renderer.Singleton.ActiveCamera;
             // Viewport height and the projection's M11 go to the shader for converting particle
             // size into screen pixels.
-            viewProjInfo = new Vector2((float) device.Viewport.Height, activeCamera.Projection.M11);
+            viewProjInfo = new Vector2(device.Viewport.Height, activeCamera.Projection.M11);
             SetRenderStates(device);
             foreach (var pair in _entities) {
                 // Systems with no particles are skipped but still removed from the queue with the

@@ -55,7 +55,7 @@ namespace Engine.Graphics.Effects
                 entity.Second.Bind(RenderPass.SolidPass);
                 _effect.CurrentTechnique = _effect.Techniques[entity.First.DoLighting ? "WithLightingTechnique" : "NoLightingTechnique"];
                 _wvp.SetValue(entity.Second.WorldMatrix * vp);
-                _tex.SetValue((Texture)entity.First._texture);
+                _tex.SetValue(entity.First._texture);
                 // LightDirection is copied and normalized here, so callers may pass any non-zero
                 // length, but a zero vector would normalize to NaN.
                 Vector3 lightDir = entity.First.LightDirection; lightDir.Normalize();
