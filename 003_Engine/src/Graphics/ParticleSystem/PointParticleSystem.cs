@@ -68,7 +68,7 @@ namespace Engine.Graphics.ParticleSystem
 
 			this.vertexDeclaration = new VertexDeclaration(this.device, ParticleVertex.VertexElements);
 
-			var verticesNeeded = 44 * this.particles.Length;
+			var verticesNeeded = ParticleVertex.SizeInBytes * this.particles.Length;
 			this.vertexBuffer = new DynamicVertexBuffer(this.device, verticesNeeded, BufferUsage.WriteOnly | BufferUsage.Points);
 
 			// Place the particle mesh at the origin, and spans forever.
@@ -180,7 +180,7 @@ namespace Engine.Graphics.ParticleSystem
 			}
 
 			// Set up the vertex declaration and buffer.
-			this.device.Vertices[0].SetSource(this.vertexBuffer, 0, 44);
+			this.device.Vertices[0].SetSource(this.vertexBuffer, 0, ParticleVertex.SizeInBytes);
 
 			// Set up our per-instance vertex declaration.
 			this.device.VertexDeclaration = this.vertexDeclaration;
@@ -234,25 +234,25 @@ namespace Engine.Graphics.ParticleSystem
 			{
 				// If this batch of new particles occupies a single contiguous section of
 				// the buffer, we can upload them all with a single call.
-				this.vertexBuffer.SetData(this.firstNewParticle * 44, this.particles,
+				this.vertexBuffer.SetData(this.firstNewParticle * ParticleVertex.SizeInBytes, this.particles,
 										  this.firstNewParticle,
 										  this.firstFreeParticle - this.firstNewParticle,
-										  44, SetDataOptions.NoOverwrite);
+										  ParticleVertex.SizeInBytes, SetDataOptions.NoOverwrite);
 			}
 			else
 			{
 				// If the new particles wrap past the end of the buffer, we must upload
 				// them using two separate calls.
-				this.vertexBuffer.SetData(this.firstNewParticle * 44, this.particles,
+				this.vertexBuffer.SetData(this.firstNewParticle * ParticleVertex.SizeInBytes, this.particles,
 										  this.firstNewParticle,
 										  this.particles.Length - this.firstNewParticle,
-										  44, SetDataOptions.NoOverwrite);
+										  ParticleVertex.SizeInBytes, SetDataOptions.NoOverwrite);
 
 				if (this.firstFreeParticle > 0)
 				{
 					this.vertexBuffer.SetData(0, this.particles,
 											  0, this.firstFreeParticle,
-											  44, SetDataOptions.NoOverwrite);
+											  ParticleVertex.SizeInBytes, SetDataOptions.NoOverwrite);
 				}
 			}
 
