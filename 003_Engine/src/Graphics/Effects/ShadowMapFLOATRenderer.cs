@@ -81,7 +81,7 @@ namespace Engine.Graphics.Effects
         Position = new Vector3(500, 1500, -700)
       };
 
-      // Target size; texelSize below repeats 512 literally, so both must change together.
+      // Target size; texelSize below is taken from it.
       int w = 512;
       int h = 512;
 
@@ -100,7 +100,7 @@ namespace Engine.Graphics.Effects
         new DepthStencilBuffer(
           _dev, w, h, _dev.DepthStencilBuffer.Format);
 
-      Vector2 texelSize = new Vector2(1.0f / 512.0f, 1.0f / 512.0f);
+      Vector2 texelSize = new Vector2(1.0f / w, 1.0f / h);
 
       // The horizontal kernel steps only in X and the vertical kernel only in Y.
       this.SetBlurParameters(texelSize.X, 0f, ref _sampleOffsetsH, ref _sampleWeightsH);
