@@ -93,7 +93,7 @@ namespace ModShooter.ScreenSystem {
 
             ScreenManager.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
-            Color foo = new Color(255, 255, 255, fade);
+            Color logoColor = new Color(255, 255, 255, fade);
 
             //if we need to switch pictures
             if (totalLogoTimeFromStart > TimePerScreen * (currentLogoIndex + 1)){
@@ -110,7 +110,7 @@ namespace ModShooter.ScreenSystem {
                 Vector2 center = new Vector2(logos[currentLogoIndex].Width / 2f,
                     logos[currentLogoIndex].Height / 2f);
                 ScreenManager.SpriteBatch.Draw(logos[currentLogoIndex], ScreenManager.ScreenCenter,
-                    null, foo, 0, center, Vector2.One, SpriteEffects.None, 0);
+                    null, logoColor, 0, center, Vector2.One, SpriteEffects.None, 0);
             }
 
             ScreenManager.SpriteBatch.End();
