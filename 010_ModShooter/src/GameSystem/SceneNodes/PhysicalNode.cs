@@ -353,12 +353,12 @@ namespace ModShooter.GameSystem.SceneNodes
             var physicsProperties = new PrimitiveProperties(
             PrimitiveProperties.MassDistributionEnum.Solid, PrimitiveProperties.MassTypeEnum.Mass, Mass);
 
-            float junk;
+            float computedMass;
             Vector3 CoM;
             Matrix it, itCoM;
-            skin.GetMassProperties(physicsProperties, out junk, out CoM, out it, out itCoM);
+            skin.GetMassProperties(physicsProperties, out computedMass, out CoM, out it, out itCoM);
             // The first output is the resulting mass and is copied to the body.
-            Body.BodyInertia = itCoM; Body.Mass = junk;
+            Body.BodyInertia = itCoM; Body.Mass = computedMass;
             // Resets orientation to identity on every rebuild, including after a Scale change.
             Body.MoveTo(Position, Matrix.Identity);
             // Shifting the skin by -CoM puts the center of mass at the body position.
