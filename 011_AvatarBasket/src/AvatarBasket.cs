@@ -513,7 +513,7 @@ namespace AvatarBasket
 				float spaceX;
 				// The 22 preview points span half a sine period. With 22 points each step is π/22
 				// ≈ 0.143 rad, which gives a bump of height 1.
-				float radians = 3.1415926535897932384626433832795f / listaPuntosAyudaDeTiro.Count;
+				float radians = MathHelper.Pi / listaPuntosAyudaDeTiro.Count;
 
 				pointA = avatar.AvatarPosition + (2.5f) * avatar.Direction + 5 * Vector3.Up;
 				// The preview line starts 2.5 units ahead of and 5 up from the avatar. Its length
@@ -1575,7 +1575,7 @@ namespace AvatarBasket
                                 // Menu selection cycles through all five entries, including t_exit
                                 // at index 4, which matches the five option images.
                                 if ((int)this.tipoPartida > NUM_MODOSDEJUEGO)
-				                    this.tipoPartida = (cTipoPartida)0;
+				                    this.tipoPartida = cTipoPartida.t_freeStyle;
 
                                 if ((int)this.tipoPartida < 0)
                                     this.tipoPartida = cTipoPartida.t_exit;

@@ -96,7 +96,7 @@ namespace ModShooter.GameSystem.Entities
                 case barrelLengthEnum.Short:
                     return shortDamageMod;
                 case barrelLengthEnum.Medium:
-                    return 1f;
+                    return mediumDamageMod;
                 case barrelLengthEnum.Long:
                     return longDamageMod;
                 default:
