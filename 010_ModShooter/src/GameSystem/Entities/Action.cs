@@ -84,7 +84,7 @@ namespace ModShooter.GameSystem.Entities
                 XmlNode modelNode = node.SelectSingleNode("model");
                 string modelPath = modelNode.InnerText;
             
-            PhysicalNode itemNode = (PhysicalNode)this.GameManager.SceneManager.CreatePhysicalNode(modelPath);
+            PhysicalNode itemNode = this.GameManager.SceneManager.CreatePhysicalNode(modelPath);
                     itemNode.Initialize();
                     this.GameManager.SceneManager.Add(this);
                     this.SceneNode = itemNode;

@@ -423,7 +423,7 @@ namespace ModShooter.GameSystem.Entities
                 temp.X += 90;
                 this.SceneNode.Rotation = temp;
 
-                float currZ = ((PhysicalNode)this.SceneNode).Position.Z;
+                float currZ = this.SceneNode.Position.Z;
                 float playerZ = this.GameManager.SceneManager.Camera.Position.Z;
 
                 // Only 10% of the Z gap to the player feeds into the velocity direction. The
@@ -484,7 +484,7 @@ namespace ModShooter.GameSystem.Entities
                     this.bullet_timer = false;
                 }
 
-                Vector3 enemyPosition = ((PhysicalNode)this.SceneNode).Position;
+                Vector3 enemyPosition = this.SceneNode.Position;
                 Vector3 playerPos = this.GameManager.SceneManager.Camera.Position;
 
                 float distance = Vector3.Distance(enemyPosition, playerPos);
@@ -546,7 +546,7 @@ namespace ModShooter.GameSystem.Entities
 
                 ((PhysicalNode)this.SceneNode).Body.Velocity = desired_velocity;
 
-                Vector3 enemyPosition = ((PhysicalNode)this.SceneNode).Position;
+                Vector3 enemyPosition = this.SceneNode.Position;
                 Vector3 playerPos = this.GameManager.SceneManager.Camera.Position;
 
                 float distance = Vector3.Distance(enemyPosition, playerPos);

@@ -36,7 +36,7 @@ namespace ModShooter.GameSystem.Entities
                 XmlNode modelNode = node.SelectSingleNode("model");
                 string modelPath = modelNode.InnerText;
 
-            PhysicalNode itemNode = (PhysicalNode)this.GameManager.SceneManager.CreatePhysicalNode(modelPath);
+            PhysicalNode itemNode = this.GameManager.SceneManager.CreatePhysicalNode(modelPath);
             itemNode.Initialize();
             // The entity is added to the scene before SceneNode is set, so the node is assigned
             // after registration.

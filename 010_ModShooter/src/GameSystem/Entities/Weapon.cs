@@ -203,7 +203,7 @@ namespace ModShooter.GameSystem.Entities
         {
             // Equipping always uses this fixed model and scale, replacing whatever SceneNode was
             // loaded. Physics is turned off on it.
-            PhysicalNode equippedNode = (PhysicalNode)this.GameManager.SceneManager.CreatePhysicalNode("Content/Models/mauser2");
+            PhysicalNode equippedNode = this.GameManager.SceneManager.CreatePhysicalNode("Content/Models/mauser2");
             equippedNode.Scale = 0.05f;
             equippedNode.Initialize();
             equippedNode.PhysicsEnabled = false;
@@ -243,7 +243,7 @@ namespace ModShooter.GameSystem.Entities
             XmlNode modelNode = node.SelectSingleNode("model");
             string modelPath = modelNode.InnerText;
             
-            PhysicalNode itemNode = (PhysicalNode)this.GameManager.SceneManager.CreatePhysicalNode(modelPath);
+            PhysicalNode itemNode = this.GameManager.SceneManager.CreatePhysicalNode(modelPath);
             itemNode.Initialize();
             this.GameManager.SceneManager.Add(this);
             this.SceneNode = itemNode;
