@@ -2207,8 +2207,7 @@ namespace AvatarBasket
 
         private void GestionarPartidaMaster(GameTime gameTime)
         {
-            cEstadosPartidaMaster estadoLocal = this.estadosPartidaMaster;
-            switch (estadoLocal)
+            switch (this.estadosPartidaMaster)
             {
                 case cEstadosPartidaMaster.mm_enJuego:
                     if (this.numTirosMaximoEnPartida <= 0)

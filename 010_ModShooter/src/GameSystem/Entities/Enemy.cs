@@ -346,16 +346,9 @@ namespace ModShooter.GameSystem.Entities
             float x = faceThis.X - position.X;
             float z = faceThis.Z - position.Z;
 
-            float y2 = faceThis.Z - position.Z;
-            float x2 = faceThis.X - position.X;
-
             float angleToTarget = (float)Math.Atan2(z, x);
 
-            float angleToTarget2 = (float)Math.Atan2(x2, y2);
-
             float wrapped = WrapAngle(angleToTarget);
-
-            float wrapped2 = WrapAngle(angleToTarget2);
             // The heading goes into Rotation.X in degrees as the negated angle in the X-Z plane. A
             // target straight along +X gives atan2(0, 1) = 0, so 0°. A target along +Z gives π/2,
             // so -90°. The caller then adds 90.
