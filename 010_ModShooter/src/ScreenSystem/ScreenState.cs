@@ -1,7 +1,7 @@
 namespace ModShooter.ScreenSystem
 {
     /// <summary>
-    /// Represents the different possible states of a GameMenuScreen
+    /// Represents the different possible states of a GameScreen
     /// </summary>
     public enum ScreenState
     {

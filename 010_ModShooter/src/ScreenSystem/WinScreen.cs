@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace ModShooter.ScreenSystem
 {
     /// <summary>
-    /// Shown after winning; any key press or mouse click returns to the main menu.
+    /// Shown after winning; Space, Enter, Escape or a mouse click returns to the main menu.
     /// </summary>
     internal class WinScreen : GameScreen
     {
