@@ -256,13 +256,13 @@ namespace ModShooter.GameSystem.Entities
             try
             {
                 XmlNode positionNode = node.SelectSingleNode("position");
-                String[] tokens2 = positionNode.InnerText.Split(',');
+                String[] positionCoords = positionNode.InnerText.Split(',');
 
                 // Coordinates are parsed with the invariant culture, the same one WriteXml uses when
                 // it writes them. Any missing token or unparsable number is reported as a
                 // FormatException.
-                this.enemyModel.Position = new Vector3(float.Parse(tokens2[0], CultureInfo.InvariantCulture),
-                    float.Parse(tokens2[1], CultureInfo.InvariantCulture), float.Parse(tokens2[2], CultureInfo.InvariantCulture));
+                this.enemyModel.Position = new Vector3(float.Parse(positionCoords[0], CultureInfo.InvariantCulture),
+                    float.Parse(positionCoords[1], CultureInfo.InvariantCulture), float.Parse(positionCoords[2], CultureInfo.InvariantCulture));
             }
             catch
             {
