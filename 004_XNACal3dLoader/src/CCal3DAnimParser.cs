@@ -92,7 +92,7 @@ namespace XNACal3dLoader
             {
                 // Despite the name this is seconds per keyframe, taken from the first track only,
                 // e.g. 2 s over 50 keys gives 0.04; zero keys give infinity.
-                frame_rate = ((float)duration / track.keyframe_count);
+                frame_rate = (duration / track.keyframe_count);
             }
 
             for (int i = 0; i < track.keyframe_count; ++i)

@@ -164,8 +164,8 @@ namespace XNACal3dLoader
                 TInfluence[] influences = new TInfluence[influence_size];
                 for (int k = 0; k < influence_size; ++k)
                 {
-                    influences[k].boneId = (int)reader.ReadInt32();
-                    influences[k].weight = (float)reader.ReadSingle();
+                    influences[k].boneId = reader.ReadInt32();
+                    influences[k].weight = reader.ReadSingle();
                 }
                 vertex.influences = influences;
 

@@ -150,7 +150,7 @@ namespace XNACal3dLoader{
                 // The name must match the "Bone" + id naming in pushBindSkeleton for weights to
                 // bind.
                 string boneName = "Bone" + boneId;
-                BoneWeight boneWeight = new BoneWeight(boneName, (float)ivtx.weight);
+                BoneWeight boneWeight = new BoneWeight(boneName, ivtx.weight);
                 boneWeightCollection.Add(boneWeight);
             }
 

@@ -111,7 +111,7 @@ namespace XMas
             {
                 // Splits the 0..100 slider into equal bands; 101 keeps 100 inside the last band.
                 // With 3 children a band is about 33.7, so 100 maps to index 2.
-                float interval = (float)(101.0f / _animNodeItemList.Count);
+                float interval = 101.0f / _animNodeItemList.Count;
                 int iNewIdx = (int)((float)iNewValue / interval);
 
                 _fEditorValue = iNewIdx;

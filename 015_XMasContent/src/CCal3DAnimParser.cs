@@ -48,7 +48,7 @@ namespace XMasContent
             bone.keyframe_count = reader.ReadInt32();
             // Only the first track sets frame_rate, as duration divided by its key count: 2.0 over
             // 60 keys gives about 0.033.
-            if(list_bones.Count == 0) frame_rate = (float)duration/(float)bone.keyframe_count;
+            if(list_bones.Count == 0) frame_rate = duration/bone.keyframe_count;
             for (int i = 0; i < bone.keyframe_count; i++)
             {
                 TCalAnimationKey key;

@@ -75,7 +75,7 @@ namespace XMasContent
             {
                 int triangle_index = mesh_parser.indices[i];                
                 int position_index = position_id[triangle_index];
-                CCal3DMeshParser.TCalVertex v = (CCal3DMeshParser.TCalVertex)mesh_parser.vertices[triangle_index];
+                CCal3DMeshParser.TCalVertex v = mesh_parser.vertices[triangle_index];
                 builder.SetVertexChannelData(vc_tex_chan, v.tex_coord);
                 builder.SetVertexChannelData(vc_normal_chan, v.normal);
                 builder.SetVertexChannelData(vc_weight_chan, getBoneWeightCollection(ref v));

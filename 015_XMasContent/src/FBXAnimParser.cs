@@ -131,7 +131,7 @@ namespace XMasContent
 
             // Despite its name, this stores seconds per frame, not frames per second. For example,
             // a 2 s clip with 40 keys gives 0.05.
-            animation_data.frame_rate = (float)(animation.Duration.TotalSeconds / (double)maxAnimCount);
+            animation_data.frame_rate = (float)(animation.Duration.TotalSeconds / maxAnimCount);
 
             return animation_data;
         }

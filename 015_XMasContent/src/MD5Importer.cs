@@ -192,7 +192,7 @@ namespace XMasContent
                         weight_buffer.weight_index = (int)md5_parser.getNumber();
                         weight_buffer.joint_index = (int)md5_parser.getNumber();
 
-                        weight_buffer.bias = (float)md5_parser.getNumber();
+                        weight_buffer.bias = md5_parser.getNumber();
 
                         weight_buffer.pos = md5_parser.getVector3();
 

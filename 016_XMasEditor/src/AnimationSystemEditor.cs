@@ -105,7 +105,7 @@ namespace XMasEditor
                 fRate = 10f / 9f;
             }
             // Incremento (ipreviusScale - iNewScale) logaritmicamente
-            vTemp = (float)Math.Pow(fRate, Math.Abs((float)vTemp));
+            vTemp = (float)Math.Pow(fRate, Math.Abs(vTemp));
 
             SizeF vTempFactor = new SizeF(vTemp, vTemp);
 
