@@ -65,8 +65,7 @@ namespace XMasContent
             int index = 0;
             foreach (CCal3DMeshParser.TCalVertex vertex in mesh_parser.vertices)
             {
-                CCal3DMeshParser.TCalVertex v = (CCal3DMeshParser.TCalVertex)vertex;
-                position_id[index] = builder.CreatePosition(v.position);
+                position_id[index] = builder.CreatePosition(vertex.position);
                 index++;
             }
 

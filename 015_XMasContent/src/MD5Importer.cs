@@ -568,16 +568,14 @@ namespace XMasContent
             
             foreach (SVertexInfo vertex in mesh.vertices)
             {
-                SVertexInfo vertex_buffer = vertex;
-
                 #region offset_position
                 // offset position with joints
                 Vector3 pos = Vector3.Zero;
                 BoneWeightCollection temp_bwc = new BoneWeightCollection();
 
-                for (int i4 = 0; i4 < vertex_buffer.count_weight; i4++)
+                for (int i4 = 0; i4 < vertex.count_weight; i4++)
                 {
-                    SWeightInfo weight_buffer = mesh.weights[vertex_buffer.start_weight + i4];
+                    SWeightInfo weight_buffer = mesh.weights[vertex.start_weight + i4];
 
                     // The weight's own index is stored as a temporary bone name. NormalizeWeights
                     // may drop or reorder entries, and parsing this name back later still finds

@@ -437,8 +437,7 @@ namespace XMasEditor
                 Type vtype = vAssembly.GetType(AnimNodeType, false, true);
                 if (vtype != null)
                 {
-                    object instanceOfYourType = vAssembly.CreateInstance(AnimNodeType);
-                    AnimationNode vNewNode = (AnimationNode)instanceOfYourType;
+                    AnimationNode vNewNode = (AnimationNode)vAssembly.CreateInstance(AnimNodeType);
                     if (!_XMAnimationSystem.AddNode(vNewNode))
                     {
                         break;

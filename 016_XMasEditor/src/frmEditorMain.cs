@@ -331,8 +331,7 @@ namespace XMasEditor
                     // Each concrete node type is instantiated once, only to read its CategoryName.
                     // CreateInstance(string) uses the public parameterless constructor, so plug-in
                     // node types need one.
-                    Object obj = asm.CreateInstance(type.FullName);
-                    AnimationNode pAuxNode = (AnimationNode)obj;
+                    AnimationNode pAuxNode = (AnimationNode)asm.CreateInstance(type.FullName);
                     if (pAuxNode.CategoryName.Length == 0)
                     {
                         CategorieNode = NodesWithOutCategory;
