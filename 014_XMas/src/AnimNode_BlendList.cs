@@ -223,7 +223,7 @@ namespace XMas
             _BlendInTimesList = new List<float>();
 
             reader.ReadStartElement("BlendList");
-            bool bIsEmpty = false;
+            bool bHasItems = false;
             while (reader.IsStartElement("Blend", reader.NamespaceURI))
             {
                 reader.ReadStartElement();
@@ -234,11 +234,11 @@ namespace XMas
 
                 _BlendInTimesList.Add(fNewValue);
 
-                bIsEmpty = true;
+                bHasItems = true;
             }
             // Only consumes the closing tag after at least one Blend entry was read; an empty list
             // element leaves it unread.
-            if (bIsEmpty)
+            if (bHasItems)
                 reader.ReadEndElement();
         }
         #endregion

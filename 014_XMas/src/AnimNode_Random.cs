@@ -192,7 +192,7 @@ namespace XMas
             _RandomDataList = new List<Random_Data>();
 
             reader.ReadStartElement("RandomList");
-            bool bIsEmpty = false;
+            bool bHasItems = false;
             while (reader.IsStartElement("RandomItem", reader.NamespaceURI))
             {
                 Random_Data randomData = new Random_Data();
@@ -205,12 +205,12 @@ namespace XMas
 
                 _RandomDataList.Add(randomData);
 
-                bIsEmpty = true;
+                bHasItems = true;
             }
 
             // As in the blend list, the closing tag is only consumed after at least one item was
             // read.
-            if (bIsEmpty)
+            if (bHasItems)
                 reader.ReadEndElement();
            
         }

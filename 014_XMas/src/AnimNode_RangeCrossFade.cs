@@ -193,7 +193,7 @@ namespace XMas
             _RangeValueList = new List<float>();
 
             reader.ReadStartElement("RangeList");
-            bool bIsEmpty = false;
+            bool bHasItems = false;
             while (reader.IsStartElement("Range", reader.NamespaceURI))
             {
                 reader.ReadStartElement();
@@ -204,12 +204,12 @@ namespace XMas
 
                 _RangeValueList.Add(fNewValue);
 
-                bIsEmpty = true;
+                bHasItems = true;
             }
 
             // Resizes loaded thresholds to the child count read by the base loader.
             UpdateRangeList();
-            if (bIsEmpty)
+            if (bHasItems)
                 reader.ReadEndElement();
         }
         #endregion
