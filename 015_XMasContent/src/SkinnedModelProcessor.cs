@@ -178,8 +178,8 @@ namespace XMasContent
                 EffectMaterialContent skinningMaterial = new EffectMaterialContent();
 
                 // Load the shader "SkinnedModel.fx" from the current directory
-                string this_directory = Path.GetFullPath("SkinnedModel.fx");
-                skinningMaterial.Effect = new ExternalReference<EffectContent>(this_directory);
+                string effect_path = Path.GetFullPath("SkinnedModel.fx");
+                skinningMaterial.Effect = new ExternalReference<EffectContent>(effect_path);
 
                 if (basicMaterial.Texture != null)
                     skinningMaterial.Textures.Add("Texture", basicMaterial.Texture);
