@@ -54,22 +54,22 @@ namespace XMasContent
             //permite que os bone sejam ordenados automaticamente pois a ordem dentro do relogio é fixo.
             AnimationBonesList.Sort(CompareBoneAux);
             CSkeletonData.CAnimationData animation_data = new CSkeletonData.CAnimationData();
-            int old_frame_pct = -1;
+            int old_frame_idx = -1;
             int next_idx_bone = 0;
             CSkeletonData.CFramesData frame_data = null;
             foreach (BoneAuxStruct BoneAnim in AnimationBonesList)
             {
                 // Maps the normalized time to a frame index. With maxAnimCount 30, FramePct 0.5
                 // gives frame 15. Keys that truncate to the same index land in the same frame.
-                int cur_frame_pct = (int)(BoneAnim.FramePct * maxAnimCount);
-                if (cur_frame_pct != old_frame_pct)
+                int cur_frame_idx = (int)(BoneAnim.FramePct * maxAnimCount);
+                if (cur_frame_idx != old_frame_idx)
                 {
                     // The finished frame is appended only when a new frame index begins. The final
                     // frame is appended after the loop.
-                    if (old_frame_pct != -1) { FillFrame(animation_data, frame_data, bone_count); animation_data.list_frames.Add(frame_data); }
+                    if (old_frame_idx != -1) { FillFrame(animation_data, frame_data, bone_count); animation_data.list_frames.Add(frame_data); }
                     frame_data = new CSkeletonData.CFramesData();
                     next_idx_bone = 0;
-                    old_frame_pct = cur_frame_pct;
+                    old_frame_idx = cur_frame_idx;
                 }
                 Vector3 scale = Vector3.One;
                 Quaternion oriented = Quaternion.Identity;
