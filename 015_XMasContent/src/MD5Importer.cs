@@ -481,20 +481,20 @@ namespace XMasContent
             {
                 normals[i].Normalize();
 
-                Vector3 t2 = normals[i];
-                Vector3 t1 = tan1[i];
+                Vector3 normal = normals[i];
+                Vector3 tan_sum = tan1[i];
 
                 // Gram-Schmidt orthogonalize
-                Vector3 tangent = (t1 - t2 * Vector3.Dot(t2, t1));
+                Vector3 tangent = (tan_sum - normal * Vector3.Dot(normal, tan_sum));
                 tangent.Normalize();
 
                 tangents[i] = tangent;
                 // The binormal is taken from the normal and the raw summed tangent before its sign
                 // is fixed below.
-                binormals[i] = Vector3.Cross(t2, t1);
+                binormals[i] = Vector3.Cross(normal, tan_sum);
 
                 // Calculate handedness
-                if (Vector3.Dot(Vector3.Cross(t2, t1), tan2[i]) < 0.0f)
+                if (Vector3.Dot(Vector3.Cross(normal, tan_sum), tan2[i]) < 0.0f)
                 {
                     binormals[i] *= -1;
                 }
