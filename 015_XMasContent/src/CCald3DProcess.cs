@@ -101,12 +101,12 @@ namespace XMasContent
             string[] files;
             // Every .caf file in the model's folder is loaded as an animation, in GetFiles order.
             files = Directory.GetFiles(directory,"*.caf");
-            CCal3DAnimParser castor;
+            CCal3DAnimParser anim_parser;
             for(int i=0;i<files.Length;i++)
             {
                 //Creamos una nueva animacion
-                castor = new CCal3DAnimParser();
-                castor.load(files[i],context, skeleton_data, skeleton);
+                anim_parser = new CCal3DAnimParser();
+                anim_parser.load(files[i],context, skeleton_data, skeleton);
             }  
 
             model.Tag = skeleton_data;
