@@ -7,7 +7,7 @@ using System.Globalization;
 namespace XMasContent
 {
     /**
-     * Clase que se encarga de parsear ficheros de texto que conformen el formato con el que se carga los bancos de sonido
+     * Clase que se encarga de parsear ficheros de texto que conformen el formato MD5 (.md5mesh y .md5anim)
      */
     public class CMD5Parser
     {
