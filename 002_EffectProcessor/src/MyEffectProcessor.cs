@@ -39,14 +39,14 @@ namespace EffectProcessor
             string destination = Path.GetTempFileName();
 
             // Invoke fxc.exe
-            string programFilesDirectory =
+            string processorDirectory =
                 typeof(MyEffectProcessor).Assembly.Location;
-            programFilesDirectory = Path.GetDirectoryName(programFilesDirectory);
+            processorDirectory = Path.GetDirectoryName(processorDirectory);
             Process process = new Process();
             process.StartInfo.UseShellExecute = false;
             process.StartInfo.RedirectStandardError = true;
             // fxc.exe must sit in the same directory as this processor's assembly.
-            process.StartInfo.FileName = Path.Combine(programFilesDirectory,
+            process.StartInfo.FileName = Path.Combine(processorDirectory,
                                                       "fxc.exe");
             // Both paths are quoted so temp paths containing spaces stay single arguments. The
             // build fails on a nonzero exit code or if the log mentions "error" anywhere, even
