@@ -1061,7 +1061,7 @@ namespace Xbox360Game1
             shud.Draw(statsTab, new Vector2(0, ScreenManager.GraphicsDevice.Viewport.Height - statsTab.Height - 50), new Rectangle(0, 0, statsTab.Width, statsTab.Height), colors[0], 0, Vector2.Zero, 1, SpriteEffects.FlipVertically, 0);
             // Rotated by π around its top-left, the tab draws up and to the left of the
             // bottom-right corner point.
-            shud.Draw(statsTab, new Vector2(ScreenManager.GraphicsDevice.Viewport.Width, ScreenManager.GraphicsDevice.Viewport.Height - 50), new Rectangle(0, 0, statsTab.Width, statsTab.Height), colors[3], 3.1415927f, Vector2.Zero, 1, SpriteEffects.None, 0);
+            shud.Draw(statsTab, new Vector2(ScreenManager.GraphicsDevice.Viewport.Width, ScreenManager.GraphicsDevice.Viewport.Height - 50), new Rectangle(0, 0, statsTab.Width, statsTab.Height), colors[3], MathHelper.Pi, Vector2.Zero, 1, SpriteEffects.None, 0);
             shud.End();
 
             // DRAW STATS
