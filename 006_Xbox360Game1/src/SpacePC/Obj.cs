@@ -114,11 +114,8 @@ namespace SpacePC
 		{
 			float AX = x - x2;
 			float AY = y - y2;
-			float CX = AX;
-			float CY = AY;
-			float CXCY = CY / CX;
 
-			float direction = MathHelper.ToDegrees((float)System.Math.Atan2(CY, CX));
+			float direction = MathHelper.ToDegrees((float)System.Math.Atan2(AY, AX));
 			// Flips the atan2 angle by 180 so the result points from the first point toward the
 			// second, then wraps into 0 to 360.
 			direction = (direction - 180) % 360;
