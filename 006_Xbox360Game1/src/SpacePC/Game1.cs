@@ -527,11 +527,10 @@ namespace SpacePC
                     {
                         // Searches for player-match sessions for one local gamer. A search failure
                         // is caught below and shown as a single error row.
-                        AvailableNetworkSessionCollection availableSessions1 = NetworkSession.Find(
+                        availableSessions = NetworkSession.Find(
                                                                                                 NetworkSessionType.PlayerMatch,
                                                                                                 maxLocalGamers,
                                                                                                 null);
-                        availableSessions = availableSessions1;
                         // One row per found session, 30 pixels apart. With Menu.name.Height of
                         // 100, the rows sit at y = 175, 205, 235 and so on.
                         gameSession = new string[availableSessions.Count];
@@ -823,8 +822,7 @@ namespace SpacePC
 
             // selected indexes the session list because LobbyListStart builds gameSession in the
             // same order as availableSessions.
-            AvailableNetworkSession availableSession = availableSessions[selected];
-            this.availableSession = availableSession;
+            this.availableSession = availableSessions[selected];
             try
             {
                 networkSession = NetworkSession.Join(this.availableSession);
