@@ -88,8 +88,8 @@ namespace _3D4moku
             items.Clear();
         }
         public void creategoban() {
-            Vector3 BOX_DENSITY = new Vector3(4f, 0.5f, 4f);
-            goban = new BoxObject(game, boxModel, BOX_DENSITY,
+            Vector3 sideLengths = new Vector3(4f, 0.5f, 4f);
+            goban = new BoxObject(game, boxModel, sideLengths,
            Matrix.Identity,new Vector3(0f, -3.75f, 0f),1f);
             // Immovable so stones can rest on the board without it falling under gravity.
             goban.PhysicsBody.Immovable = true;
