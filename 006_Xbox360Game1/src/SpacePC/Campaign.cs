@@ -3779,7 +3779,7 @@ namespace SpacePC
         public void StartDarken()
         {
             blankColor = Color.White;
-            blankColor.A = (byte)1;
+            blankColor.A = 1;
         }
 
         public void TextBoxDraw(string who, string newWrite)

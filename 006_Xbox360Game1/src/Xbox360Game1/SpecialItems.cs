@@ -153,7 +153,7 @@ namespace Xbox360Game1
                 placement.X /= 2;
                 placement.Z /= 2;
                 if (liveItemType == ItemType.Health)
-                    liveItemType = (ItemType)(liveItemType + 1);
+                    liveItemType = liveItemType + 1;
             }
 			liveItem.PhysicsBody.MoveTo(placement, Matrix.Identity);
 			
