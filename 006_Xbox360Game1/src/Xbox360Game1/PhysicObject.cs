@@ -66,15 +66,15 @@ namespace Xbox360Game1
                 JigLibX.Geometry.PrimitiveProperties.MassTypeEnum.Mass,
                 mass);
 
-            float junk;
+            float computedMass;
             Vector3 com;
             Matrix it, itCoM;
 
             // The inertia is taken about the centre of mass, which matches the recentering done by
             // callers.
-            collision.GetMassProperties(primitiveProperties, out junk, out com, out it, out itCoM);
+            collision.GetMassProperties(primitiveProperties, out computedMass, out com, out it, out itCoM);
             body.BodyInertia = itCoM;
-            body.Mass = junk;
+            body.Mass = computedMass;
             return com;
 
         }

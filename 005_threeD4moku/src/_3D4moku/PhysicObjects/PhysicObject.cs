@@ -45,13 +45,13 @@ namespace _3D4moku.PhysicObjects
                 JigLibX.Geometry.PrimitiveProperties.MassTypeEnum.Mass,
                 mass);
 
-            float junk;
+            float computedMass;
             Vector3 com;
             Matrix it, itCoM;
 
-            collision.GetMassProperties(primitiveProperties, out junk, out com, out it, out itCoM);
+            collision.GetMassProperties(primitiveProperties, out computedMass, out com, out it, out itCoM);
             body.BodyInertia = itCoM;
-            body.Mass = junk;
+            body.Mass = computedMass;
 
             return com;
         }
