@@ -103,7 +103,7 @@ namespace CoreEngine
                         throw new Exception(string.Format("Model uses 32-bit indices, which are not supported."));
 
                     // Three indices per triangle.
-                    short[] meshIndices = new short[part.PrimitiveCount * 3];
+                    ushort[] meshIndices = new ushort[part.PrimitiveCount * 3];
                     // Offset is in bytes and each 16-bit index takes 2 bytes, so StartIndex 30
                     // starts reading at byte 60.
                     mesh.IndexBuffer.GetData(part.StartIndex * 2, meshIndices, 0, part.PrimitiveCount * 3);

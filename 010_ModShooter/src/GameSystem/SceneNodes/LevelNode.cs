@@ -68,7 +68,7 @@ namespace ModShooter.GameSystem.SceneNodes
                         ;
                     // Only 16-bit index buffers are read, so StartIndex is scaled by 2 bytes per
                     // index.
-                    short[] shortIndices = new short[part.PrimitiveCount * 3];
+                    ushort[] shortIndices = new ushort[part.PrimitiveCount * 3];
                     mesh.IndexBuffer.GetData(
                         part.StartIndex * 2, shortIndices, 0, part.PrimitiveCount * 3);
 
