@@ -132,8 +132,10 @@ namespace ModShooter.Tests
         {
             Run(ToLevel, 100);
             var scene = Manager.SceneManager;
-            Run("1 E\n3 Mouse.Left\n5 Mouse.Wheel=-120\n7 Mouse.Left\n9 E", 10);
+            Run("1 E\n3 Mouse.Left\n5 Mouse.Wheel=-120\n7 Mouse.Left", 8);
             Assert.Equal(new[] { "Cat", "Car" }, scene.GetEntities().Skip(scene.GetEntities().Count - 2).Select(e => e.Name));
+            Assert.True(OnScreen("text \"Level Editor Mode\"") && OnScreen("text \"Now Placing: Car\""), Record);
+            Run("1 E", 2);
             Assert.True(OnScreen("text \"Pistol 6/6\""), Record);
             Run("1 OemTilde\n3 Text=E\n5 OemTilde\n7 Mouse.Left", 8);
             Assert.True(OnScreen("text \"Pistol 5/6\""), Record);

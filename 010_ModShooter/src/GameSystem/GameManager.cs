@@ -164,6 +164,8 @@ namespace ModShooter.GameSystem
         if (dwbl != null)
           dwbl.Draw(gameTime);
       }
+      if (LevelEditor.Active)
+        LevelEditor.DrawSprites();
       base.Draw(gameTime);
     }
   }
