@@ -7,7 +7,6 @@ namespace Engine.Util
 {
     public class Screenshot
     {
-        private ResolveTexture2D screenshotRT;
         private string _screenshotPath;
 
         /// <summary>
@@ -30,7 +29,6 @@ namespace Engine.Util
             // A new resolve texture is made per shot, since the save thread disposes the previous
             // one.
             ResolveTexture2D rt = new ResolveTexture2D(device, w, h, 1, SurfaceFormat.Bgr32);
-            screenshotRT = rt;
 
             device.ResolveBackBuffer(rt);
 
@@ -38,11 +36,6 @@ namespace Engine.Util
             // going.
             Thread thread = new Thread(() => SaveScreenshot(rt));
             thread.Start();
-        }
-
-        void ScreenshotThread()
-        {
-            SaveScreenshot(screenshotRT);
         }
 
         private void SaveScreenshot(ResolveTexture2D rt)
