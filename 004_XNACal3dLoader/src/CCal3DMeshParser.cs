@@ -153,9 +153,8 @@ namespace XNACal3dLoader
                     Vector2 tex_coord = readVector2(reader);
                     if (tex_i == 0)
                     {
-                        vertex.tex_coord.X = tex_coord.X;
+                        vertex.tex_coord = tex_coord;
                     }
-                    vertex.tex_coord.Y = tex_coord.Y;
                 }
 
                 Int32 influence_size = reader.ReadInt32();

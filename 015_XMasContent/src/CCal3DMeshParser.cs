@@ -118,10 +118,8 @@ namespace XMasContent
                 {
 
                     Vector2 text_coord = XmasContent.GetInstance().readVector2(reader);
-                    // X is taken only from the first set while Y is overwritten on every pass.
-                    // With several sets, the resulting coordinate mixes them.
-                    if (j == 0) vert.tex_coord.X = text_coord.X;
-                    vert.tex_coord.Y = text_coord.Y;
+                    // Only the first set is kept; the others are read to advance the stream.
+                    if (j == 0) vert.tex_coord = text_coord;
                 }
 
 

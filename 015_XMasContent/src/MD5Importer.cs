@@ -209,7 +209,6 @@ namespace XMasContent
                     list_triangles_processed.Clear();
                     list_bones_mesh.Clear();
                     createMesh(returnValue, meshes[i]);
-                    break;
                 }
 
                 // The bind skeleton hangs from joint 0 under the root node.
@@ -618,6 +617,7 @@ namespace XMasContent
             CalculateNormalTangentBinormalArray(mesh, all_pos4v, ref all_normals, ref all_tangents, ref all_binormals);
 
             int index_pos = 0;
+            int index_vertex;
             // The loop stops early once every triangle has been emitted into some part.
             for (int i = 0; i < mesh.triangles.Count && mesh.triangles.Count > list_triangles_processed.Count; i++)
             {
@@ -630,31 +630,34 @@ namespace XMasContent
                     SVertexInfo v;
                     STriangleInfo triangle = mesh.triangles[i];
 
-                    index_pos = vertex_pos_ref[triangle.vertices_index[0]];
-                    v = mesh.vertices[index_pos];
+                    index_vertex = triangle.vertices_index[0];
+                    index_pos = vertex_pos_ref[index_vertex];
+                    v = mesh.vertices[index_vertex];
                     mesh_builder.SetVertexChannelData(vertex_tex_coord, v.tex_coord);
                     mesh_builder.SetVertexChannelData(vertex_weight, getBoneWeightCollection(mesh, v, index_pos));//-- next channel
-                    mesh_builder.SetVertexChannelData(vertex_normals, all_normals[index_pos]);
-                    mesh_builder.SetVertexChannelData(vertex_binormals, all_binormals[index_pos]);
-                    mesh_builder.SetVertexChannelData(vertex_tangents, all_tangents[index_pos]);
+                    mesh_builder.SetVertexChannelData(vertex_normals, all_normals[index_vertex]);
+                    mesh_builder.SetVertexChannelData(vertex_binormals, all_binormals[index_vertex]);
+                    mesh_builder.SetVertexChannelData(vertex_tangents, all_tangents[index_vertex]);
                     mesh_builder.AddTriangleVertex(index_pos);
 
-                    index_pos = vertex_pos_ref[triangle.vertices_index[1]];
-                    v = mesh.vertices[index_pos];
+                    index_vertex = triangle.vertices_index[1];
+                    index_pos = vertex_pos_ref[index_vertex];
+                    v = mesh.vertices[index_vertex];
                     mesh_builder.SetVertexChannelData(vertex_tex_coord, v.tex_coord);
                     mesh_builder.SetVertexChannelData(vertex_weight, getBoneWeightCollection(mesh, v, index_pos));//-- next channel
-                    mesh_builder.SetVertexChannelData(vertex_normals, all_normals[index_pos]);
-                    mesh_builder.SetVertexChannelData(vertex_binormals, all_binormals[index_pos]);
-                    mesh_builder.SetVertexChannelData(vertex_tangents, all_tangents[index_pos]);
+                    mesh_builder.SetVertexChannelData(vertex_normals, all_normals[index_vertex]);
+                    mesh_builder.SetVertexChannelData(vertex_binormals, all_binormals[index_vertex]);
+                    mesh_builder.SetVertexChannelData(vertex_tangents, all_tangents[index_vertex]);
                     mesh_builder.AddTriangleVertex(index_pos);
 
-                    index_pos = vertex_pos_ref[triangle.vertices_index[2]];
-                    v = mesh.vertices[index_pos];
+                    index_vertex = triangle.vertices_index[2];
+                    index_pos = vertex_pos_ref[index_vertex];
+                    v = mesh.vertices[index_vertex];
                     mesh_builder.SetVertexChannelData(vertex_tex_coord, v.tex_coord);
                     mesh_builder.SetVertexChannelData(vertex_weight, getBoneWeightCollection(mesh, v, index_pos));//-- next channel
-                    mesh_builder.SetVertexChannelData(vertex_normals, all_normals[index_pos]);
-                    mesh_builder.SetVertexChannelData(vertex_binormals, all_binormals[index_pos]);
-                    mesh_builder.SetVertexChannelData(vertex_tangents, all_tangents[index_pos]);
+                    mesh_builder.SetVertexChannelData(vertex_normals, all_normals[index_vertex]);
+                    mesh_builder.SetVertexChannelData(vertex_binormals, all_binormals[index_vertex]);
+                    mesh_builder.SetVertexChannelData(vertex_tangents, all_tangents[index_vertex]);
                     mesh_builder.AddTriangleVertex(index_pos);
                 }//end_for_check
             }

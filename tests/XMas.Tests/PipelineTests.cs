@@ -48,6 +48,23 @@ namespace XMas.Tests
             Assert.Contains(part.VertexDeclaration.GetVertexElements(), e => e.VertexElementUsage == VertexElementUsage.BlendWeight);
             Assert.Equal(File.ReadAllBytes(Path.Combine(src, "SkinnedModel.fx")), part.Effect.EffectCode);
             Assert.IsType<Texture2D>(part.Effect.Parameters["Texture"].Value);
+
+            // with a second texture coordinate set, each vertex keeps its first set's (u, v)
+            src = TestData.NewFolder();
+            csf = TestData.WriteCal3DModel(src, 2);
+            PipelineBuilder.Build(csf, "Hero", "CCald3DImporter", "CCald3DProcess", outDir, null, null);
+            Vector2[] uvs = TextureCoordinates(TestData.Content(outDir).Load<Model>("Hero").Meshes[0]);
+            Assert.Equal(new[] { new Vector2(0, 0), new Vector2(0, 2), new Vector2(1, 0) }, uvs.OrderBy(v => v.X).ThenBy(v => v.Y));
+        }
+
+        /// <summary>The first texture coordinate of each vertex in the mesh's vertex buffer.</summary>
+        static Vector2[] TextureCoordinates(ModelMesh mesh)
+        {
+            float[] vertices = new float[mesh.VertexBuffer.SizeInBytes / 4];
+            mesh.VertexBuffer.GetData(vertices);
+            int uv = mesh.MeshParts[0].VertexDeclaration.GetVertexElements().First(e => e.VertexElementUsage == VertexElementUsage.TextureCoordinate).Offset / 4;
+            int stride = mesh.MeshParts[0].VertexStride / 4;
+            return Enumerable.Range(0, vertices.Length / stride).Select(i => new Vector2(vertices[i * stride + uv], vertices[i * stride + uv + 1])).ToArray();
         }
 
         // A .caf whose tracks are not in bone order and whose later track has fewer keys than the first.
@@ -138,6 +155,26 @@ namespace XMas.Tests
             PipelineBuilder.Build(mesh, "Robot", "MD5Importer", "MD5Process", outDir, null, null);
 
             Assert.Equal(2, ((CSkeletonData)TestData.Content(outDir).Load<Model>("Robot").Tag).bind_skeleton.Count);
+        }
+
+        // A second mesh, and a seam: vert 4 lies where vert 0 does, with its own texture coordinate.
+        [Fact]
+        public void Md5ModelKeepsEveryMeshAndTheSeamsTextureCoordinates()
+        {
+            string src = TestData.NewFolder(), outDir = TestData.NewFolder();
+            foreach (string file in Directory.GetFiles(Path.Combine(TestData.DataDir, "md5")))
+                File.Copy(file, Path.Combine(src, Path.GetFileName(file)));
+            string mesh = Path.Combine(src, "robot.md5mesh");
+            string text = File.ReadAllText(mesh);
+            string second = text.Substring(text.IndexOf("mesh {"));
+            File.WriteAllText(mesh, text.Replace("numMeshes 1", "numMeshes 2").Replace("numverts 4", "numverts 5")
+                .Replace("\tnumtris 2", "\tvert 4 ( 0.5 0.5 ) 0 1\n\tnumtris 3").Replace("\tnumweights", "\ttri 2 4 1 2\n\tnumweights") + "\n" + second);
+
+            PipelineBuilder.Build(mesh, "Robot", "MD5Importer", "MD5Process", outDir, null, null);
+
+            Model model = TestData.Content(outDir).Load<Model>("Robot");
+            Assert.Equal(2, model.Meshes.Count);
+            Assert.Contains(new Vector2(0.5f, 0.5f), TextureCoordinates(model.Meshes[0]));
         }
 
         // Job 3: the FBX processor on a skeleton with animations.

@@ -48,9 +48,10 @@ namespace XMas.Tests
         /// <summary>
         /// A two-bone Cal3D model in dir: Bone0 at the origin, Bone1 one unit up (Z) from it;
         /// one triangle, skinned to both bones; "walk.caf" turns Bone1 about X over 4 keys in 1 s;
-        /// a 1x1 skin.tga and SkinnedModel.fx beside it.
+        /// a 1x1 skin.tga and SkinnedModel.fx beside it. Texture coordinate sets after the first
+        /// hold (9, 9).
         /// </summary>
-        public static string WriteCal3DModel(string dir)
+        public static string WriteCal3DModel(string dir, int textureSets = 1)
         {
             string csf = Path.Combine(dir, "hero.csf");
             using (BinaryWriter w = new BinaryWriter(File.Create(csf)))
@@ -69,7 +70,7 @@ namespace XMas.Tests
                 w.Write(1000);
                 w.Write(1);
                 // material, vertices, faces, lods, springs, texture coordinate sets
-                w.Write(0); w.Write(3); w.Write(1); w.Write(0); w.Write(0); w.Write(1);
+                w.Write(0); w.Write(3); w.Write(1); w.Write(0); w.Write(0); w.Write(textureSets);
                 Vector3[] positions = { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 0, 2) };
                 for (int i = 0; i < 3; i++)
                 {
@@ -77,6 +78,7 @@ namespace XMas.Tests
                     Vec(w, Vector3.UnitY);
                     w.Write(0); w.Write(0);
                     w.Write(positions[i].X); w.Write(positions[i].Z);
+                    for (int set = 1; set < textureSets; set++) { w.Write(9f); w.Write(9f); }
                     if (i < 2) { w.Write(1); w.Write(0); w.Write(1.0f); }
                     else { w.Write(2); w.Write(1); w.Write(0.75f); w.Write(0); w.Write(0.25f); }
                 }
