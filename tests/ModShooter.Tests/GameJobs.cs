@@ -158,9 +158,13 @@ namespace ModShooter.Tests
             var scene = Manager.SceneManager;
             var enemies = scene.GetEntities().OfType<Enemy>().ToDictionary(e => e.Name);
             Vector3 patroller = enemies["patroller"].SceneNode.Position, hunter = enemies["hunter"].SceneNode.Position;
+            Vector3 gunner = enemies["gunner"].SceneNode.Position - scene.Camera.Position;
             Assert.True(RunUntil(() => Seen("tex content/textures/hit"), 6), Record);
             Assert.True(enemies["patroller"].SceneNode.Position.X > patroller.X + 1);
             Assert.True(Vector3.Distance(enemies["hunter"].SceneNode.Position, hunter) > 1);
+            // the gunner, aiming, walks towards the player
+            Vector3 gunnerNow = enemies["gunner"].SceneNode.Position - scene.Camera.Position;
+            Assert.True(new Vector2(gunnerNow.X, gunnerNow.Z).Length() < new Vector2(gunner.X, gunner.Z).Length() - 1, gunner + " " + gunnerNow);
             Assert.True(scene.Player.Life < 100 && Seen("sound content/audio/bulletHit"), Record);
             scene.Player.Life = 1;
             Assert.True(RunUntil(() => scene.Player.Dead, 6), Record);

@@ -416,21 +416,11 @@ namespace ModShooter.GameSystem.Entities
                 temp.X += 90;
                 this.SceneNode.Rotation = temp;
 
-                float currZ = this.SceneNode.Position.Z;
-                float playerZ = this.GameManager.SceneManager.Camera.Position.Z;
-
-                // Only 10% of the Z gap to the player feeds into the velocity direction. The
-                // result is normalized and scaled, so the speed is always 2 whatever the distance.
-                float computeZ = playerZ - currZ;
-                float slerpZ = 0.1f;
-                computeZ *= slerpZ;
-                Math.Max(this.SceneNode.Rotation.X, computeZ);
-
-                // Rotation.X is in degrees here, so the X part of this direction is the heading
-                // value itself, not a unit component.
-                Vector3 probablywrong = Vector3.Normalize(
-                    new Vector3(this.SceneNode.Rotation.X, 0, computeZ)) * 2;
-                ((PhysicalNode)this.SceneNode).Body.Velocity = probablywrong;
+                // The enemy walks at speed 2 along its heading, towards the player: Rotation.X in
+                // degrees, 0 along +Z and 90 along +X, as the patrol's headings are.
+                float heading = MathHelper.ToRadians(this.SceneNode.Rotation.X);
+                Vector3 velocity = new Vector3((float)Math.Sin(heading), 0, (float)Math.Cos(heading)) * 2;
+                ((PhysicalNode)this.SceneNode).Body.Velocity = velocity;
 
                 // update timer.  if the timer has elapsed, make enemy fire a bullet at player
                 TimeSpan elapsed = DateTime.Now - this.timeCounter;
