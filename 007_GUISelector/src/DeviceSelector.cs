@@ -8,7 +8,6 @@ namespace GUISelector {
         /// </summary>
         public static EuphoriaGraphicsInfo ShowDialog(Microsoft.Xna.Framework.GraphicsDeviceInformation info) {
             Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
             EuphoriaController con = new EuphoriaController(new EuphoriaForm(), info);
             Application.Run(con.Form);
             return con.EuphoriaInfo;
