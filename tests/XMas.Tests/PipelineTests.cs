@@ -57,6 +57,17 @@ namespace XMas.Tests
             Assert.Equal(new[] { new Vector2(0, 0), new Vector2(0, 2), new Vector2(1, 0) }, uvs.OrderBy(v => v.X).ThenBy(v => v.Y));
         }
 
+        /// <summary>A copy of the MD5 test data in a new folder, its robot.md5mesh changed by edit.</summary>
+        static string EditedRobot(Func<string, string> edit)
+        {
+            string src = TestData.NewFolder();
+            foreach (string file in Directory.GetFiles(Path.Combine(TestData.DataDir, "md5")))
+                File.Copy(file, Path.Combine(src, Path.GetFileName(file)));
+            string mesh = Path.Combine(src, "robot.md5mesh");
+            File.WriteAllText(mesh, edit(File.ReadAllText(mesh)));
+            return mesh;
+        }
+
         /// <summary>The first texture coordinate of each vertex in the mesh's vertex buffer.</summary>
         static Vector2[] TextureCoordinates(ModelMesh mesh)
         {
@@ -146,11 +157,8 @@ namespace XMas.Tests
         [Fact]
         public void Md5ModelWithJointCommentsBuilds()
         {
-            string src = TestData.NewFolder(), outDir = TestData.NewFolder();
-            foreach (string file in Directory.GetFiles(Path.Combine(TestData.DataDir, "md5")))
-                File.Copy(file, Path.Combine(src, Path.GetFileName(file)));
-            string mesh = Path.Combine(src, "robot.md5mesh");
-            File.WriteAllText(mesh, File.ReadAllText(mesh).Replace("( 0 0 0 )\n\t\"arm\"", "( 0 0 0 )\t\t// \n\t\"arm\"").Replace("( 0 0 0 )\n}", "( 0 0 0 )\t\t// root\n}"));
+            string outDir = TestData.NewFolder();
+            string mesh = EditedRobot(text => text.Replace("( 0 0 0 )\n\t\"arm\"", "( 0 0 0 )\t\t// \n\t\"arm\"").Replace("( 0 0 0 )\n}", "( 0 0 0 )\t\t// root\n}"));
 
             PipelineBuilder.Build(mesh, "Robot", "MD5Importer", "MD5Process", outDir, null, null);
 
@@ -161,14 +169,10 @@ namespace XMas.Tests
         [Fact]
         public void Md5ModelKeepsEveryMeshAndTheSeamsTextureCoordinates()
         {
-            string src = TestData.NewFolder(), outDir = TestData.NewFolder();
-            foreach (string file in Directory.GetFiles(Path.Combine(TestData.DataDir, "md5")))
-                File.Copy(file, Path.Combine(src, Path.GetFileName(file)));
-            string mesh = Path.Combine(src, "robot.md5mesh");
-            string text = File.ReadAllText(mesh);
-            string second = text.Substring(text.IndexOf("mesh {"));
-            File.WriteAllText(mesh, text.Replace("numMeshes 1", "numMeshes 2").Replace("numverts 4", "numverts 5")
-                .Replace("\tnumtris 2", "\tvert 4 ( 0.5 0.5 ) 0 1\n\tnumtris 3").Replace("\tnumweights", "\ttri 2 4 1 2\n\tnumweights") + "\n" + second);
+            string outDir = TestData.NewFolder();
+            string mesh = EditedRobot(text => text.Replace("numMeshes 1", "numMeshes 2").Replace("numverts 4", "numverts 5")
+                .Replace("\tnumtris 2", "\tvert 4 ( 0.5 0.5 ) 0 1\n\tnumtris 3").Replace("\tnumweights", "\ttri 2 4 1 2\n\tnumweights")
+                + "\n" + text.Substring(text.IndexOf("mesh {")));
 
             PipelineBuilder.Build(mesh, "Robot", "MD5Importer", "MD5Process", outDir, null, null);
 
